@@ -1,0 +1,10 @@
+using BelraTro.Models;
+
+namespace BelraTro.Helpers;
+
+internal class FontIconHelper
+{
+    public FontIconHelper()
+    {
+    }
+}

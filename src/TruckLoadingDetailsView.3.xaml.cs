@@ -1,0 +1,10 @@
+using BelraTro.CustomControls;
+using BelraTro.Interface;
+using BelraTro.Util;
+using BelraTro.Views;
+
+namespace BelraTro;
+
+public partial class TruckLoadingDetailsView : MasterContentPage
+{
+}

@@ -1,0 +1,32 @@
+using System.Net.Http;
+using System.Net.Mail;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Storage;
+using Newtonsoft.Json;
+using BelraTro.Models;
+using BelraTro.Pages;
+using BelraTro.Services;
+using BelraTro.Services.IServices;
+using MainLib;
+using System.Collections.ObjectModel;
+using static BelraTro.Models.EnumCollection;
+using File = System.IO.File;
+
+namespace BelraTro.ViewModels;
+
+public partial class DrawerMenuViewModel : BBaseViewModel
+{
+    [ObservableProperty]
+    ObservableCollection<FlyoutPageItem> menuItems;
+    public DrawerMenuViewModel()
+    {
+        SetMenuItem(App.SelectedApp.ToString());
+    }
+
+    internal void SetMenuItem(string appType)
+    {
+        MenuItems = new ObservableCollection<FlyoutPageItem>(objRadius360XQuery.GetMenuItems(appType));
+    }
+}

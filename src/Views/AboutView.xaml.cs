@@ -1,0 +1,27 @@
+using BelraTro.CustomControls;
+
+namespace BelraTro.Views;
+
+public partial class AboutView : MasterContentPage
+{
+    /// <summary>
+    /// Fills the read-only About fields once at construction, so values reflect the login state
+    /// when the page was built.
+    /// </summary>
+    public AboutView()
+    {
+        InitializeComponent();
+        SyncIconVisibility = false;
+        SettingIconVisibility = false;
+        version.Text = MainLib.APPLICATION_VERSION;
+        // Null-conditional chain leaves the field empty when no user is signed in or ClientId is
+        // missing.
+        clientId.Text = GalreNixGlobal.GetLoginUser()?.ClientId?.ToUpper();
+        // Only the first record matching the login name is shown; none found leaves the field
+        // empty.
+        var pUserId = MainLib.ProgramDB.GetItemsFromIdOfField("loginusername", GalreNixGlobal.GetLoginUserName())
+                                       .FirstOrDefault();
+        programUserId.Text = pUserId?.ID?.ToUpper();
+    }
+
+}
