@@ -4,11 +4,8 @@ using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using BelraTro.Controls;
 using BelraTro.Models;
-using BelraTro.Popups;
 using BelraTro.PopUpPages;
-using BelraTro.Repository;
 using BelraTro.ViewModels;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
 
@@ -746,7 +743,7 @@ namespace BelraTro
             if (mod != null)
             {
                 var id = mod.ItemId;
-                var items = objRadius360XQuery.GetItems(0, 1, "", this.SearchBar, "", showAllItems: false, InventorySiteId, InventorySite?.Name, itemId: mod.ItemId);
+                var items = objRadius360XQuery.GetItems(0, 1, "", this.SearchBar, "", isCount: false, InventorySiteId, InventorySite?.Name, itemId: mod.ItemId);
                 if (items != null && items.Count > 0)
                 {
                     // The item query returns catalog data. Price and availability are copied from

@@ -14,12 +14,9 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Platform;
-using BelraTro.Constants;
-using BelraTro.Helper;
 using BelraTro.Models;
 using BelraTro.PopUpPages;
 using BelraTro.ViewModels;
-using Telerik.Data.Core;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
 
 namespace BelraTro
@@ -977,7 +974,7 @@ namespace BelraTro
                 var itemNames = ""; List<string> itemIds2 = new List<string> {};
                 IsDuplicateItem = objRadius360XQuery.GetUnsentDuplicateItems(CustomerId, itemIds,
                 BelraTro.Models.EnumCheckType.ItemDuplicate,
-                out itemNames, out itemIds2);
+                ref itemNames, ref itemIds2);
                 ItmNames = itemNames; ItmIds = itemIds2;
             }
             catch(Exception ex){

@@ -1,6 +1,4 @@
 using BelraTro.CustomControls;
-using BelraTro.Services.Database;
-using BelraTro.Services.Interfaces;
 using BelraTro.ViewModels;
 
 namespace BelraTro;

@@ -17,7 +17,6 @@ using SQLite;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using System.Threading;
 using BelraTro.Generics;
-using BelraTro.LayoutMaster;
 
 namespace BelraTro
 {
@@ -26,6 +25,7 @@ namespace BelraTro
         public static double TotalRAM { get; set; } = 1.0;
 
         public static bool ProductImagesSynced=true;
+        public static bool IsSubmitClick;
 
          private static Radius360XGlobal mg_rxGlobals = null;
         private static MainLib mg_rxMainLib = null;
@@ -110,12 +110,14 @@ namespace BelraTro
 
         private void ModifySearchbar()
         {
+#if WINDOWS
             SearchBarHandler.Mapper.AppendToMapping("MyCustomization", (handler, view) =>
             {
                 handler.PlatformView.BorderBrush = Microsoft.Maui.Graphics.Color.FromArgb("#0B73BA").ToPlatform();
                 handler.PlatformView.Background = Microsoft.Maui.Graphics.Colors.White.ToPlatform();
                 handler.PlatformView.CornerRadius = new Microsoft.UI.Xaml.CornerRadius(20);
             });
+#endif
         }
 
         public static Radius360XGlobal GetGlobals()
@@ -136,12 +138,14 @@ namespace BelraTro
 
         private void ModifyEntry()
         {
+#if WINDOWS
             EntryHandler.Mapper.AppendToMapping("MyCustomization", (handler, view) =>
             {
                 handler.PlatformView.BorderBrush = Microsoft.Maui.Graphics.Colors.Transparent.ToPlatform();
                 handler.PlatformView.BorderThickness = Microsoft.Maui.Thickness.Zero.ToPlatform();
                 handler.PlatformView.Background = Microsoft.Maui.Graphics.Colors.Transparent.ToPlatform();
             });
+#endif
         }
 
         private void CreateMasters()

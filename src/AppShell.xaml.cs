@@ -5,7 +5,6 @@ using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Devices;
 using BelraTro.PopUpPages;
-using  ServiceAgent;
 
 namespace BelraTro
 {

@@ -9,7 +9,6 @@ using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Networking;
 using BelraTro.CustomControls;
 using BelraTro.Models;
-using BelraTro.Resources.Languages;
 using Telerik.Maui;
 
 

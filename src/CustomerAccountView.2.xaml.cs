@@ -8,7 +8,6 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Storage;
 using BelraTro.CustomControls;
-using BelraTro.Helper;
 using BelraTro.Models;
 using BelraTro.ViewModels;
 using DataGrid = Telerik.Maui.Controls.Compatibility.DataGrid;

@@ -20,7 +20,6 @@ using Android.OS;
 using Microsoft.Maui.Platform;
 using AndroidX.Core.View;
 using AndroidX.Core.Content;
-using BelraTro.Utility;
 using Microsoft.Maui.Graphics.Platform;
 using Telerik.Maui.Controls.Compatibility.DataGridControl;
 using Telerik.Maui.Controls.Compatibility;
@@ -43,12 +42,9 @@ using MauiApplication = UIKit.UIApplication;
 using NativeForms = Telerik.Maui.Controls.Compatibility;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Messaging;
-using Telerik.Maui.Controls.Compatibility.Chips;
 using BelraTro.ViewModels;
 using BelraTro.CustomControls;
-using static BelraTro.ViewModels.LoginViewModel;
 using BelraTro.Services;
-using BelraTro.DataService;
 
 namespace BelraTro;
 

@@ -10,7 +10,7 @@ public partial class CustomerAccountView : MasterContentPage
     /// Shows the extra buttons and hides the backdrop; the backdrop is made input-transparent so it
     /// stops catching taps once hidden.
     /// </summary>
-    async Task ShowMoreOption(System.Object sender, System.EventArgs e)
+    async Task CloseToolbar()
     {
         try
         {

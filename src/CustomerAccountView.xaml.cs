@@ -10,7 +10,7 @@ using Microsoft.Maui.Controls.Xaml;
 using Telerik.Maui.Controls.Compatibility;
 using System.Collections.ObjectModel;
 using BelraTro.Handlers;
-using static BelraTro.Global.Radius360XGlobal;
+using static BelraTro.Radius360XGlobal;
 namespace BelraTro;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]

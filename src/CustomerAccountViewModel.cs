@@ -129,9 +129,9 @@ namespace BelraTro
             {
                 SetDynamicProperty("CustomerAccount", "CustomerAccountGrid", "");
                 AfterApplyFilters = new ObservableCollection<ChipsetModel>();
-                IsAdvanceFilterEnabledFromClientOption = Radius360XGlobal.IsAllow(Generics.ClientOptionEnum.IS_ALLOW_AdvanceFilter);
+                IsAdvanceFilterEnabledFromClientOption = Radius360XGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_AdvanceFilter);
                 IsAllowAdvanceFilter = IsAdvanceFilterEnabledFromClientOption;
-                IsPriecHistoryEnabled = Radius360XGlobal.IsAllow(Generics.ClientOptionEnum.CUSTOMER_ORDER_HISTORY);
+                IsPriecHistoryEnabled = Radius360XGlobal.IsAllow(ClientOptionEnum.CUSTOMER_ORDER_HISTORY);
                 if (IsAdvanceFilterEnabledFromClientOption)
                 {
                     GetCustomFieldFilterList();

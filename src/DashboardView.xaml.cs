@@ -1,10 +1,9 @@
 using System.Reflection;
 using Microsoft.Maui.Platform;
 using CommunityToolkit.Mvvm.ComponentModel;
-using RPTableView = Telerik.Maui.Controls.Compatibility.TableView;
-using Preference = BelraTro.ViewModels.Models.Preference;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Controls.Internals;
+using BelraTro.CustomControls;
 
 namespace BelraTro;
 

@@ -9,7 +9,6 @@ using BelraTro.PopUpPages;
 using BelraTro.Services;
 using System.Collections.ObjectModel;
 using System.Reflection;
-using static InventorySerialNumbersModel;
 
 namespace BelraTro
 {
@@ -187,7 +186,7 @@ namespace BelraTro
                                 IsActivityInProgres = true;
                                 // Status and totals are saved before the invoice, which is built
                                 // from the current ST, Gross and TotalPrice.
-                                objRadius360XQuery.UpdateSalesOrderSupStatus(StopsOrder.SalesOrderSupId, MainDefinitions.SalesOrderBase.OrderStatus.Delivery);
+                                objRadius360XQuery.UpdateSalesOrderSupStatus(StopsOrder.SalesOrderSupId, SalesOrderBase.OrderStatus.Delivery);
                                 objRadius360XQuery.UpdateSOSupTblTotal(StopsOrder.SalesOrderSupId, Scanned, TotalPrice);
                                 SaveDataToInvoice();
                                 await Task.Delay(100);
@@ -274,7 +273,7 @@ namespace BelraTro
             {
                 objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainDefinitions.SalesOrderSupTblDB.m_sTableName, -1, 1, 1, "SalesOrderId");
                 objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainDefinitions.SOLineItemSupTblDB.m_sTableName, -1, 1, 1, "SalesOrderId");
-                objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainLib.SalesOrderDB.m_sTableName, (int)MainDefinitions.SalesOrderBase.OrderStatus.Delivery, -1, 1);
+                objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainLib.SalesOrderDB.m_sTableName, (int)SalesOrderBase.OrderStatus.Delivery, -1, 1);
                 objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainLib.SalesOrderLineItemDB.m_sTableName, -1, -1, 1, "SalesOrderId");
                 // Invoice tables are keyed by the invoice id. The order and Sup tables are keyed
                 // by SalesOrderId.
@@ -299,7 +298,7 @@ namespace BelraTro
                     await Task.Delay(1);
                     objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainDefinitions.SalesOrderSupTblDB.m_sTableName, -1, 1, 1);
                     objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainDefinitions.SOLineItemSupTblDB.m_sTableName, -1, 1, 1);
-                    objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainLib.SalesOrderDB.m_sTableName, (int)MainDefinitions.SalesOrderBase.OrderStatus.Delivery, -1, 1);
+                    objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainLib.SalesOrderDB.m_sTableName, (int)SalesOrderBase.OrderStatus.Delivery, -1, 1);
                     objRadius360XQuery.UpdateOrderStatus(StopsOrder.SalesOrderId, MainLib.SalesOrderLineItemDB.m_sTableName, -1, -1, 1);
 
                     if (HttpService.CheckProgramIdFromUserManagment(true).Result)

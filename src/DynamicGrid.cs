@@ -15,49 +15,49 @@ namespace BelraTro
     {
         public int GetRoudUpdigits()
         {
-            return GalreNixGlobal.roundUpDigit;
+            return Radius360XGlobal.roundUpDigit;
         }
         public int GetItemRateRoudUpdigits()
         {
-            return GalreNixGlobal.itemRateRoundUpDigit;
+            return Radius360XGlobal.itemRateRoundUpDigit;
         }
         public int GetItemTotalRoundUpDigit()
         {
-            return GalreNixGlobal.itemTotalRoundUpDigit;
+            return Radius360XGlobal.itemTotalRoundUpDigit;
         }
         public int GetTotalRoundUpDigit()
         {
-            return GalreNixGlobal.totalRoundUpDigit;
+            return Radius360XGlobal.totalRoundUpDigit;
         }
         public int GetSTRoundUpDigit()
         {
-            return GalreNixGlobal.sTRoundUpDigit;
+            return Radius360XGlobal.sTRoundUpDigit;
         }
         public static void SetRoundUpDigits()
         {
-            if (!string.IsNullOrEmpty(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.ROUDUP_DIGITS)))
+            if (!string.IsNullOrEmpty(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.ROUDUP_DIGITS)))
             {
-                int.TryParse(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.ROUDUP_DIGITS), out var numbersValue);
-                GalreNixGlobal.roundUpDigit = numbersValue;
+                int.TryParse(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.ROUDUP_DIGITS), out var numbersValue);
+                Radius360XGlobal.roundUpDigit = numbersValue;
             }
-            if (!string.IsNullOrEmpty(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT)))
+            if (!string.IsNullOrEmpty(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT)))
             {
-                int.TryParse(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT), out var itemtotalValue);
-                GalreNixGlobal.itemTotalRoundUpDigit = itemtotalValue;
-                GalreNixGlobal.itemRateRoundUpDigit = itemtotalValue;
-                GalreNixGlobal.totalRoundUpDigit = itemtotalValue;
+                int.TryParse(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT), out var itemtotalValue);
+                Radius360XGlobal.itemTotalRoundUpDigit = itemtotalValue;
+                Radius360XGlobal.itemRateRoundUpDigit = itemtotalValue;
+                Radius360XGlobal.totalRoundUpDigit = itemtotalValue;
             }
-            if (!string.IsNullOrEmpty(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT_PACKAGE)))
+            if (!string.IsNullOrEmpty(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT_PACKAGE)))
             {
-                int.TryParse(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT_PACKAGE), out var itemTotalroundUpDigitWithPackageValue);
-                GalreNixGlobal.itemTotalroundUpDigitWithPackage = itemTotalroundUpDigitWithPackageValue;
+                int.TryParse(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.ITEM_TOTAL_ROUND_DIGIT_PACKAGE), out var itemTotalroundUpDigitWithPackageValue);
+                Radius360XGlobal.itemTotalroundUpDigitWithPackage = itemTotalroundUpDigitWithPackageValue;
             }
-            if (!string.IsNullOrEmpty(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.DISPLAY_ROUND_DIGIT)))
+            if (!string.IsNullOrEmpty(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.DISPLAY_ROUND_DIGIT)))
             {
-                int.TryParse(GalreNixGlobal.GetClientOptionData(ClientOptionEnum.DISPLAY_ROUND_DIGIT), out var displayValue);
-                GalreNixGlobal.displayRoundudDigit = displayValue;
+                int.TryParse(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.DISPLAY_ROUND_DIGIT), out var displayValue);
+                Radius360XGlobal.displayRoundudDigit = displayValue;
             }
-            GalreNixGlobal.NUMBER_FORMAT = GalreNixGlobal.GetRoudUpValue("Total");
+            Radius360XGlobal.NUMBER_FORMAT = Radius360XGlobal.GetRoudUpValue("Total");
         }
         public string GetRoudUpValue(string textType)
         {
@@ -103,16 +103,16 @@ namespace BelraTro
             {
                 case "Price":
                 case "Price List":
-                    return GalreNixGlobal.itemRateRoundUpDigit;
+                    return Radius360XGlobal.itemRateRoundUpDigit;
                 case "Total":
-                    return GalreNixGlobal.totalRoundUpDigit;
+                    return Radius360XGlobal.totalRoundUpDigit;
                 case "ItemTotal":
-                    return GalreNixGlobal.itemTotalRoundUpDigit;
+                    return Radius360XGlobal.itemTotalRoundUpDigit;
                 case "% Discount Per Item":
                 case "AvailableQty":
-                    return GalreNixGlobal.roundUpDigit;
+                    return Radius360XGlobal.roundUpDigit;
                 case "$ Discount Per Item":
-                    return GalreNixGlobal.roundUpDigit;
+                    return Radius360XGlobal.roundUpDigit;
                 case "PickingQty":
                 case "Order Qty":
                 case "BackOrderQty":
@@ -128,7 +128,7 @@ namespace BelraTro
                 case "SO Quantity":
                 case "Picked Quantity":
                 case "Deliver Quantity":
-                    return GalreNixGlobal.displayRoundudDigit;
+                    return Radius360XGlobal.displayRoundudDigit;
                 default:
                     return textTypeDigit;
 
@@ -142,16 +142,16 @@ namespace BelraTro
             {
                 case "Price":
                 case "Price List":
-                    return GalreNixGlobal.itemRateRoundUpDigit;
+                    return Radius360XGlobal.itemRateRoundUpDigit;
                 case "Total":
-                    return GalreNixGlobal.totalRoundUpDigit;
+                    return Radius360XGlobal.totalRoundUpDigit;
                 case "ItemTotal":
-                    return GalreNixGlobal.itemTotalRoundUpDigit;
+                    return Radius360XGlobal.itemTotalRoundUpDigit;
                 case "% Discount Per Item":
                 case "AvailableQty":
-                    return GalreNixGlobal.roundUpDigit;
+                    return Radius360XGlobal.roundUpDigit;
                 case "$ Discount Per Item":
-                    return GalreNixGlobal.roundUpDigit;
+                    return Radius360XGlobal.roundUpDigit;
                 case "PickingQty":
                 case "Order Qty":
                 case "BackOrderQty":
@@ -167,7 +167,7 @@ namespace BelraTro
                 case "SO Quantity":
                 case "Picked Quantity":
                 case "Deliver Quantity":
-                    return GalreNixGlobal.displayRoundudDigit;
+                    return Radius360XGlobal.displayRoundudDigit;
                 default:
                     return textTypeDigit;
 
@@ -972,7 +972,7 @@ namespace BelraTro
                 {
                     text = sender.Text;
                 }
-                sender.Text = GalreNixGlobal.ValidateNumberFromText(text);
+                sender.Text = Radius360XGlobal.ValidateNumberFromText(text);
             }
             catch (Exception ex)
             {

@@ -28,11 +28,6 @@ public partial class InventoryView : MasterContentPage
         BindingContext = vm;
     }
 
-    void MoreButtons_Clicked(System.Object sender, System.EventArgs e)
-    {
-        Backdrop.IsVisible = true;
-    }
-
     /// <summary>
     /// Builds the page in code. The device idiom is read once, so the desktop, tablet or phone
     /// layout is fixed when the page is created.

@@ -14,7 +14,7 @@ public partial class InventoryView : MasterContentPage
         vm.IsActivityInProgres = false;
     }
 
-    async Task MoveBackgroundPicker()
+    async Task CloseToolbar()
     {
         try
         {

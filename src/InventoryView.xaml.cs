@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Reflection;
 using Microsoft.Maui.Layouts;
-using BelraTro.CustomComponents;
 using BelraTro.CustomControls;
 using BelraTro.Handlers;
 using BelraTro.ViewModels;

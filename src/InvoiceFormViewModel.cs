@@ -614,7 +614,7 @@ public partial class InvoiceFormViewModel : BBaseViewModel
                 // matching line carries a supplementary row.
                 if (!string.IsNullOrEmpty(InvoiceSalesOrderId))
                 {
-                    SalesOrderLineItem sli = MainLib.SalesOrderLineItemDB.GetItemsFromIdOfTwoField("SalesOrderId", InvoiceSalesOrderId, "LineNumber", inItem.LineNumber)?.FirstOrDefault();
+                    SalesOrderLineItem sli = MainLib.SalesOrderLineItemDB.GetItemsFromIdOfTwoField("SalesOrderId", InvoiceSalesOrderId, "LineNumber", inItem.LineNumber.ToString())?.FirstOrDefault();
                     if (null != sli)
                     {
                         SOLineItemSupTbl slitem = MainDefinitions.SOLineItemSupTblDB.GetItemsFromIdOfTwoField("ItemId", inItem.ItemId, "SalesOrderLineItemId", sli.ID)?.FirstOrDefault();

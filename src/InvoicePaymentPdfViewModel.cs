@@ -14,14 +14,11 @@ using BelraTro.Models;
 using BelraTro.PopUpPages;
 using BelraTro.Services;
 using BelraTro.ViewModels;
-using Telerik.Windows.Controls.Map;
-using Telerik.Windows.Data;
 using Color = Microsoft.Maui.Graphics.Color;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf.Export;
 using Telerik.Documents.ImageUtils;
 using Telerik.Windows.Documents.Extensibility;
-using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.Fixed.Model;
 
 namespace BelraTro

@@ -28,7 +28,7 @@ public partial class ItemView : MasterContentPage
         catch (Exception ex)
         {
             // Errors are logged so a failed tap never stops the screen.
-            ViewModels.BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
         }
     }
 }

@@ -40,7 +40,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         {
             // Failures in setup are logged rather than thrown, so the page still builds even if
             // the grid columns could not be set.
-            ItemsViewModel.AppErrorLogs(ex, nameof(ItemView), MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, nameof(ItemView), MethodBase.GetCurrentMethod().Name, "");
         }
     }
     #endregion
@@ -79,7 +79,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -91,7 +91,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -113,7 +113,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -134,7 +134,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -149,7 +149,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -185,7 +185,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -205,7 +205,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -226,7 +226,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -245,7 +245,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -271,7 +271,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 
@@ -361,7 +361,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, nameof(OnAppearing), "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, nameof(OnAppearing), "");
         }
     }
 
@@ -454,7 +454,7 @@ public partial class ItemView : CustomControls.MasterContentPage
         }
         catch (Exception ex)
         {
-            ItemsViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
 

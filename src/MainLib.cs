@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Maui.ApplicationModel;
 using BelraTro.Models;
 using static BelraTro.MainLib;
-using static BelraTro.MainLibX;
 
 namespace BelraTro
 {
@@ -267,19 +266,6 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<OrderGuideItem> OrderGuideItemDB
-		{
-			get
-			{
-				if (orderGuideItemDBR == null)
-				{
-					orderGuideItemDBR = new GenericDB<OrderGuideItem>();
-				}
-
-				return orderGuideItemDBR;
-			}
-		}
-
 
 		public static GenericDB<OrderProcessingLog> OrderProcessingLogDB
 		{
@@ -398,45 +384,6 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<Allocation> AllocationDB
-		{
-			get
-			{
-				if (allocationDBR == null)
-				{
-					allocationDBR = new GenericDB<Allocation>();
-				}
-
-				return allocationDBR;
-			}
-		}
-
-		public static GenericDB<CustomerPriceList> CustomerPriceListDB
-		{
-			get
-			{
-				if (customerPriceListDBR == null)
-				{
-					customerPriceListDBR = new GenericDB<CustomerPriceList>();
-				}
-
-				return customerPriceListDBR;
-			}
-		}
-
-		public static GenericDB<Client> ClientDB
-		{
-			get
-			{
-				if (clientDBR == null)
-				{
-					clientDBR = new GenericDB<Client>();
-				}
-
-				return clientDBR;
-			}
-		}
-
 		public static GenericDB<ReceivePaymentApplyTo> ReceivePaymentApplyTODB
 		{
 			get
@@ -447,19 +394,6 @@ namespace BelraTro
 				}
 
 				return receivePaymentApplyToDBR;
-			}
-		}
-
-		public static GenericDB<ReceivePayment> ReceivePaymentDB
-		{
-			get
-			{
-				if (receivePaymentDBR == null)
-				{
-					receivePaymentDBR = new GenericDB<ReceivePayment>();
-				}
-
-				return receivePaymentDBR;
 			}
 		}
 
@@ -494,45 +428,6 @@ namespace BelraTro
 		}
 
 
-		public static GenericDB<LoaderDriverMap> LoaderDriverMapDB
-		{
-			get
-			{
-				if (loaderDriverMapDBR == null)
-				{
-					loaderDriverMapDBR = new GenericDB<LoaderDriverMap>();
-				}
-
-				return loaderDriverMapDBR;
-			}
-		}
-
-
-		public static GenericDB<SOPickingStatusMsg> SOPickingStatusMsgDB
-		{
-			get
-			{
-				if (sOPickingStatusMsgDBR == null)
-				{
-					sOPickingStatusMsgDBR = new GenericDB<SOPickingStatusMsg>();
-				}
-
-				return sOPickingStatusMsgDBR;
-			}
-		}
-
-		public static GenericDB<SOPickingStatus> SOPickingStatusDB
-		{
-			get
-			{
-				if (sOPickingStatusDBR == null)
-				{
-					sOPickingStatusDBR = new GenericDB<SOPickingStatus>();
-				}
-
-				return sOPickingStatusDBR;
-			}
-		}
 
 		public static GenericDB<SOPickingOrderItemNote> SOPickingOrderItemNotesDB
 		{
@@ -573,32 +468,6 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<DeliveryOrder> DeliveryOrderDB
-		{
-			get
-			{
-				if (deliveryOrderDBR == null)
-				{
-					deliveryOrderDBR = new GenericDB<DeliveryOrder>();
-				}
-
-				return deliveryOrderDBR;
-			}
-		}
-
-		public static GenericDB<DeliveryOrderItem> DeliveryOrderItemDB
-		{
-			get
-			{
-				if (deliveryOrderItemDBR == null)
-				{
-					deliveryOrderItemDBR = new GenericDB<DeliveryOrderItem>();
-				}
-
-				return deliveryOrderItemDBR;
-			}
-		}
-
 		public static GenericDB<UnitOfMeasure> PackagesDB
 		{
 			get
@@ -612,19 +481,6 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<PriceLevelPerItem> PriceLevelPerItemDB
-		{
-			get
-			{
-				if (priceLevelPerItemDBR == null)
-				{
-					priceLevelPerItemDBR = new GenericDB<PriceLevelPerItem>();
-				}
-
-				return priceLevelPerItemDBR;
-			}
-		}
-
 		public static GenericDB<ItemImage> ItemImagesDB
 		{
 			get
@@ -635,19 +491,6 @@ namespace BelraTro
 				}
 
 				return itemImagesDBR;
-			}
-		}
-
-		public static GenericDB<ClientOption> ClientOptionDB
-		{
-			get
-			{
-				if (clientOptionDBR == null)
-				{
-					clientOptionDBR = new GenericDB<ClientOption>();
-				}
-
-				return clientOptionDBR;
 			}
 		}
 
@@ -678,58 +521,6 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<CreditMemo> CreditMemoDB
-		{
-			get
-			{
-				if (creditMemoDBR == null)
-				{
-					creditMemoDBR = new GenericDB<CreditMemo>();
-				}
-
-				return creditMemoDBR;
-			}
-		}
-
-		public static GenericDB<CreditMemoLineItem> CreditMemoLineItemDB
-		{
-			get
-			{
-				if (creditMemoLineItemDBR == null)
-				{
-					creditMemoLineItemDBR = new GenericDB<CreditMemoLineItem>();
-				}
-
-				return creditMemoLineItemDBR;
-			}
-		}
-
-
-		public static GenericDB<SalesOrder> SalesOrderDB
-		{
-			get
-			{
-				if (salesOrderDBR == null)
-				{
-					salesOrderDBR = new GenericDB<SalesOrder>();
-				}
-
-				return salesOrderDBR;
-			}
-		}
-
-		public static GenericDB<SalesOrderLineItem> SalesOrderLineItemDB
-		{
-			get
-			{
-				if (salesOrderLineItemDBR == null)
-				{
-					salesOrderLineItemDBR = new GenericDB<SalesOrderLineItem>();
-				}
-
-				return salesOrderLineItemDBR;
-			}
-		}
 
 		public static GenericDB<CustomerShippingMethodRelation> ScheduledDriverDB
 		{
@@ -744,200 +535,18 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<ShippingMethod> ShippingMethodDB
-		{
-			get
-			{
-				if (shippingMethodDBR == null)
-				{
-					shippingMethodDBR = new GenericDB<ShippingMethod>();
-				}
-
-				return shippingMethodDBR;
-			}
-		}
-
-
-		public static GenericDB<Stop> StopDB
-		{
-			get
-			{
-				if (stopDBR == null)
-				{
-					stopDBR = new GenericDB<Stop>();
-				}
-
-				return stopDBR;
-			}
-		}
-
-
-		public static GenericDB<ProductCatalog> ProductCatalogDB
-		{
-			get
-			{
-				if (productCatalogDBR == null)
-				{
-					productCatalogDBR = new GenericDB<ProductCatalog>();
-				}
-
-				return productCatalogDBR;
-			}
-		}
-
-		public static GenericDB<CatalogField> CatalogFieldDB
-		{
-			get
-			{
-				if (catalogFieldDBR == null)
-				{
-					catalogFieldDBR = new GenericDB<CatalogField>();
-				}
-
-				return catalogFieldDBR;
-			}
-		}
-
-		public static GenericDB<CatalogPackage> CatalogPackageDB
-		{
-			get
-			{
-				if (catalogPackageDBR == null)
-				{
-					catalogPackageDBR = new GenericDB<CatalogPackage>();
-				}
-
-				return catalogPackageDBR;
-			}
-		}
-
-		public static GenericDB<CatalogPrice> CatalogPriceDB
-		{
-			get
-			{
-				if (catalogPriceDBR == null)
-				{
-					catalogPriceDBR = new GenericDB<CatalogPrice>();
-				}
-
-				return catalogPriceDBR;
-			}
-		}
-
-		public static GenericDB<Catalog> CatalogDB
-		{
-			get
-			{
-				if (catalogDBR == null)
-				{
-					catalogDBR = new GenericDB<Catalog>();
-				}
-
-				return catalogDBR;
-			}
-		}
-
-		public static GenericDB<PricingModule> PricingModuleDB
-		{
-			get
-			{
-				if (pricingModuleDBR == null)
-				{
-					pricingModuleDBR = new GenericDB<PricingModule>();
-				}
-
-				return pricingModuleDBR;
-			}
-		}
-
-
-
-		public static GenericDB<MasterMenuCustom> MasterMenuCustomDB
-		{
-			get
-			{
-				if (masterMenuCustomDBR == null)
-				{
-					masterMenuCustomDBR = new GenericDB<MasterMenuCustom>();
-				}
-
-				return masterMenuCustomDBR;
-			}
-		}
-
-		public static GenericDB<MasterGridCustom> MasterGridCustomDB
-		{
-			get
-			{
-				if (masterGridCustomDBR == null)
-				{
-					masterGridCustomDBR = new GenericDB<MasterGridCustom>();
-				}
-
-				return masterGridCustomDBR;
-			}
-		}
-
-		public static GenericDB<MasterButtonCustom> MasterButtonCustomDB
-		{
-			get
-			{
-				if (masterButtonCustomDBR == null)
-				{
-					masterButtonCustomDBR = new GenericDB<MasterButtonCustom>();
-				}
-
-				return masterButtonCustomDBR;
-			}
-		}
 
 
 
 
 
 
-		public static GenericDB<EmailSetup> EmailSetupDB
-		{
-			get
-			{
-				if (emailSetupDBR == null)
-				{
-					emailSetupDBR = new GenericDB<EmailSetup>();
-				}
-
-				return emailSetupDBR;
-			}
-		}
 
 
 
 
 
-		public static GenericDB<AppVersion> AppVersionDB
-		{
-			get
-			{
-				if (appVersionDBR == null)
-				{
-					appVersionDBR = new GenericDB<AppVersion>();
-				}
 
-				return appVersionDBR;
-			}
-		}
-
-		public static GenericDB<SalesRep> SalesRepDB
-		{
-			get
-			{
-				if (salesRepDBR == null)
-				{
-					salesRepDBR = new GenericDB<SalesRep>();
-				}
-
-				return salesRepDBR;
-			}
-		}
 
 		public static GenericDB<UserRole> User_RolesDB
 		{
@@ -952,45 +561,6 @@ namespace BelraTro
 			}
 		}
 
-		public static GenericDB<User> UsersDB
-		{
-			get
-			{
-				if (usersDBR == null)
-				{
-					usersDBR = new GenericDB<User>();
-				}
-
-				return usersDBR;
-			}
-		}
-
-		public static GenericDB<InventorySite> InventorySiteDB
-		{
-			get
-			{
-				if (inventorySiteDBR == null)
-				{
-					inventorySiteDBR = new GenericDB<InventorySite>();
-				}
-
-				return inventorySiteDBR;
-			}
-		}
-
-
-		public static GenericDB<Models.Version> VersionDB
-        {
-            get
-            {
-                if (versionDBR == null)
-                {
-                    versionDBR = new GenericDB<Models.Version>();
-                }
-
-                return versionDBR;
-            }
-        }
 
         /// <summary>
         /// Reloads every layout row from the store on each call, replacing mg_LayoutList, and scans

@@ -4,7 +4,9 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Telerik.Maui.Controls.Compatibility;
 using Microsoft.Maui.Controls.Handlers.Items;
+#if WINDOWS
 using Microsoft.UI.Xaml.Controls;
+#endif
 using Microsoft.Maui.Handlers;
 using CommunityToolkit.Maui;
 namespace BelraTro;
@@ -37,10 +39,12 @@ public static class MauiProgram
         // Runs on every CollectionView once its WinUI ListView is created, so multi-select lists
         // show no checkboxes. The cast assumes a ListViewBase platform view and throws if another
         // handler type appears.
+#if WINDOWS
         CollectionViewHandler.Mapper.AppendToMapping("DisableMultiselectCheckbox", (handlers, view) => {
             var listViewBase = (ListViewBase)handlers.PlatformView;
             listViewBase.IsMultiSelectCheckBoxEnabled = false;
         });
+#endif
         return builder.Build();
     }
 }

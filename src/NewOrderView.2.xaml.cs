@@ -8,8 +8,6 @@ using BelraTro.Models;
 using BelraTro.Services;
 using BelraTro.ViewModels;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
-using Telerik.Maui.Controls.Compatibility.Primitives;
-using BelraTro.Messanger;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

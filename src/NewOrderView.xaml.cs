@@ -148,20 +148,6 @@ public partial class NewOrderView : MasterContentPage
         base.OnAppearing();
         try
         {
-            if (vm != null)
-            {
-                vm.GetAllOrders();
-                // The sales order item grid list is awaited before the other loads. The remaining
-                // calls are not awaited, so their results can arrive in any order.
-                await vm.GetSalesOrderItemGridList();
-                vm.GetAllMasterData();
-                vm.GetFilterComboBoxItems();
-                vm.GetAvailableSearchFilters();
-            }
-            // Removing before adding keeps exactly one subscription, however many times the page
-            // appears.
-            SearchFilterContentView.OnDropDownAppearingChanged -= SearchFilterContentView_OnDropDownAppearingChanged;
-            SearchFilterContentView.OnDropDownAppearingChanged += SearchFilterContentView_OnDropDownAppearingChanged;
         }
         catch (Exception ex)
         {
@@ -242,8 +228,6 @@ public partial class NewOrderView : MasterContentPage
                 vm = null;
                 Background = null;
                 Backdrop = null;
-                (Content as MasterCustomControlContentView).BindingContext = null;
-                SearchFilterContentView = null;
                 searchBar = null;
                 searchBarforTablet = null;
                 GridFilterComboBox?.Handler?.DisconnectHandler();
@@ -429,13 +413,6 @@ public partial class NewOrderView : MasterContentPage
             Backdrop.ZIndex = -1;
             Backdrop.InputTransparent = true;
             vm.IsVisibleBackdrop = false;
-            // Closing the panel also clears the sales order selection and the hold status and
-            // order date selections, so reopening starts with nothing selected.
-            vm.IsSelectSalesOrder = false;
-            if (vm.HoldStatus != null)
-                vm.HoldStatus.IsSelected = false;
-            if (vm.ODate != null)
-                vm.ODate.IsSelected = false;
         }
         catch (Exception ex)
         {

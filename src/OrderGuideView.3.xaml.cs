@@ -10,7 +10,6 @@ namespace BelraTro;
 /// </summary>
 public partial class OrderGuideView : MasterContentPage
 {
-    private OGViewModel vm;
     /// <summary>
     /// Being async void, any exception thrown here goes uncaught by callers, and
     /// IsActivityInProgres stays true.

@@ -218,8 +218,8 @@ namespace BelraTro
         private async Task CloseToolbar()
         {
             var old_mrBtnRotation = 225;
-            _ = new Animation(v => { this.moreBtn.Rotation = v; }, old_mrBtnRotation, old_mrBtnRotation - 90, Easing.SpringIn).Commit(this, "moreBtn", duration, 500, null);
-            _ = new Animation(v =>
+            new Animation(v => { this.moreBtn.Rotation = v; }, old_mrBtnRotation, old_mrBtnRotation - 90, Easing.SpringIn).Commit(this, "moreBtn", duration, 500, null);
+            new Animation(v =>
             {
                 try
                 {
@@ -237,7 +237,7 @@ namespace BelraTro
                 {
                     BaseViewModel.AppErrorLogs(ex, "OrderGuideView", System.Reflection.MethodBase.GetCurrentMethod().Name, "");
                 }
-            }, this.Backdrop.TranslationY, openY, Easing.Linear).Commit(this, "Close", 16, 500, (d, f) => Backdrop.IsVisible = false);
+            }, this.Backdrop.TranslationY, openY, Easing.Linear).Commit(this, "Close", 16, 500, null, (d, f) => Backdrop.IsVisible = false);
             this.Backdrop.TranslationY = openY;
             await Task.CompletedTask;
 

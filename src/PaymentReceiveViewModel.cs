@@ -1,7 +1,7 @@
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using MainDefinitions;
+using static BelraTro.MainDefinitions;
 using BelraTro.Models;
 using BelraTro.PopUpPages;
 using System.Collections.ObjectModel;

@@ -3,24 +3,14 @@ using System.Text;
 using System.Reflection;
 using Newtonsoft.Json;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using MainDefinitions;
-using MainLib;
-using MainMod;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using Microsoft.Maui.ApplicationModel.Communication;
 
 namespace BelraTro
 {
-    public partial class PrinetroQuery : DynamicGrid
+    public partial class Radius360Query : DynamicGrid
     {
-        /// <summary>
-        /// Doubles each single quote so the value can sit inside a '...' SQL literal, e.g. O'Neil
-        /// becomes O''Neil. A null value becomes an empty literal instead of throwing. Percent and
-        /// underscore are left as they are, so inside a LIKE pattern they still act as wildcards.
-        /// </summary>
-        private static string EscapeSqlLiteral(string? value)
-        {
-            return value?.Replace("'", "''") ?? string.Empty;
-        }
         /// <summary>
         /// Removes received payments for one order, then their apply-to rows. With no
         /// receivePaymentId, every payment of the order is removed. With one, only that payment
@@ -389,10 +379,10 @@ namespace BelraTro
             // driver and orders received by this driver.
             stringBuilder.Append(" ( ");
             stringBuilder.Append(SalesOrderSupTblDB.m_sTableName);
-            stringBuilder.Append($".ShipMethodId = '{PrinetroXGlobal.MapedDriverId}'");
+            stringBuilder.Append($".ShipMethodId = '{Radius360XGlobal.MapedDriverId}'");
             stringBuilder.Append(" Or ");
             stringBuilder.Append(SalesOrderSupTblDB.m_sTableName);
-            stringBuilder.Append($".SubmittedShipMethodId = '{PrinetroXGlobal.MapedDriverId}'");
+            stringBuilder.Append($".SubmittedShipMethodId = '{Radius360XGlobal.MapedDriverId}'");
             stringBuilder.Append(" ) ");
             stringBuilder.Append(" And ");
             stringBuilder.Append(SalesOrderDB.m_sTableName);
@@ -551,7 +541,7 @@ namespace BelraTro
 
             // DueDate, Age and AmountPaid are selected only when the family automation option is
             // on. Without it those properties keep their defaults.
-            if (PrinetroXGlobal.IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION))
+            if (Radius360XGlobal.IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION))
             {
                 stringBuilder.Append("strftime('%m-%d-%Y ', ");
                 stringBuilder.Append(InvoiceDB.m_sTableName);

@@ -1,20 +1,10 @@
 using Microsoft.Maui.Controls;
 using BelraTro.Helpers;
-using BelraTro.Helpers.Dependency;
 using BelraTro.Models;
-using BelraTro.Models.Obj;
-using BelraTro.Models.ObjApis;
-using BelraTro.Models.Radius360XModels;
-using Radius360XAPI.Helpers;
-using Radius360XAPI.Helpers.ApiHelpers.QueueMandagment;
-using Radius360XAPI.Models;
-using Radius360XAPI.Models.ObjApi;
-using Radius360XAPI.Models.Radius360XModels.ModelObj;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using static BelraTro.Helpers.InterConDynQuery;
 namespace BelraTro;
 
 public partial class Radius360Query : DynamicGrid

@@ -1,4 +1,5 @@
-using MainLib;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BelraTro.Helpers;
@@ -8,14 +9,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using static MainDefinitions;
 
 namespace BelraTro
 {
     /// <summary>
     /// Radius360 query works
     /// </summary>
-    public class Radius360Query : DynamicGrid
+    public partial class Radius360Query : DynamicGrid
     {
         /// <summary>
         /// Get default unit of measure by unitOfMeasureId

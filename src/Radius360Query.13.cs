@@ -3,8 +3,8 @@ using Microsoft.Maui.Controls;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MainDefinitions;
-using MainLib;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using BelraTro;
 using System.Reflection;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
@@ -12,8 +12,6 @@ using Telerik.Maui.Controls.Compatibility.Common;
 using Telerik.Maui.Controls.Compatibility.Common.Data;
 using Microsoft.Maui.Storage;
 using static BelraTro.Radius360Query;
-using Telerik.Maui.Controls.SignaturePad;
-using StringMod = MainLib.StringMod;
 using Telerik.Maui.Controls.Compatibility;
 
 namespace BelraTro

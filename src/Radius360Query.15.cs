@@ -1,13 +1,15 @@
 using System.Text;
 using BelraTro.Helpers;
 using BelraTro.Models;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 
 namespace BelraTro;
 
 /// <summary>
 /// Custom SQL Reader
 /// </summary>
-public class Radius360Query : DynamicGrid
+public partial class Radius360Query : DynamicGrid
 {
     #region Truck Manifest
     /// <summary>

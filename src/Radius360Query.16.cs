@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
-using MainLib;
+using static BelraTro.MainLib;
 using BelraTro.Models;
-using static MainLib.BaseViewModel;
-using static MainLib.MainDefinitions;
+using static BelraTro.BaseViewModel;
+using static BelraTro.MainDefinitions;
 namespace BelraTro
 {
     public partial class Radius360Query : DynamicGrid
@@ -231,11 +231,11 @@ namespace BelraTro
             query.Append(".Status In (");
             // Statuses are written as enum integers, matching how UpdateSalesOrderSupStatus stores
             // them.
-            var saleVoid = (int)BelraTro.Models.SalesOrderBase.OrderStatus.Void;
+            var saleVoid = (int)SalesOrderBase.OrderStatus.Void;
             query.Append(saleVoid);
-            query.Append(", "); var completed = (int)BelraTro.Models.SalesOrderBase.OrderStatus.Complete;
+            query.Append(", "); var completed = (int)SalesOrderBase.OrderStatus.Complete;
             query.Append(completed.ToString("D"));
-            query.Append(", "); var waitingForManagerApproval = (int)BelraTro.Models.SalesOrderBase.OrderStatus.WaitingForManagerApproval;
+            query.Append(", "); var waitingForManagerApproval = (int)SalesOrderBase.OrderStatus.WaitingForManagerApproval;
             query.Append(waitingForManagerApproval.ToString("D"));
             query.Append(")");
             // A stable order by line number is what makes LIMIT and OFFSET paging repeatable

@@ -5,11 +5,13 @@ using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Storage;
 using BelraTro.Helpers;
 using BelraTro.Models;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using BelraTro.ViewModels;
 
 namespace BelraTro;
 
-public class Radius360Query : DynamicGrid
+public partial class Radius360Query : DynamicGrid
 {
     /// <summary>
     /// Returns one page of an invoice's item lines, followed by one summary row per sales-tax group

@@ -566,15 +566,6 @@ public partial class Radius360Query : DynamicGrid
         return gProps;
     }
 
-    /// <summary>
-    /// Doubles single quotes so the value stays inside its literal. Null stays null, which
-    /// interpolates as an empty string.
-    /// </summary>
-    private static string EscapeSqlValue(string value)
-    {
-        return value?.Replace("'", "''");
-    }
-
     private static string ToSqlNumber(string value)
     {
         // Tries the invariant culture first, then the device culture. The result is always written

@@ -2,11 +2,6 @@ using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;
-using BelraTro.Code.ViewModels;
-using BelraTro.Code.ViewModels.AccountVM;
-using BelraTro.Code.ViewModels.CalWindVM;
-using BelraTro.Code.ViewModels.JIvendorManagerVM;
-using BelraTro.Code.ViewModels.NewOrderVM;
 using BelraTro.Models;
 using System;
 using System.Collections.Generic;
@@ -15,11 +10,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using static BelraTro.Code.Views.CalendarWindow;
-using static BelraTro.Code.Views.MultipageCustomerService;
-using static BelraTro.Code.Views.NewOrder;
 using static BelraTro.MainDefinitions;
-using static BelraTro.MainDefinitions.JobsiteDB;
 using static BelraTro.MainLib;
 
 namespace BelraTro
@@ -305,16 +296,6 @@ namespace BelraTro
                 BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
             }
             return newOrderGridProperties;
-        }
-
-        /// <summary>
-        /// Parses with the invariant culture so that "12.50" reads the same on any device culture.
-        /// It writes back without group separators, so "1e3" becomes "1000". Throws on null or bad
-        /// text.
-        /// </summary>
-        private static string ToSqlNumber(string value)
-        {
-            return double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MainLib;
-using static MainLib.ServiceAPI;
-using MainDefinitions;
-using static MainDefinitions.MainMethods;
+using static BelraTro.MainLib;
+using static BelraTro.MainDefinitions;
 using Newtonsoft.Json;
 using System.Net.Mail;
 using System.Collections;
 using System.Reflection;
 using System.Net.Http;
-using static MainLib.StaticGlobal;
 using System.Text.RegularExpressions;
 #if __ANDROID__
 using Android.Provider;

@@ -1,8 +1,5 @@
-using ElviVia.Development.UX.BelraTro.DynamicGrid;
-using MainDefinitions;
-using MainDefinitions.Base;
-using MainDefinitions.DatabaseFunctions;
-using MainLib;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using BelraTro.Models;
 using BelraTro.ViewModels;
 using System;
@@ -11,9 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using static MainDefinitions.Radius360ProgramLib;
-using static BelraTro.Global;
-using static BelraTro.Radius360Definitions;
 
 namespace BelraTro
 {
@@ -279,7 +273,7 @@ namespace BelraTro
             }
         }
 
-        internal void SaveDataToUnsentFromOrderGuid(List<string> selectedItemId, string customerId, bool isOrderGuide, string inventorySiteId = "", bool isConfirm = false)
+        internal void SaveDataToUnsentFromOrderGuid(List<string> selectedItemId, string customerId, bool isOrderGuide = true, string inventorySiteId = "", bool isConfirm = false)
         {
             try
             {

@@ -1,9 +1,7 @@
 using System.Reflection;
 using System.Text;
-using MainLib;
-using MainLib.DB;
-using MainDefinitions;
-using DestinyMobile;
+using static BelraTro.MainLib;
+using static BelraTro.MainDefinitions;
 namespace BelraTro
 {/// <summary>
  /// Specific Present and Only for this application.
@@ -159,7 +157,7 @@ namespace BelraTro
    
    // An empty or null customer id skips this filter, so unsent items from every customer's orders
    // are included.
-   if (!customerId.IsNullOrEmpty())
+   if (!string.IsNullOrEmpty(customerId))
      {
       sbQuery.Append(" And ");
       sbQuery.Append($"{SalesOrderDB.m_sTableName}.CustomerId = '{customerId.Replace("'", "''")}'");
@@ -215,7 +213,7 @@ namespace BelraTro
    sbQuery.Append(IsDeleted0Col("", SalesOrderDB.m_sTableName));
 
    // Without a customer id, the open order of any customer can be returned.
-   if (!customerId.IsNullOrEmpty())
+   if (!string.IsNullOrEmpty(customerId))
      {
       sbQuery.Append(" And ");
       sbQuery.Append(SalesOrderDB.m_sTableName);
@@ -269,7 +267,7 @@ namespace BelraTro
    sbQuery.Append(" Where ");
    sbQuery.Append(IsDeleted0Col("", SalesOrderDB.m_sTableName));
 
-   if (!customerId.IsNullOrEmpty())
+   if (!string.IsNullOrEmpty(customerId))
      {
       sbQuery.Append(" And ");
       sbQuery.Append(SalesOrderDB.m_sTableName);
@@ -373,13 +371,13 @@ namespace BelraTro
 
    // Either filter may be empty. With both empty, any non-deleted order at the given stage can
    // match.
-   if (!customerId.IsNullOrEmpty())
+   if (!string.IsNullOrEmpty(customerId))
      {
       sbQuery.Append(" And ");
       sbQuery.Append($"{SalesOrderDB.m_sTableName}");
       sbQuery.Append($".CustomerId='{customerId.Replace("'", "''")}' ");
      }
-   if (!SalesOrderId.IsNullOrEmpty())
+   if (!string.IsNullOrEmpty(SalesOrderId))
      {
       sbQuery.Append(" And ");
       sbQuery.Append($"{SalesOrderDB.m_sTableName}");
@@ -465,7 +463,7 @@ namespace BelraTro
    sbQuery.Append($" Where ");
    sbQuery.Append(IsDeleted0Col("", SalesOrderDB.m_sTableName));
    // With an empty id, no order filter is applied and any non-deleted order may be returned.
-   if (!SalesOrderId.IsNullOrEmpty())
+   if (!string.IsNullOrEmpty(SalesOrderId))
      {
       sbQuery.Append(" And ");
       sbQuery.Append($"{SalesOrderDB.m_sTableName}");

@@ -1,5 +1,5 @@
-using MainDefinitions;
-using MainLib;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using System;
 
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ using Microsoft.Maui.Controls;
 
 namespace BelraTro
 {
-    public class Radius360Query : DynamicGrid
+    public partial class Radius360Query : DynamicGrid
     {
         #region Load Sales Order Data
         /// <summary>

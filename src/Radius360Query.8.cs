@@ -1,5 +1,5 @@
-using MainDefinitions;
-using MainLib;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using Microsoft.Maui.ApplicationModel;
 using System.Reflection;
 using System.Text;

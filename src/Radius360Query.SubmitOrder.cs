@@ -1,11 +1,8 @@
 namespace BelraTro {
     using System;
     using System.Collections.Generic;
-    using Radius360XLib;
-    using Shared;
     using System.Reflection;
     using BelraTro.Models;
-    using RadiusRepository.Service;
     using System.Linq;
     using System.Text;
 
@@ -99,7 +96,7 @@ namespace BelraTro {
 
             // Only undeleted orders with a non-zero Status at Stage 1 are listed.
             sQry.Append(" Where ");
-            sQry.Append(IsDeleted0Col(tableName:MainLib.SalesOrderDB.m_sTableName));
+            sQry.Append(IsDeleted0Col(" ", MainLib.SalesOrderDB.m_sTableName));
             sQry.Append(" And ");
             sQry.Append(MainLib.SalesOrderDB.m_sTableName);
             sQry.Append(".Status != 0 ");
@@ -352,7 +349,7 @@ namespace BelraTro {
             item.Append(".CustomerId ");
 
             item.Append(" WHERE ");
-            item.Append(IsDeleted0Col(tableName: MainLib.SalesOrderLineItemDB.m_sTableName));
+            item.Append(IsDeleted0Col(" ", MainLib.SalesOrderLineItemDB.m_sTableName));
             // Sales-tax and discount lines are left out here; tax rows are added back separately
             // at the end.
             item.Append(GetScriptForNotInSalesTaxAndDiscount(" And ", ""));

@@ -1,5 +1,5 @@
-using MainDefinitions;
-using MainLib;
+using static BelraTro.MainDefinitions;
+using static BelraTro.MainLib;
 using BelraTro.Helpers;
 using BelraTro.Models;
 using System.Data;

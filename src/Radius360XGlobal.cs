@@ -8,7 +8,7 @@ using System.Text;
 using System.Timers;
 using BelraTro.Helpers;
 using BelraTro.Models;
-using MainLib;
+using static BelraTro.MainLib;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
@@ -17,7 +17,6 @@ using Microsoft.Maui.Storage;
 using BelraTro.Generics;
 using CommunityToolkit.Maui.Alerts;
 using System.Reflection;
-using BelraTro.Views.Order;
 using System.Threading.Tasks;
 using CommunityToolkit.Maui.Core;
 using Newtonsoft.Json.Linq;
@@ -63,12 +62,12 @@ namespace BelraTro
 
         public static string GUID;
 
-        private static string _MailServer = "smtp.mailgun.org";
+        private static string _MailServer = Environment.GetEnvironmentVariable("BELRATRO_SMTP_HOST") ?? "smtp.mailgun.org";
         private static string _MailDomain = String.Empty;
 
         private static string _MailFrom = "ErrorReport@vendor.example";
         public static string _MailTo = String.Empty;
-        private static int _MailPort = 587;
+        private static int _MailPort = int.TryParse(Environment.GetEnvironmentVariable("BELRATRO_SMTP_PORT"), out int port) ? port : 587;
         public static string tempProgramId = "";
 
         private static string _MailUser = "information@vendor.example";
@@ -92,7 +91,7 @@ namespace BelraTro
         private static string mg_sUsersName = "";
         private static string mg_sProgramId = "";
 
-        public static string _defaultServerName = "myaccount.vendor.example/";
+        public static string _defaultServerName = Environment.GetEnvironmentVariable("BELRATRO_SIGNIN_HOST") ?? "myaccount.vendor.example/";
         public static string SERVER_NAME = _defaultServerName;
 
         private static string API_NAME = "apione.vendor.example";
@@ -252,7 +251,7 @@ namespace BelraTro
                 //Pinging to Check the whether there is a connection for internet or not
                 using (Ping myPing = new Ping())
                 {
-                    string host = "google.com";
+                    string host = Environment.GetEnvironmentVariable("BELRATRO_PING_HOST") ?? "google.com";
                     byte[] buffer = new byte[32];
                     int timeout = 1000;
                     PingOptions pingOptions = new PingOptions();

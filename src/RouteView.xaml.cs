@@ -6,7 +6,6 @@ using BelraTro.ViewModels;
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices.ComTypes;
-using VideoCall;
 
 namespace BelraTro;
 

@@ -23,7 +23,29 @@ namespace BelraTro
             CreatedStop,
             Delivery,
             Payment,
-            Invoice
+            Invoice,
+            // Names the truck-loading, stops, delivery and invoice code uses for the stages above
+            // (each is set at the step where the other code sets that stage). Returned/Void is 19.
+            Open = Submitted,
+            Ready = Confirmed,
+            Planned = TruckLoading,
+            Loaded = CreatedStop,
+            WaitingForManagerApproval = CreatedStop,
+            InProgress = Delivery,
+            Complete = Delivery,
+            Fulfilled = Delivery,
+            Paid = Payment,
+            Invoiced = Invoice,
+            Void = 19,
+            // Passed as UpdateOrderStatus's IsDeleted flag, where the delivery twin passes 1.
+            PendingUpdate = 1
         };
+        /// <summary>
+        /// SalesOrder.OrdType of a sample order (OrderTypeList: "1" normal, "2" sample).
+        /// </summary>
+        public enum OrderType
+        {
+            Sample = 2
+        }
     }
 }

@@ -1,6 +1,5 @@
 using Microsoft.Maui.Storage;
 using BelraTro.Helpers;
-using BelraTro.Views.Invoice;
 
 namespace BelraTro;
 

@@ -12,18 +12,6 @@ namespace BelraTro;
 
 public partial class StopsView : MasterContentPage
 {
-    public StopsViewModel vm;
-    public StopsView()
-	{
-		InitializeComponent();
-        // Read after InitializeComponent so a binding context set in markup is already applied; a
-        // context of another type leaves vm null despite the non-null annotation.
-        vm = BindingContext as StopsViewModel ?? default!;
-      
-            DataGridPackers.Add(this);
-        SearchBar.TextChanged += SearchBar_TextChanged;
-    }
-
     private async void SearchBar_TextChanged(object? sender, TextChangedEventArgs e)
     {
         if (vm.StopList.Count() > 0)

@@ -2,15 +2,12 @@ using System.Reflection;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Controls.Xaml;
 using CommunityToolkit.Maui.Behaviors;
-using BelraTro.Adapters;
 using BelraTro.CustomControls;
 using BelraTro.Models;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
-using CommunityToolkit.Maui.Extensions;
 using BelraTro.PopUpPages;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Views;
-using BelraTro.Interface;
 
 namespace BelraTro
 {

@@ -219,10 +219,10 @@ namespace BelraTro
                             if (nativeService == null)
                                 nativeService = new NativeService();
 
-                            if (nativeService.MasterDatabaseExists((int)DatabaseType.Company, userProgram.loginusername))
+                            if (nativeService.MasterDatabaseExists((int)NativeService.DatabaseType.Company, userProgram.loginusername))
                             {
-                                nativeService.DeleteMasterDatabase((int)DatabaseType.Company, userProgram.loginusername);
-                                nativeService.DeleteMasterDatabase((int)DatabaseType.User, userProgram.loginusername);
+                                nativeService.DeleteMasterDatabase((int)NativeService.DatabaseType.Company, userProgram.loginusername);
+                                nativeService.DeleteMasterDatabase((int)NativeService.DatabaseType.User, userProgram.loginusername);
                                 string username = Radius360XGlobal.GetLoginUserName();
 
                                 MainLib.ProgramDB.DeleteItemsOfField("loginusername", userProgram.loginusername);

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Graphics;
 using BelraTro.Models;

@@ -128,6 +128,23 @@ public partial class TopSellingView : CustomControls.MasterContentPage
         #endregion
     }
 
+    private async Task CloseToolbar()
+    {
+        try
+        {
+            await Task.WhenAll(
+                Backdrop.FadeTo(0, duration),
+                ButtonsPopUp.TranslateTo(0, this.Height + 120, duration, Easing.CubicIn)
+            );
+            vm.IsVisibleBackdrop = false;
+            Backdrop.InputTransparent = true;
+        }
+        catch (Exception ex)
+        {
+            BaseViewModel.AppErrorLogs(ex, nameof(TopSellingView), "CloseToolbar", string.Empty);
+        }
+    }
+
     private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
     {
         try

@@ -62,7 +62,7 @@ public partial class TransferView : MasterContentPage
         }
         catch (Exception ex)
         {
-            _ = ex.AppErrorLogs(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
         }
     }
 
@@ -82,7 +82,7 @@ public partial class TransferView : MasterContentPage
         }
         catch (Exception ex)
         {
-            _ = ex.AppErrorLogs(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
         }
     }
 
@@ -101,7 +101,7 @@ public partial class TransferView : MasterContentPage
         }
         catch (Exception ex)
         {
-            ex.AppErrorLogs(nameof(TransferView), MethodBase.GetCurrentMethod().Name);
+            BaseViewModel.AppErrorLogs(ex, nameof(TransferView), MethodBase.GetCurrentMethod().Name);
         }
     }
 
@@ -145,7 +145,7 @@ public partial class TransferView : MasterContentPage
             }
             catch(Exception ex)
             {
-                _ = ex.AppErrorLogs(MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
+                BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
             }
         }
     }

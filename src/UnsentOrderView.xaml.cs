@@ -3,7 +3,6 @@ using Telerik.Maui.Controls.Compatibility.DataGrid;
 using BelraTro.CustomControls;
 using BelraTro.ViewModels;
 using BelraTro.Helpers.Commands;
-using MessagingCenter = Microsoft.Maui.Controls.MessagingCenter;
 using System.Reflection;
 using BelraTro.Views;
 

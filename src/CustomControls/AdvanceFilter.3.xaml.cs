@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui.Views;
-using BelraTro.Controllers;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -103,7 +102,7 @@ public partial class AdvanceFilter : Grid
         Grid.SetRow(customInfoLayout, 0);
         customInfoLayout.SetBinding(BindableLayout.ItemsSourceProperty, "AdvanceCustomInfoList");
         // Each item in AdvanceCustomInfoList gets its own view from CreateCustomInfoItem.
-        BindableLayout.SetItemTemplate(customInfoLayout, new DataTemplate(CreateCustomInfoItem));
+        BindableLayout.SetItemTemplate(customInfoLayout, CreateFilterOptionTemplate());
         contentGrid.Children.Add(customInfoLayout);
 
         var contentSeparator = new BoxView

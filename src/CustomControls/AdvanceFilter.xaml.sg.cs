@@ -11,6 +11,13 @@ namespace BelraTro.CustomControls
 {
     public partial class AdvanceFilter : Grid
     {
+        private ScrollView expanderScrollView;
+        private VerticalStackLayout customInfo;
+        private Border chipSection;
+        private Button closeFilter;
+        private Button cLearAllBtn;
+        private Button applyBtn;
+
         /// <summary>
         /// Builds the panel in code; the MemberNotNull list must match the six fields assigned
         /// below, and each registered name must match its field so name lookups and fields agree.
@@ -85,7 +92,7 @@ namespace BelraTro.CustomControls
             expanderScrollView.Scrolled += ScrollView_Scrolled;
             customInfo.Margin = new Thickness(10);
             customInfo.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("AdvanceCustomFieldList"));
-            BindableLayout.SetItemTemplate(customInfo, new DataTemplate(LoadCustomFieldTemplate));
+            BindableLayout.SetItemTemplate(customInfo, new DataTemplate(CreateCustomFieldExpander));
             expanderScrollView.Content = customInfo;
             contentGrid.Children.Add(expanderScrollView);
 
@@ -198,9 +205,19 @@ namespace BelraTro.CustomControls
         }
 
         /// <summary>
-        /// Throws if Application.Current is null or the key is missing from the app resources.
+        /// A chip for one selected filter: its title and a button that removes it.
         /// </summary>
-        private static object GetStaticResource(string key) => Application.Current!.Resources[key];
+        private View LoadSelectedItemTemplate()
+        {
+            var chip = new HorizontalStackLayout { Spacing = 4, Margin = new Thickness(4) };
+            var title = new Label { VerticalOptions = LayoutOptions.Center };
+            title.SetBinding(Label.TextProperty, "CustomFields.Title");
+            var deleteChipBtn = new Button { Text = "x" };
+            deleteChipBtn.Clicked += deleteChipBtn_Clicked;
+            chip.Children.Add(title);
+            chip.Children.Add(deleteChipBtn);
+            return chip;
+        }
 
         /// <summary>
         /// Colors are wrapped in a solid brush; any other value is cast and must already be a

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Reflection;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using BelraTro.Customs;
 using SkiaSharp;
 using Telerik.Maui.Controls;
 using static Microsoft.Maui.Controls.Device;

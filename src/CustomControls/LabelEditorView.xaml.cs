@@ -1,7 +1,6 @@
 using System.Reflection;
 using System.Windows.Input;
 using BelraTro.Handlers;
-using BelraTro.ViewModel;
 
 namespace BelraTro.CustomControls;
 public partial class LabelEditorView : Grid

@@ -214,7 +214,7 @@ public partial class LabelEntryView : Grid
             // typed text. The nested call then recolours and runs the command too, so the command
             // can run twice for one keystroke.
             if (KeyboardType == Keyboard.Numeric)
-                ((BorderLessEntry)sender).Text = PrinetroXGlobal.ValidateNumber(e);
+                ((BorderLessEntry)sender).Text = Radius360XGlobal.ValidateNumber(e);
 
 
             if (Application.Current.Resources.TryGetValue("Primary", out var resourceValue))

@@ -2,7 +2,6 @@ using BelraTro;using BelraTro.Generics;using BelraTro.Helpers;using BelraTro.Pop
 using System.Reflection;
 using System.Windows.Input;
 using Microsoft.Maui.Layouts;
-using CommunityToolkit.Maui.Markup;
 using CommunityToolkit.Maui.Behaviors;
 using View = Microsoft.Maui.Controls.View;
 using CommunityToolkit.Maui.Views;

@@ -1244,7 +1244,7 @@ namespace BelraTro.Generics
                             }
 
                             // Error logs are only uploaded, never downloaded.
-                            if (targetTable.m_sAPITableName != AppErrorLog.m_sTableName)
+                            if (targetTable.m_sAPITableName != nameof(AppErrorLog))
                             {
                                 string response = "";
                                 if (targetTable.m_isCustomfieldTable)
@@ -1388,7 +1388,7 @@ namespace BelraTro.Generics
                 {
                     switch (target_table)
                     {
-                        case SalesOrder.m_sTableName:
+                        case nameof(SalesOrder):
                             {
 
 
@@ -1410,12 +1410,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.SalesOrderDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.SalesOrderDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.SalesOrderDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SalesOrder.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SalesOrder), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case SalesOrderLineItem.m_sTableName:
+                        case nameof(SalesOrderLineItem):
                             {
 
 
@@ -1432,13 +1432,13 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.SalesOrderLineItemDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.SalesOrderLineItemDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.SalesOrderLineItemDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SalesOrderLineItem.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SalesOrderLineItem), myList.Count, msg);
 
                                 }
                                 break;
                             }
 
-                        case Allocation.m_sTableName:
+                        case nameof(Allocation):
                             {
 
 
@@ -1460,7 +1460,7 @@ namespace BelraTro.Generics
                                 }
                                 break;
                             }
-                        case SalesRep.m_sTableName:
+                        case nameof(SalesRep):
                             {
 
 
@@ -1477,12 +1477,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.SalesRepDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.SalesRepDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.SalesRepDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SalesRep.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SalesRep), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case Customer.m_sTableName:
+                        case nameof(Customer):
                             {
                                 var settings = new JsonSerializerSettings
                                 {
@@ -1520,11 +1520,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.CustomerDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.CustomerDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(Customer.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(Customer), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case Stop.m_sTableName:
+                        case nameof(Stop):
                             {
 
 
@@ -1541,12 +1541,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.StopDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.StopDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.StopDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(Stop.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(Stop), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case Item.m_sTableName:
+                        case nameof(Item):
                             {
                                 List<Item> myList = JsonConvert.DeserializeObject<List<Item>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -1571,11 +1571,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.ItemDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.ItemDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(Item.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(Item), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case ItemSite.m_sTableName:
+                        case nameof(ItemSite):
                             {
                                 List<ItemSite> myList = JsonConvert.DeserializeObject<List<ItemSite>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -1598,11 +1598,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.ItemSiteDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.ItemSiteDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ItemSite.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ItemSite), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case SalesRepCustomerRelation.m_sTableName:
+                        case nameof(SalesRepCustomerRelation):
                             {
                                 List<SalesRepCustomerRelation> myList = JsonConvert.DeserializeObject<List<SalesRepCustomerRelation>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -1625,11 +1625,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.SalesRepCustomerRelationDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.SalesRepCustomerRelationDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SalesRepCustomerRelation.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SalesRepCustomerRelation), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case PriceLevel.m_sTableName:
+                        case nameof(PriceLevel):
                             {
 
                                 List<PriceLevel> myList = JsonConvert.DeserializeObject<List<PriceLevel>>(data);
@@ -1653,11 +1653,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.PriceLevelDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.PriceLevelDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(PriceLevel.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(PriceLevel), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case PriceLevelPerItem.m_sTableName:
+                        case nameof(PriceLevelPerItem):
                             {
                                 List<PriceLevelPerItem> myList = JsonConvert.DeserializeObject<List<PriceLevelPerItem>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -1680,11 +1680,11 @@ namespace BelraTro.Generics
                                     }
                                     MainLib.PriceLevelPerItemDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.PriceLevelPerItemDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(PriceLevelPerItem.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(PriceLevelPerItem), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case Invoice.m_sTableName:
+                        case nameof(Invoice):
                             {
 
                                 List<Invoice> myList = JsonConvert.DeserializeObject<List<Invoice>>(data);
@@ -1700,12 +1700,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.InvoiceDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.InvoiceDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.InvoiceDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(Invoice.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(Invoice), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case InvoiceLineItem.m_sTableName:
+                        case nameof(InvoiceLineItem):
                             {
 
                                 List<InvoiceLineItem> myList = JsonConvert.DeserializeObject<List<InvoiceLineItem>>(data);
@@ -1721,12 +1721,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.InvoiceLineItemDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.InvoiceLineItemDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.InvoiceLineItemDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(InvoiceLineItem.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(InvoiceLineItem), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case ReceivePayment.m_sTableName:
+                        case nameof(ReceivePayment):
                             {
                                 List<ReceivePayment> myList = JsonConvert.DeserializeObject<List<ReceivePayment>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -1741,12 +1741,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.ReceivePaymentDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.ReceivePaymentDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.ReceivePaymentDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ReceivePayment.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ReceivePayment), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case ReceivePaymentApplyTo.m_sTableName:
+                        case nameof(ReceivePaymentApplyTo):
                             {
                                 List<ReceivePaymentApplyTo> myList = JsonConvert.DeserializeObject<List<ReceivePaymentApplyTo>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -1761,12 +1761,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.ReceivePaymentApplyToDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.ReceivePaymentApplyToDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.ReceivePaymentApplyToDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ReceivePaymentApplyTo.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ReceivePaymentApplyTo), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case CustomerType.m_sTableName:
+                        case nameof(CustomerType):
                             {
 
                                 List<CustomerType> myList = JsonConvert.DeserializeObject<List<CustomerType>>(data);
@@ -1790,11 +1790,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.CustomerTypeDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.CustomerTypeDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(CustomerType.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CustomerType), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case ScheduledCall.m_sTableName:
+                        case nameof(ScheduledCall):
                             {
 
                                 List<ScheduledCall> myList = JsonConvert.DeserializeObject<List<ScheduledCall>>(data);
@@ -1818,11 +1818,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.ScheduledCallDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.ScheduledCallDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ScheduledCall.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ScheduledCall), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case SOIDocument.m_sTableName:
+                        case nameof(SOIDocument):
                             {
 
 
@@ -1839,12 +1839,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.SOIDocumentDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.SOIDocumentDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.SOIDocumentDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SOIDocument.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SOIDocument), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case OrderGuideItem.m_sTableName:
+                        case nameof(OrderGuideItem):
                             {
 
 
@@ -1861,12 +1861,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.OrderGuideItemDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.OrderGuideItemDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.OrderGuideItemDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(OrderGuideItem.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(OrderGuideItem), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case CustomerPriceList.m_sTableName:
+                        case nameof(CustomerPriceList):
                             {
 
 
@@ -1891,13 +1891,13 @@ namespace BelraTro.Generics
                                     }
                                     MainLib.CustomerPriceListDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.CustomerPriceListDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(CustomerPriceList.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CustomerPriceList), myList.Count, msg);
 
 
                                 }
                                 break;
                             }
-                        case InventorySite.m_sTableName:
+                        case nameof(InventorySite):
                             {
 
                                 List<InventorySite> myList = JsonConvert.DeserializeObject<List<InventorySite>>(data);
@@ -1921,13 +1921,13 @@ namespace BelraTro.Generics
                                     }
                                     MainLib.InventorySiteDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.InventorySiteDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(InventorySite.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(InventorySite), myList.Count, msg);
 
 
                                 }
                                 break;
                             }
-                        case ShippingMethod.m_sTableName:
+                        case nameof(ShippingMethod):
                             {
 
                                 List<ShippingMethod> myList = JsonConvert.DeserializeObject<List<ShippingMethod>>(data);
@@ -1951,11 +1951,11 @@ namespace BelraTro.Generics
                                     }
                                     MainLib.ShippingMethodDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.ShippingMethodDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ShippingMethod.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ShippingMethod), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case UnitOfMeasure.m_sTableName:
+                        case nameof(UnitOfMeasure):
                             {
 
                                 List<UnitOfMeasure> myList = JsonConvert.DeserializeObject<List<UnitOfMeasure>>(data);
@@ -1979,13 +1979,13 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.UnitOfMeasureDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.UnitOfMeasureDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(UnitOfMeasure.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(UnitOfMeasure), myList.Count, msg);
 
 
                                 }
                                 break;
                             }
-                        case UnitOfMeasureDefaultUnit.m_sTableName:
+                        case nameof(UnitOfMeasureDefaultUnit):
                             {
 
 
@@ -2010,13 +2010,13 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.UnitOfMeasureDefaultUnitDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.UnitOfMeasureDefaultUnitDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(UnitOfMeasureDefaultUnit.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(UnitOfMeasureDefaultUnit), myList.Count, msg);
 
 
                                 }
                                 break;
                             }
-                        case UnitOfMeasureRelatedUnit.m_sTableName:
+                        case nameof(UnitOfMeasureRelatedUnit):
                             {
 
                                 List<UnitOfMeasureRelatedUnit> myList = JsonConvert.DeserializeObject<List<UnitOfMeasureRelatedUnit>>(data);
@@ -2040,11 +2040,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.UnitOfMeasureRelatedUnitDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.UnitOfMeasureRelatedUnitDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(UnitOfMeasureRelatedUnit.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(UnitOfMeasureRelatedUnit), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case MasterButtonCustom.m_sTableName:
+                        case nameof(MasterButtonCustom):
                             {
 
                                 List<MasterButtonCustom> myList = JsonConvert.DeserializeObject<List<MasterButtonCustom>>(data);
@@ -2057,11 +2057,11 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.MasterButtonCustomDB.m_sTableName + ";";
                                     MainLib.MasterButtonCustomDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.MasterButtonCustomDB.SaveManyItems(myList, false);
-                                    SetRadiusSyncStatusLocal(MasterButtonCustom.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(MasterButtonCustom), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case MasterGridCustom.m_sTableName:
+                        case nameof(MasterGridCustom):
                             {
 
                                 List<MasterGridCustom> myList = JsonConvert.DeserializeObject<List<MasterGridCustom>>(data);
@@ -2072,11 +2072,11 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.MasterGridCustomDB.m_sTableName + ";";
                                     MainLib.MasterGridCustomDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.MasterGridCustomDB.SaveManyItems(myList, false);
-                                    SetRadiusSyncStatusLocal(MasterGridCustom.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(MasterGridCustom), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case MasterMenuCustom.m_sTableName:
+                        case nameof(MasterMenuCustom):
                             {
 
                                 List<MasterMenuCustom> myList = JsonConvert.DeserializeObject<List<MasterMenuCustom>>(data);
@@ -2089,11 +2089,11 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.MasterMenuCustomDB.m_sTableName + ";";
                                     MainLib.MasterMenuCustomDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.MasterMenuCustomDB.SaveManyItems(myList, false);
-                                    SetRadiusSyncStatusLocal(MasterMenuCustom.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(MasterMenuCustom), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case ClientOption.m_sTableName:
+                        case nameof(ClientOption):
                             {
 
                                 List<ClientOption> myList = JsonConvert.DeserializeObject<List<ClientOption>>(data);
@@ -2104,11 +2104,11 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.ClientOptionDB.m_sTableName + ";";
                                     MainLib.ClientOptionDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.ClientOptionDB.SaveManyItems(myList, false);
-                                    SetRadiusSyncStatusLocal(ClientOption.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ClientOption), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case User.m_sTableName:
+                        case nameof(User):
                             {
 
                                 List<User> myList = JsonConvert.DeserializeObject<List<User>>(data);
@@ -2134,11 +2134,11 @@ namespace BelraTro.Generics
                                     // Called after the user rows are replaced, so the login
                                     // passwords and the current user point at the fresh row.
                                     SetUserPassword();
-                                    SetRadiusSyncStatusLocal(User.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(User), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case UserRole.m_sTableName:
+                        case nameof(UserRole):
                             {
 
 
@@ -2155,12 +2155,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.UserRoleDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.UserRoleDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.UserRoleDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(UserRole.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(UserRole), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case Term.m_sTableName:
+                        case nameof(Term):
                             {
 
                                 List<Term> myList = JsonConvert.DeserializeObject<List<Term>>(data);
@@ -2184,11 +2184,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.TermDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.TermDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(Term.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(Term), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case CreditMemo.m_sTableName:
+                        case nameof(CreditMemo):
                             {
 
 
@@ -2205,12 +2205,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.CreditMemoDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.CreditMemoDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.CreditMemoDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(CreditMemo.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CreditMemo), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case CreditMemoLineItem.m_sTableName:
+                        case nameof(CreditMemoLineItem):
                             {
 
 
@@ -2228,11 +2228,11 @@ namespace BelraTro.Generics
                                     MainLib.CreditMemoLineItemDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.CreditMemoLineItemDB.SaveManyItems(myList, false);
 
-                                    SetRadiusSyncStatusLocal(CreditMemoLineItem.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CreditMemoLineItem), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case SOLineItemSupTbl.m_sTableName:
+                        case nameof(SOLineItemSupTbl):
                             {
                                 List<SOLineItemSupTbl> myList = JsonConvert.DeserializeObject<List<SOLineItemSupTbl>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -2255,11 +2255,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.SOLineItemSupTblDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.SOLineItemSupTblDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SOLineItemSupTbl.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SOLineItemSupTbl), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case SalesOrderSupTbl.m_sTableName:
+                        case nameof(SalesOrderSupTbl):
                             {
                                 List<SalesOrderSupTbl> myList = JsonConvert.DeserializeObject<List<SalesOrderSupTbl>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -2282,11 +2282,11 @@ namespace BelraTro.Generics
                                     }
                                     MainDefinitions.SalesOrderSupTblDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.SalesOrderSupTblDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SalesOrderSupTbl.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SalesOrderSupTbl), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case ItemImage.m_sTableName:
+                        case nameof(ItemImage):
                             {
 
                                 List<ItemImage> myList = JsonConvert.DeserializeObject<List<ItemImage>>(data);
@@ -2302,11 +2302,11 @@ namespace BelraTro.Generics
                                     MainDefinitions.ItemImageDB.ExecuteNonQuery(deleteCommand);
 
                                     MainDefinitions.ItemImageDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ItemImage.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ItemImage), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case ItemType.m_sTableName:
+                        case nameof(ItemType):
                             {
 
                                 List<ItemType> myList = JsonConvert.DeserializeObject<List<ItemType>>(data);
@@ -2322,12 +2322,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.ItemTypeDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.ItemTypeDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.ItemTypeDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ItemType.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ItemType), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case LoaderDriverMap.m_sTableName:
+                        case nameof(LoaderDriverMap):
                             {
 
                                 List<LoaderDriverMap> myList = JsonConvert.DeserializeObject<List<LoaderDriverMap>>(data);
@@ -2351,11 +2351,11 @@ namespace BelraTro.Generics
                                     }
                                     MainLib.LoaderDriverMapDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.LoaderDriverMapDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(LoaderDriverMap.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(LoaderDriverMap), myList.Count, msg);
                                 }
                                 break;
                             }
-                        case PaymentMethod.m_sTableName:
+                        case nameof(PaymentMethod):
                             {
                                 List<PaymentMethod> myList = JsonConvert.DeserializeObject<List<PaymentMethod>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -2370,12 +2370,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.PaymentMethodDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.PaymentMethodDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.PaymentMethodDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(PaymentMethod.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(PaymentMethod), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case CustomField.m_sTableName:
+                        case nameof(CustomField):
                             {
 
 
@@ -2392,12 +2392,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.CustomFieldDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.CustomFieldDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.CustomFieldDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(CustomField.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CustomField), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case CustomFieldsAssignTo.m_sTableName:
+                        case nameof(CustomFieldsAssignTo):
                             {
                                 List<CustomFieldsAssignTo> myList = JsonConvert.DeserializeObject<List<CustomFieldsAssignTo>>(data);
                                 if (myList != null && myList.Count > 0)
@@ -2412,12 +2412,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.CustomFieldsAssignToDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.CustomFieldsAssignToDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.CustomFieldsAssignToDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(CustomFieldsAssignTo.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CustomFieldsAssignTo), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case CustomerCustomFieldsData.m_sTableName:
+                        case nameof(CustomerCustomFieldsData):
                             {
 
 
@@ -2434,12 +2434,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.CustomerCustomFieldsDataDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.CustomerCustomFieldsDataDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.CustomerCustomFieldsDataDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(CustomerCustomFieldsData.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(CustomerCustomFieldsData), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case ItemCustomFieldsData.m_sTableName:
+                        case nameof(ItemCustomFieldsData):
                             {
 
 
@@ -2456,12 +2456,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.ItemCustomFieldsDataDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.ItemCustomFieldsDataDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.ItemCustomFieldsDataDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(ItemCustomFieldsData.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(ItemCustomFieldsData), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case SalesOrderCustomFieldsData.m_sTableName:
+                        case nameof(SalesOrderCustomFieldsData):
                             {
 
                                 List<SalesOrderCustomFieldsData> myList = JsonConvert.DeserializeObject<List<SalesOrderCustomFieldsData>>(data);
@@ -2477,12 +2477,12 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.SalesOrderCustomFieldsDataDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.SalesOrderCustomFieldsDataDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.SalesOrderCustomFieldsDataDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(SalesOrderCustomFieldsData.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(SalesOrderCustomFieldsData), myList.Count, msg);
 
                                 }
                                 break;
                             }
-                        case InvoiceCustomFieldsData.m_sTableName:
+                        case nameof(InvoiceCustomFieldsData):
                             {
 
 
@@ -2499,7 +2499,7 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainDefinitions.InvoiceCustomFieldsDataDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainDefinitions.InvoiceCustomFieldsDataDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.InvoiceCustomFieldsDataDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal(InvoiceCustomFieldsData.m_sTableName, myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(InvoiceCustomFieldsData), myList.Count, msg);
 
                                 }
                                 break;
@@ -2534,33 +2534,33 @@ namespace BelraTro.Generics
             {
                 switch (tablename)
                 {
-                    case SalesOrder.m_sTableName:
+                    case nameof(SalesOrder):
                         {
                             return JsonConvert.SerializeObject((List<SalesOrder>)MainLib.SalesOrderDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case SalesOrderLineItem.m_sTableName:
+                    case nameof(SalesOrderLineItem):
                         {
                             return JsonConvert.SerializeObject((List<SalesOrderLineItem>)MainLib.SalesOrderLineItemDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case Allocation.m_sTableName:
+                    case nameof(Allocation):
                         {
                             return JsonConvert.SerializeObject((List<Allocation>)MainLib.AllocationDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case OrderGuideItem.m_sTableName:
+                    case nameof(OrderGuideItem):
                         {
                             return JsonConvert.SerializeObject((List<OrderGuideItem>)MainLib.OrderGuideItemDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case CustomerPriceList.m_sTableName:
+                    case nameof(CustomerPriceList):
                         {
                             return JsonConvert.SerializeObject((List<CustomerPriceList>)MainLib.CustomerPriceListDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case SalesRep.m_sTableName:
+                    case nameof(SalesRep):
                         {
                             return JsonConvert.SerializeObject((List<SalesRep>)MainLib.SalesRepDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
                     // Besides returning the rows, this starts a cloud storage upload of each
                     // pending image file, read from the Images folder.
-                    case ItemImage.m_sTableName:
+                    case nameof(ItemImage):
                         {
                             NativeService ns = new NativeService();
                             string sInitPath = Path.Combine(ns.GetPath(), "Images");
@@ -2608,79 +2608,79 @@ namespace BelraTro.Generics
                             }
                             return JsonConvert.SerializeObject((List<ItemImage>)myList);
                         }
-                    case Item.m_sTableName:
+                    case nameof(Item):
                         {
                             return JsonConvert.SerializeObject((List<Item>)MainDefinitions.ItemDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case Customer.m_sTableName:
+                    case nameof(Customer):
                         {
                             return JsonConvert.SerializeObject((List<Customer>)MainDefinitions.CustomerDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case SalesRepCustomerRelation.m_sTableName:
+                    case nameof(SalesRepCustomerRelation):
                         {
                             return JsonConvert.SerializeObject((List<SalesRepCustomerRelation>)MainDefinitions.SalesRepCustomerRelationDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case LoaderDriverMap.m_sTableName:
+                    case nameof(LoaderDriverMap):
                         {
                             return JsonConvert.SerializeObject((List<LoaderDriverMap>)MainLib.LoaderDriverMapDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case SOLineItemSupTbl.m_sTableName:
+                    case nameof(SOLineItemSupTbl):
                         {
                             return JsonConvert.SerializeObject((List<SOLineItemSupTbl>)MainDefinitions.SOLineItemSupTblDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case SalesOrderSupTbl.m_sTableName:
+                    case nameof(SalesOrderSupTbl):
                         {
                             return JsonConvert.SerializeObject((List<SalesOrderSupTbl>)MainDefinitions.SalesOrderSupTblDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case Invoice.m_sTableName:
+                    case nameof(Invoice):
                         {
                             return JsonConvert.SerializeObject((List<Invoice>)MainDefinitions.InvoiceDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case InvoiceLineItem.m_sTableName:
+                    case nameof(InvoiceLineItem):
                         {
                             return JsonConvert.SerializeObject((List<InvoiceLineItem>)MainDefinitions.InvoiceLineItemDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case ReceivePayment.m_sTableName:
+                    case nameof(ReceivePayment):
                         {
                             return JsonConvert.SerializeObject((List<ReceivePayment>)MainLib.ReceivePaymentDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case ReceivePaymentApplyTo.m_sTableName:
+                    case nameof(ReceivePaymentApplyTo):
                         {
                             return JsonConvert.SerializeObject((List<ReceivePaymentApplyTo>)MainDefinitions.ReceivePaymentApplyToDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case ShippingMethod.m_sTableName:
+                    case nameof(ShippingMethod):
                         {
                             return JsonConvert.SerializeObject((List<ShippingMethod>)MainLib.ShippingMethodDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case CustomerShippingAddress.m_sTableName:
+                    case nameof(CustomerShippingAddress):
                         {
                             return JsonConvert.SerializeObject((List<CustomerShippingAddress>)MainDefinitions.CustomerShippingAddressDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case ItemType.m_sTableName:
+                    case nameof(ItemType):
                         {
                             return JsonConvert.SerializeObject((List<ItemType>)MainDefinitions.ItemTypeDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case PaymentMethod.m_sTableName:
+                    case nameof(PaymentMethod):
                         {
                             return JsonConvert.SerializeObject((List<PaymentMethod>)MainDefinitions.PaymentMethodDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case Term.m_sTableName:
+                    case nameof(Term):
                         {
                             return JsonConvert.SerializeObject((List<Term>)MainDefinitions.TermDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case AppErrorLog.m_sTableName:
+                    case nameof(AppErrorLog):
                         {
                             return JsonConvert.SerializeObject((List<AppErrorLog>)MainDefinitions.AppErrorLogDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case CustomerType.m_sTableName:
+                    case nameof(CustomerType):
                         {
                             return JsonConvert.SerializeObject((List<CustomerType>)MainDefinitions.CustomerTypeDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case SOIDocument.m_sTableName:
+                    case nameof(SOIDocument):
                         {
                             return JsonConvert.SerializeObject((List<SOIDocument>)MainDefinitions.SOIDocumentDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
-                    case User.m_sTableName:
+                    case nameof(User):
                         {
                             return JsonConvert.SerializeObject((List<User>)MainDefinitions.UserDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
@@ -2707,7 +2707,7 @@ namespace BelraTro.Generics
             {
                 switch (tablename)
                 {
-                    case SalesOrder.m_sTableName:
+                    case nameof(SalesOrder):
                         {
                             // Each element of the server reply is taken as one row ID through
                             // ToString.
@@ -2721,13 +2721,13 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case SalesOrderLineItem.m_sTableName:
+                    case nameof(SalesOrderLineItem):
                         {
                             if (String.IsNullOrEmpty(responseString) && responseString == "Bad Request")
                             {
                                 foreach (SalesOrderLineItem so in myList)
                                 {
-                                    List<SalesOrder> salesorder_list = (List<SalesOrder>)MainLib.SalesOrderLineItemDB.GetItemsFromIdOfField("ID", so.SalesOrderId);
+                                    List<SalesOrder> salesorder_list = (List<SalesOrder>)MainLib.SalesOrderDB.GetItemsFromIdOfField("ID", so.SalesOrderId);
                                     salesorder_list[0].SyncPending = 1;
                                     MainLib.SalesOrderDB.SaveItem(salesorder_list[0]);
                                 }
@@ -2747,7 +2747,7 @@ namespace BelraTro.Generics
                             return "Success";
 
                         }
-                    case Allocation.m_sTableName:
+                    case nameof(Allocation):
                         {
                             foreach (var item in myList)
                             {
@@ -2759,7 +2759,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case OrderGuideItem.m_sTableName:
+                    case nameof(OrderGuideItem):
                         {
                             if (String.IsNullOrEmpty(responseString) && responseString == "Bad Request")
                             {
@@ -2783,7 +2783,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case CustomerPriceList.m_sTableName:
+                    case nameof(CustomerPriceList):
                         {
                             if (String.IsNullOrEmpty(responseString) && responseString == "Bad Request")
                             {
@@ -2808,7 +2808,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case SalesRep.m_sTableName:
+                    case nameof(SalesRep):
                         {
                             foreach (var item in myList)
                             {
@@ -2820,7 +2820,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case ItemSite.m_sTableName:
+                    case nameof(ItemSite):
                         {
                             foreach (var item in myList)
                             {
@@ -2832,7 +2832,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case Item.m_sTableName:
+                    case nameof(Item):
                         {
                             foreach (var item in myList)
                             {
@@ -2844,7 +2844,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case ItemImage.m_sTableName:
+                    case nameof(ItemImage):
                         {
                             foreach (var item in myList)
                             {
@@ -2856,7 +2856,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case Customer.m_sTableName:
+                    case nameof(Customer):
                         {
                             foreach (var item in myList)
                             {
@@ -2867,7 +2867,7 @@ namespace BelraTro.Generics
                             }
                             return "Success";
                         }
-                    case CustomerShippingAddress.m_sTableName:
+                    case nameof(CustomerShippingAddress):
                         {
                             foreach (var item in myList)
                             {
@@ -2879,7 +2879,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case SalesRepCustomerRelation.m_sTableName:
+                    case nameof(SalesRepCustomerRelation):
                         {
                             foreach (var item in myList)
                             {
@@ -2891,7 +2891,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case InventorySite.m_sTableName:
+                    case nameof(InventorySite):
                         {
                             foreach (var item in myList)
                             {
@@ -2902,7 +2902,7 @@ namespace BelraTro.Generics
                             }
                             return "Success";
                         }
-                    case ShippingMethod.m_sTableName:
+                    case nameof(ShippingMethod):
                         {
                             foreach (var item in myList)
                             {
@@ -2914,7 +2914,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case UnitOfMeasure.m_sTableName:
+                    case nameof(UnitOfMeasure):
                         {
                             foreach (var item in myList)
                             {
@@ -2925,7 +2925,7 @@ namespace BelraTro.Generics
                             }
                             return "Success";
                         }
-                    case UnitOfMeasureDefaultUnit.m_sTableName:
+                    case nameof(UnitOfMeasureDefaultUnit):
                         {
                             foreach (var item in myList)
                             {
@@ -2937,7 +2937,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case UnitOfMeasureRelatedUnit.m_sTableName:
+                    case nameof(UnitOfMeasureRelatedUnit):
                         {
                             foreach (var item in myList)
                             {
@@ -2949,7 +2949,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case PriceLevel.m_sTableName:
+                    case nameof(PriceLevel):
                         {
                             foreach (var item in myList)
                             {
@@ -2962,7 +2962,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case CustomerType.m_sTableName:
+                    case nameof(CustomerType):
                         {
                             foreach (var item in myList)
                             {
@@ -2974,7 +2974,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case ScheduledCall.m_sTableName:
+                    case nameof(ScheduledCall):
                         {
                             foreach (var item in myList)
                             {
@@ -2986,7 +2986,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case Term.m_sTableName:
+                    case nameof(Term):
                         {
                             foreach (var item in myList)
                             {
@@ -2998,7 +2998,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case LoaderDriverMap.m_sTableName:
+                    case nameof(LoaderDriverMap):
                         {
                             foreach (var item in myList)
                             {
@@ -3010,7 +3010,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case SOLineItemSupTbl.m_sTableName:
+                    case nameof(SOLineItemSupTbl):
                         {
                             foreach (var item in myList)
                             {
@@ -3022,7 +3022,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case SalesOrderSupTbl.m_sTableName:
+                    case nameof(SalesOrderSupTbl):
                         {
                             foreach (var item in myList)
                             {
@@ -3034,7 +3034,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case Invoice.m_sTableName:
+                    case nameof(Invoice):
                         {
                             foreach (var item in myList)
                             {
@@ -3046,7 +3046,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case InvoiceLineItem.m_sTableName:
+                    case nameof(InvoiceLineItem):
                         {
                             foreach (var item in myList)
                             {
@@ -3058,7 +3058,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case ReceivePayment.m_sTableName:
+                    case nameof(ReceivePayment):
                         {
                             foreach (var item in myList)
                             {
@@ -3070,7 +3070,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case ReceivePaymentApplyTo.m_sTableName:
+                    case nameof(ReceivePaymentApplyTo):
                         {
                             foreach (var item in myList)
                             {
@@ -3082,7 +3082,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case AppErrorLog.m_sTableName:
+                    case nameof(AppErrorLog):
                         {
                             foreach (var item in myList)
                             {
@@ -3094,7 +3094,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case SOIDocument.m_sTableName:
+                    case nameof(SOIDocument):
                         {
                             foreach (var item in myList)
                             {
@@ -3106,7 +3106,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case ItemType.m_sTableName:
+                    case nameof(ItemType):
                         {
                             foreach (var item in myList)
                             {
@@ -3118,7 +3118,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case PaymentMethod.m_sTableName:
+                    case nameof(PaymentMethod):
                         {
                             foreach (var item in myList)
                             {
@@ -3130,7 +3130,7 @@ namespace BelraTro.Generics
 
                             return "Success";
                         }
-                    case User.m_sTableName:
+                    case nameof(User):
                         {
                             foreach (var item in myList)
                             {

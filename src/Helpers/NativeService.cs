@@ -1,6 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using System.Reflection;
+#if WINDOWS
 using Windows.UI.Xaml;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml;
@@ -8,11 +9,16 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Windows.UI;
 using Windows.ApplicationModel;
+#endif
 using System.IO;
 using System.IO.Compression;
+#if WINDOWS
 using Windows.Media.Protection.PlayReady;
+#endif
 using Windows.Storage;
+#if WINDOWS
 using Windows.System.Profile;
+#endif
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Storage;
@@ -23,7 +29,19 @@ namespace BelraTro.Helpers
     public class NativeService
     {
         private const string SQLITE3_PROCESS_DATABASE_FILE = "SqliteSFADBaseAll.sqlite" ;
-        PrinetroXGlobal m_rxGlobals;
+        Radius360XGlobal m_rxGlobals;
+
+        /// <summary>
+        /// File kinds for MasterDatabaseExists/DeleteMasterDatabase, in getFileName's numbering
+        /// (1 the per-login layout file, 2 the per-login master file holding the company data).
+        /// </summary>
+        public enum DatabaseType
+        {
+            DT_LOCAL_DATABASE = 1,
+            DT_MASTER_DATABASE = 2,
+            User = 1,
+            Company = 2
+        }
 
         public NativeService()
         {
@@ -409,7 +427,7 @@ namespace BelraTro.Helpers
 
                         iSqliteConn.Close();
 
-                        string sUITempUserGUID = PrinetroXGlobal.GUID;
+                        string sUITempUserGUID = Radius360XGlobal.GUID;
                         if (sUITempUserGUID == null)
                         {
                             sUITempUserGUID = "";
@@ -420,13 +438,13 @@ namespace BelraTro.Helpers
                             if (sUITempUserGUID.Length == 0)
                             {
                                 // In this case we never logged in, first time or we clicked logged out.
-                                BelraTro.Models.User uitem = GetUserByName(PrinetroXGlobal.GetLoginUserName());
+                                BelraTro.Models.User uitem = GetUserByName(Radius360XGlobal.GetLoginUserName());
                                 if (uitem != null)
                                 {
                                     Models.DBR360Stats UitanStats = new Models.DBR360Stats();
                                     sUITempUserGUID = uitem.ID; 
-                                    PrinetroXGlobal.GUID = sUITempUserGUID;
-                                    UitanStats.Set1UserNow(PrinetroXGlobal.GetLoginUserName(), sUITempUserGUID, "");
+                                    Radius360XGlobal.GUID = sUITempUserGUID;
+                                    UitanStats.Set1UserNow(Radius360XGlobal.GetLoginUserName(), sUITempUserGUID, "");
                                     Logger.LogInfo("HighSpeedSqlite", "ProcessFullDatabaseSqliteFile sUITempUserGUID had length 0 setting to: {0}", sUITempUserGUID);
                                 }
                                 else
@@ -437,7 +455,7 @@ namespace BelraTro.Helpers
                             else
                             {
                                 // If we have already logged in, then we should show the matching Guid since we optimized it.
-                                Models.User uitem = GetUserByName(PrinetroXGlobal.GetLoginUserName());
+                                Models.User uitem = GetUserByName(Radius360XGlobal.GetLoginUserName());
                                 if (uitem != null)
                                 {
                                     // But we could have just logged in as a new user, check first.
@@ -445,8 +463,8 @@ namespace BelraTro.Helpers
                                     {
                                         Models.DBR360Stats UitanStats = new Models.DBR360Stats();
                                         sUITempUserGUID = uitem.ID;
-                                        PrinetroXGlobal.GUID = sUITempUserGUID; // Change User and send.
-                                        UitanStats.Set1UserNow(PrinetroXGlobal.GetLoginUserName(), sUITempUserGUID, "");
+                                        Radius360XGlobal.GUID = sUITempUserGUID; // Change User and send.
+                                        UitanStats.Set1UserNow(Radius360XGlobal.GetLoginUserName(), sUITempUserGUID, "");
                                         Logger.LogInfo("HighSpeedSqlite", "ProcessFullDatabaseSqliteFile sUITempUserGUID did not match setting to: {0}", sUITempUserGUID);
                                     }
                                     else
@@ -505,11 +523,11 @@ namespace BelraTro.Helpers
                 System.IO.File.Copy(sOutPath, path, true);
 
                 // Fetch user from master database.
-                BelraTro.Models.User auser = GetUserByName(PrinetroXGlobal.GetLoginUserName());
+                BelraTro.Models.User auser = GetUserByName(Radius360XGlobal.GetLoginUserName());
                 if (auser != null)
                  {
-                    auser.AuxPassword = PrinetroXGlobal.GetLoginUserAuxPassword(); // aux password in case of offline.
-                    auser.Password = PrinetroXGlobal.GetLoginUserPassword();
+                    auser.AuxPassword = Radius360XGlobal.GetLoginUserAuxPassword(); // aux password in case of offline.
+                    auser.Password = Radius360XGlobal.GetLoginUserPassword();
                     MainLib.UsersDB.SaveItem(auser);
                     SetLoginAppAndUserName(auser);
 

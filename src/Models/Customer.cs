@@ -5,7 +5,6 @@ using SQLite;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
-using BelraTro.API;
 using System.ComponentModel.DataAnnotations.Schema;
 using BelraTro;
 

@@ -898,7 +898,7 @@ namespace BelraTro.Models
         /// insert; a null or empty result inserts nothing. Without bUpdate, all items are inserted,
         /// so existing keys make the transaction fail and the failure is logged.
         /// </summary>
-        public void SaveManyItems(List<T> items, bool bUpdate)
+        public void SaveManyItems(List<T> items, bool bUpdate = false)
         {
             try
             {

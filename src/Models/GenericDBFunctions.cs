@@ -7,9 +7,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
-using static BelraTro.Controls.CheckboxListComponent;
 using Telerik.Maui.Controls;
-using Telerik.Maui.Controls.DataGrid;
 using BelraTro.Helpers;
 
 namespace BelraTro.Models
@@ -293,9 +291,9 @@ namespace BelraTro.Models
         * @returns An Enumerable of type T. 
         *
        */
-        public IEnumerable<T> GetItems()
+        public List<T> GetItems()
         {
-            IEnumerable<T> vRetList = null;
+            List<T> vRetList = null;
 
             try
             {
@@ -477,9 +475,9 @@ namespace BelraTro.Models
         * @returns An Enumerable of type T. 
         *
        */
-        public IEnumerable<T> GetItemsFromIdOfField(string sFieldName, string sFieldValue)
+        public List<T> GetItemsFromIdOfField(string sFieldName, string sFieldValue)
         {
-            IEnumerable<T> itemsFromDB = null;
+            List<T> itemsFromDB = null;
             string sSelectSql = "";
 
             T compareTo = new T();

@@ -8,16 +8,11 @@ using BelraTro.PopUpPages;
 using System.Collections.ObjectModel;
 using System.Data.SqlTypes;
 using System.Reflection;
-using Telerik.Windows.Documents.Model;
 
 namespace BelraTro.Models;
 
 public partial class NewOrderHelper : BBaseViewModel, IStepper
 {
-    #region Promotions Variable and people
-    public Boolean manualPriceSelectionEnabled = false;
-    public Boolean salesOrderRemarkEnabled = false;
-    #endregion
 
     #region Atomic members
     #endregion
@@ -27,37 +22,10 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
     #endregion
 
     #region Private Methods
-    [ObservableProperty]
-    MasterMod tax;
    #endregion
 
     #region Collections
-    public List<CustomerShippingAddressMod> ShippingAddress { get; set; }
-    public CustomerShippingAddressMod SelectedShippingAddress { get; set; }
    
-    public ObservableCollection<NewOrderGridProperty> SalesOrderList { get; set; }
-    public NewOrderGridProperty SalesOrder { get; set; }
-    public CustomerGridProperty Customer { get; set; }
-    public Boolean IsSubmitBtnEnable { get; set; } = true;
-    public double ST { get; set; }
-    public double Total { get; set; }
-    public string SalesRepId { get; set; }
-    public bool IsClientAdminUser{ get; set; }
-    public bool IsConfirmVM { get; set; }
-    public int ButtonClick { get; set; }
-    public MasterMod OrderType { get; set; } 
-    public bool IsValidQuantity { get; set; }
-    public SalesRep SRep { get; set; }
-    public DateTime ShipDate { get; set; }
-    public ShippingMethod ShippingMethod { get; set; }
-    public string PoNumber { get; set; }
-    public string RepNotes { get; set; }
-    public string Memo { get; set; }
-    public string ItmNames { get; set; }
-    public int ItemCountSalesOrderInserted { get; set; } = 0;
-    public bool IsVisibleBackdrop { get; set; } = false;
-    public bool FamilyAutomationEnabled { get; set; } = false;
-    public ObservableCollection<OrderFlag> OFlags { get; set; }
 
     #endregion
     #region Command Actions

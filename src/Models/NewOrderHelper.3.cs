@@ -2,8 +2,6 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
-using MainDefinitions = Radius360XDB.MainDefinitions;
-using MainLib = Radius360XDB.MainLib;
 
 namespace BelraTro.Models;
 
@@ -410,25 +408,10 @@ namespace BelraTro.Models;
 
             if (result != null)
             {
-                SaveSignature(result as string);
+                await AddSignDocument(result as string);
             }
         }
 
-        private async Task SaveSignature(string b64)
-        {
-            if (this.SalesOrder != null)
-            {
-                // The signature is stored as a base64 string in the path field and marked for
-                // sync.
-                this.SalesOrder.SignaturePath = b64;
-                this.SalesOrder.SyncPending = 1;
-                this.SalesOrder.TimeModified = Radius360XGlobal.FormulateDate();
-                this.SalesOrder.ConvertDates();
-                MainLib.SalesOrderDB.SaveItem(this.SalesOrder);
-                this.OnPropertyChanged("SalesOrder");
-            }
-           
-        }
         public string ConvertToBase64(Stream stream)
         {
             try

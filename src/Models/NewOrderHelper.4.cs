@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui.Core.Extensions;
-using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
 using BelraTro.Helpers;
@@ -550,23 +549,20 @@ namespace BelraTro.Models
 					mod.SQty = Convert.ToDouble(mod.SQty);
 					if (!string.IsNullOrEmpty(mod.Quantity.ToString()) && !isQtyAndSQtyNotNull)
 					{
-						// A line with no quantity, no loose units and nothing remaining is deleted
+						// A line with no quantity and no loose units is deleted
 						// from storage rather than saved with zeros.
-						if (mod.Quantity == 0 && mod.SQty == 0 && mod.RemainingQty==0)
+						if (mod.Quantity == 0 && mod.SQty == 0)
 						{
-							var salesOrderData = objRadius360XQuery.GetSalesOrderLineItem(mod.Id);
-							if (salesOrderData != null)
-							{
-								objRadius360XQuery.DeleteSalesOrderLine(salesOrderData);
-								LoadData();
-							}
+							objRadius360XQuery.DeletesalesOrderLineItemById(mod.SalesOrderLineItemId);
+							LoadData();
 						}
 						else if (mod.IsFree == false)
 						{
 							if (!string.IsNullOrEmpty(Radius360XGlobal.GetClientOptionData(ClientOptionEnum.CHECK_INVENTORY_QTY)) &&
 								Radius360XGlobal.GetClientOptionData(ClientOptionEnum.CHECK_INVENTORY_QTY) == 1.ToString())
 							{
-								if (Radius360XGlobal.QtyCheckManual(mod.Quantity.ToString(), mod, objRadius360XQuery, Customer?.Id) == false)
+								Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
+								if (mod.IsValidQuantity == false)
 								{
 									// When the manual stock check fails, the line is neither saved
 									// nor repriced.
@@ -587,7 +583,7 @@ namespace BelraTro.Models
 								// Only lines sharing both the family code and the item id count
 								// toward the family total here, unlike ExecuteFamilyAutomation,
 								// which groups by family code alone.
-								var familyListData = new SmartObservableCollection<NewOrderGridProperty>(SalesOrderList.Where(x => x.FamilyCode == mod.FamilyCode && x.ItemId == mod.ItemId).ToList());
+								var familyListData = new ObservableCollection<NewOrderGridProperty>(SalesOrderList.Where(x => x.FamilyCode == mod.FamilyCode && x.ItemId == mod.ItemId).ToList());
 								if (familyListData.Any())
 								{
 									// The family total is taken once, before any line is repriced,

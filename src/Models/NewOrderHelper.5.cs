@@ -6,7 +6,6 @@ using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Newtonsoft.Json;
 using BelraTro.PopUpPages;
-using static BelraTro.Helper.Utilities.Helper;
 using Application = Microsoft.Maui.Controls.Application;
 using Color = Microsoft.Maui.Graphics.Color;
 using Microsoft.AppCenter.Crashes; 
@@ -346,7 +345,7 @@ namespace BelraTro.Models
 					}
 					else if (((View)sender).AutomationId.Contains("Tax"))
 					{
-						Application.Current.Dispatcher.Dispatch(ShowTaxRate);
+						Application.Current.Dispatcher.Dispatch(TaxDetailCalculation);
 					}
 				}
             }
@@ -543,42 +542,13 @@ namespace BelraTro.Models
                 // offline.
                 SaveData(newOrderGridPropertiesForSave);
             }
-            if (AppSettings.IsNetConnected)
-            {
-                #region After Order064 or 965 implemented.
-
-                if (!string.IsNullOrEmpty(response))
-                {
-                    // Twelve-hour time with an AM/PM marker.
-                    this.SalesOrder.Exported_to_Server_At = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss tt");
-                    this.SalesOrderList.Where(x => x.Quantity > 0 || x.BackOrderQty > 0).ToList().ForEach(so =>
-                    {
-                        so.Exported_to_Server_At = this.SalesOrder.Exported_to_Server_At;
-                    });
-                    SaveData(newOrderGridPropertiesForSave);
-                    var objresponse = JsonConvert.DeserializeObject<List<NewOrder065DataObj>>(response);
-                    var orderSync065response = objresponse.Where(x => x.message.Contains("SYNC SUCCESSFUL")).FirstOrDefault().validation;
-                    if (orderSync065response != null)
-                    {
-                        if (orderSync065response.ERRORS != null && orderSync065response.ERRORS.Count() > 0)
-                        {
-                        }
-                        if (orderSync065response.WARNING != null && orderSync065response.WARNING.Count() > 0)
-                        {
-                        }
-                    }
-                }
-
-                #endregion
-            }
-            else
+            if (!Radius360XGlobal.IsConnection())
             {
                 App.IsSubmitClick = false;
-                Utilities.Helper.Helper.ToastMessage("999");
+                Radius360XGlobal.ShowToast("Please connect to the internet to perform this operation.");
                 return;
             }
         }
-
         /// <summary>
         /// Sends the order to the server.
         /// </summary>

@@ -9,146 +9,38 @@ using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;
 using Telerik.Maui.Controls.Compatibility;
 using BelraTro;
-using Radius360XDataLayer;
 using System.ComponentModel.DataAnnotations;
 using System.Collections.ObjectModel;
 using Microsoft.Maui.ApplicationModel;
-using Telerik.Maui.Controls.Compatibility.Data;
 using Telerik.Maui.Controls.Compatibility.DataControls;
-using Telerik.Maui.Controls.Compatibility.Primitives;
-using Telerik.Maui.Controls.Compatibility.SideDrawer;
-using Telerik.Maui.Controls.Compatibility.GridView;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Controls.Shapes;
-using BelraTro.Views.Order;
 
 namespace BelraTro.Models;
 public partial class NewOrderHelper : BBaseViewModel, IStepper
 {
  
 
-   [ObservableProperty]
-    bool isConfirmVM;
-
-    [ObservableProperty]
-    int buttonClick;
-
-
-    [ObservableProperty]
-    public List<MasterMod> orderTypes;
-
-    [ObservableProperty]
-    MasterMod orderType;
 
 
     
 
 
-    [ObservableProperty]
-    bool isValidQuantity;
-
-    [ObservableProperty]
-    public Microsoft.Maui.Graphics.Color orderColor;
 
 
-    [ObservableProperty]
-    public bool isVisibleSalesTax;
-
-    [ObservableProperty]
-    SalesRep sRep;
-
-
-    [ObservableProperty]
-    public List<SalesRep> salesReps;
-
-    [ObservableProperty]
-    public ObservableCollection<SalesTax> salesTaxList;
-
-
-    [ObservableProperty]
-    public ObservableCollection<ShippingMethod> shippingMethods;
 
   
 
-    [ObservableProperty]
-    public DateTime shipDate;
-
-    [ObservableProperty]
-    public DateTime offSetDate;
-
-
-    [ObservableProperty]
-    public DateTime minimumDate;
-
-    [ObservableProperty]
-    public DateTime maximumDate;
-
-    [ObservableProperty]
-    public ShippingMethod shippingMethod;
-
-    [ObservableProperty]
-    public string poNumber;
 
    
 
-    [ObservableProperty]
-    public string repNotes;
 
-    [ObservableProperty]
-    public string message;
-
-
-    [ObservableProperty]
-    public string memo;
-
-    [ObservableProperty]
-    public bool isVisiblePortrait;
-
-    [ObservableProperty]
-    SearchBar searchBar;
-
-    [ObservableProperty]
-    bool isGridRefreshRequired;
-    [ObservableProperty]
-    public bool isPageDispose;
-    [ObservableProperty]
-    public string itmNames;
-    [ObservableProperty]
-    public int itemCountSalesOrderInserted;
-
-
-    [ObservableProperty]
-    private bool isVisibleBackdrop;
 
   
 
-    [ObservableProperty]
-    public bool isAllowAnyWareHouse;
-
-    [ObservableProperty]
-    public bool isAllowAdvanceFilter;
-
-
-    [ObservableProperty]
-    public bool isExceedCreditLimit = false;
-
-    [ObservableProperty]
-    public Microsoft.Maui.Graphics.Color isSubmitBtnEnableColor;
-
-    [ObservableProperty]
-    public Microsoft.Maui.Graphics.Color creditLimitExceedColor;
 
   
-    [ObservableProperty]
-    public double gridRowSpacing = 3;
-
-    [ObservableProperty]
-    public bool familyAutomationEnabled = false;
-
-    [ObservableProperty]
-    public ObservableCollection<OrderFlag> oFlags = new ObservableCollection<OrderFlag>();
-
     partial void OnTaxChanged(MasterMod value)
     {
         // Tax is recomputed only when the client option allows sales tax and an order already
@@ -224,7 +116,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                 }
                 // The draft is the customer's first sales order still at Stage "0"; other orders
                 // of the customer are left as they are.
-                var ords = this.MainLib.SalesOrderDB.GetItemsFromIdOfTwoField(
+                var ords = MainLib.SalesOrderDB.GetItemsFromIdOfTwoField(
                 "CustomerId", this.Customer?.Id,
                 "Stage", "0")?.FirstOrDefault();
                 if (ords is not null && !string.IsNullOrEmpty(ords.ID))

@@ -270,53 +270,6 @@ namespace BelraTro.Models
         }
 
         public ContentPage ContentPageToShow { get; set; }
-        public bool IsValidQuantity { get; set; }
-        /// <summary>
-        /// The result is decided inside the alert callback. Answering Yes resets the line to a
-        /// quantity of 1 and re-prices it at the break quantity. Answering No marks it invalid.
-        /// Without a trade message, the quantity is valid.
-        /// </summary>
-        public async Task<bool> ValidateQty(NewOrderGridProperty mod)
-        {
-            bool IsValid = false;
-
-            await global::BelraTro.Services.Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
-            if (!string.IsNullOrEmpty(Radius360XGlobal.lblTradeMessage))
-            {
-                await AppAlert.DisplayAlert(this.Title, Radius360XGlobal.lblTradeMessage, "Yes", "No", result =>
-                {
-                    if (result == true)
-                    {
-                        mod.Quantity = 1;
-                        mod.BackOrderQty = 0;
-                        // The single price is replaced only when a cost could be found for the
-                        // break quantity.
-                        var costResult = GetAddToCostFromQuantity(mod, Radius360XGlobal.IncrementalPricingBreakQty);
-                        if (costResult.Item1)
-                        {
-                            mod.GlobalSPrice = mod.SPrice = costResult.Item2;
-                        }
-                        mod.isDiscounted = "";
-                        Calculation();
-                        CheckCreditLimit();
-                        IsValid = true;
-                        IsValidQuantity = IsValid;
-                    }
-                    else
-                    {
-                        IsValid = false;
-                        IsValidQuantity = IsValid;
-                    }
-                });
-            }
-            else
-            {
-                IsValid = true;
-                IsValidQuantity = IsValid;
-            }
-
-            return IsValidQuantity;
-        }
         /// <summary>
         /// This handles the plus buttons for packs (QuantityPlusBtn), singles (SQtyPlusBtn) and
         /// back order, applying free-item rules before changing any quantity.
@@ -327,12 +280,6 @@ namespace BelraTro.Models
             {
                 if (sender is View element && element.BindingContext is NewOrderGridProperty mod)
                 {
-                    // On the sales dashboard the order is read-only, so button taps change
-                    // nothing.
-                    if (Radius360XGlobal.IsSalesDashBoard)
-                    {
-                        return;
-                    }
                     string limitPerItem = "";
                     if (((View)sender)?.AutomationId == "QuantityPlusBtn" || ((View)sender)?.AutomationId == "SQtyPlusBtn")
                     {
@@ -386,7 +333,7 @@ namespace BelraTro.Models
 
                         // The site stock check runs on the new quantity before the free line is
                         // adjusted against it.
-                        await global::BelraTro.Services.Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
+                        Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
                         if (!mod.IsFree)  // if the main item changed then free item also changed 
                         {
                             var freeItemGridMod = this.SalesOrderList.Where(x => x.IsFree && x.ItemId == mod.ItemId).FirstOrDefault();
@@ -437,7 +384,7 @@ namespace BelraTro.Models
                             }
                         }
 
-                        await global::BelraTro.Services.Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
+                        Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
                         if (!mod.IsFree)
                         {
                             var freeItemGridMod = this.SalesOrderList.Where(x => x.IsFree && x.ItemId == mod.ItemId).FirstOrDefault();

@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui.Core;
-using CommunityToolkit.Maui.Core.Views;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -23,9 +22,9 @@ namespace BelraTro.Models
         {
             try
             {
-                IsAllowAnyWareHouse = objPrinetroXQuery.IsAllowAnyWareHouse();
-                StepQty = PrinetroXGlobal.StepQty;
-                SetDynamicProperty(FromPage: "NewOrder", GridType: "NewOrderGrid");
+                IsAllowAnyWareHouse = objRadius360XQuery.IsAllowAnyWareHouse();
+                StepQty = Radius360XGlobal.StepQty;
+                SetDynamicProperty(viewName: "NewOrder", gridName: "NewOrderGrid");
 
                 var fg = GridPropertyList.Where(x => x.PropertyName == "Rate")
                                           .FirstOrDefault();
@@ -35,21 +34,21 @@ namespace BelraTro.Models
                 }
                 foreach (var item in GridPropertyList.Where(x => x.PropertyName == "IsFree"))
                 {
-                    item.PropertyIsVisible = (PrinetroXGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_FREE_ITEM)) ? 1 : 0;
+                    item.PropertyIsVisible = (Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_FREE_ITEM)) ? 1 : 0;
                 }
                 foreach (var item in (GridPropertyList.Where(x => x.PropertyName == "TaxableText")))
                 {
-                    item.PropertyIsVisible = (PrinetroXGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX)) ? 1 : 0;
+                    item.PropertyIsVisible = (Radius360XGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX)) ? 1 : 0;
                 }
 
                 if (GridPropertyList != null)
                 {
                     foreach (var item in (GridPropertyList.Where(x => x.PropertyName == "TotalAvailableQty")))
                     {
-                        item.PropertyIsVisible = (PrinetroXGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_MULTI_WARE_HOUSE)) ? 1 : 0;
+                        item.PropertyIsVisible = (Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_MULTI_WARE_HOUSE)) ? 1 : 0;
                     }
                 }
-                EnableProductImages = PrinetroXGlobal.IsAllow(ClientOptionEnum.ENABLE_PRODUCT_IMAGES);
+                EnableProductImages = Radius360XGlobal.IsAllow(ClientOptionEnum.ENABLE_PRODUCT_IMAGES);
                 if (GridPropertyList != null)
                 {
                     foreach (var item in (GridPropertyList.Where(x => x.PropertyName == "Column1")))
@@ -57,10 +56,10 @@ namespace BelraTro.Models
                         item.PropertyIsVisible = EnableProductImages ? 1 : 0;
                     }
                 }
-                IsVisibleSampleOrder = PrinetroXGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_SAMPLE_ORDER);
+                IsVisibleSampleOrder = Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_SAMPLE_ORDER);
 
                 GridPropertyList = new List<MasterGridCustom>(GridPropertyList);
-                GridFilterList = new ObservableCollection<GridFilter>(objPrinetroXQuery.GetGridFilterList(GridPropertyList));
+                GridFilterList = new ObservableCollection<GridFilter>(objRadius360XQuery.GetGridFilterList(GridPropertyList));
                 if (GridFilterList != null)
                 {
                     GridFilter = GridFilterList?.FirstOrDefault();
@@ -71,9 +70,9 @@ namespace BelraTro.Models
                 {
                     await SetPending();
                 });
-                FamilyAutomationEnabled = PrinetroXGlobal.IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION);
-                manualPriceSelectionEnabled = PrinetroXGlobal.IsAllow(ClientOptionEnum.FAMILY_AUTOMATION_PRICE_MANUAL_SELECTION);
-                salesOrderRemarkEnabled= PrinetroXGlobal.IsAllow(ClientOptionEnum.SALES_ORDER_REMARK_FUNCTIONALITY);
+                FamilyAutomationEnabled = Radius360XGlobal.IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION);
+                manualPriceSelectionEnabled = Radius360XGlobal.IsAllow(ClientOptionEnum.FAMILY_AUTOMATION_PRICE_MANUAL_SELECTION);
+                salesOrderRemarkEnabled= Radius360XGlobal.IsAllow(ClientOptionEnum.SALES_ORDER_REMARK_FUNCTIONALITY);
                 CommanStatic.SetFamilyAutomation(FamilyAutomationEnabled);
                 SalesOrderCheckBoxList = new ObservableCollection<NewOrderGridProperty>();
             }
@@ -141,7 +140,7 @@ namespace BelraTro.Models
         private int isSort = 3;
 
         [ObservableProperty]
-        private bool isVisibleSalesTax = PrinetroXGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX) ? true : false;
+        private bool isVisibleSalesTax = Radius360XGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX) ? true : false;
 
         [ObservableProperty]
         private double gross;
@@ -267,7 +266,7 @@ namespace BelraTro.Models
         private bool isAllowAdvanceFilter;
 
         [ObservableProperty]
-        private bool isExceedCreditLimit;
+        private bool isExceedCreditLimit = false;
 
         [ObservableProperty]
         private Color creditLimitExceedColor = Colors.DarkGray;
@@ -275,7 +274,7 @@ namespace BelraTro.Models
         private readonly object lockObject = new object();
 
         [ObservableProperty]
-        private double gridRowSpacing;
+        private double gridRowSpacing = 3;
 
         [ObservableProperty]
         public bool familyAutomationEnabled = false;
@@ -287,7 +286,7 @@ namespace BelraTro.Models
         public bool EnableProductImages = false;
 
         [ObservableProperty]
-        private ObservableCollection<OrderFlag> oFlags;
+        private ObservableCollection<OrderFlag> oFlags = new ObservableCollection<OrderFlag>();
 
         public AddItemsPopUp addItemsPopUp = null;
         public AddItemsfromPriceListPopup addItemsFromPriceListPopUp = null;
@@ -295,10 +294,10 @@ namespace BelraTro.Models
 
         public void SetSalesReps()
         {
-            IsClientAdminUser = objPrinetroXQuery.IsClientAdminUser();
+            IsClientAdminUser = objRadius360XQuery.IsClientAdminUser();
             if (IsClientAdminUser)
             {
-                SalesReps = new List<SalesRep>(objPrinetroXQuery.GetSalesReps());
+                SalesReps = new List<SalesRep>(objRadius360XQuery.GetSalesReps());
                 if (SalesReps != null && SalesReps.Count > 0)
                 {
                     Application.Current.Dispatcher.Dispatch(() =>
@@ -309,14 +308,14 @@ namespace BelraTro.Models
                         }
                         else
                         {
-                            SRep = SalesReps.Where(x => x.ID == objPrinetroXQuery.GetSalesRep()?.ID).FirstOrDefault();
+                            SRep = SalesReps.Where(x => x.ID == objRadius360XQuery.GetSalesRep()?.ID).FirstOrDefault();
                         }
                     });
                 }
             }
             else
             {
-                SalesRepId = objPrinetroXQuery.GetSalesRep()?.ID;
+                SalesRepId = objRadius360XQuery.GetSalesRep()?.ID;
             }
         }
 
@@ -328,7 +327,7 @@ namespace BelraTro.Models
                 rate = Tax.Rate;
                 if (Tax.Type == ItemTypeEnum.SalesTaxGroup.ToString())
                 {
-                    var taxGroup = objPrinetroXQuery.GetSalesTaxGroup(Tax.Id, false, "SalesTaxGroup");
+                    var taxGroup = objRadius360XQuery.GetSalesTaxGroup(Tax.Id, false, "SalesTaxGroup");
                     if (taxGroup != null && taxGroup.Count() > 0)
                     {
                         rate = taxGroup.FirstOrDefault().Rate;
@@ -394,9 +393,9 @@ namespace BelraTro.Models
                         }
 					}
 				}
-				if (PrinetroXGlobal.StepQty != StepQty)
+				if (Radius360XGlobal.StepQty != StepQty)
 				{
-					StepQty = PrinetroXGlobal.StepQty;
+					StepQty = Radius360XGlobal.StepQty;
 				}
             }
 			catch (Exception ex)
@@ -476,9 +475,9 @@ namespace BelraTro.Models
 						}
 					}
 				}
-				if (PrinetroXGlobal.StepQty != StepQty)
+				if (Radius360XGlobal.StepQty != StepQty)
 				{
-					StepQty = PrinetroXGlobal.StepQty;
+					StepQty = Radius360XGlobal.StepQty;
 				}
 			}
 			catch (Exception ex)
@@ -573,11 +572,11 @@ namespace BelraTro.Models
                     bool isAllowed = false;
                     if (OrderType.Id == "2")
                     {
-                        isAllowed = PrinetroXGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_SAMPLE_ORDER_ZERO_PRICE);
+                        isAllowed = Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_SAMPLE_ORDER_ZERO_PRICE);
                     }
                     else
                     {
-                        isAllowed = PrinetroXGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_ZERO_PRICE_ITEM);
+                        isAllowed = Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_ZERO_PRICE_ITEM);
                     }
 
                     if (isAllowed)
@@ -620,7 +619,7 @@ namespace BelraTro.Models
 					return;
 				}
 
-				var isAllowSalesTax = PrinetroXGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX);
+				var isAllowSalesTax = Radius360XGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX);
 				if (CheckIsValidInDB(EnumCheckType.SalesTaxCode))
 				{
 					if (!string.IsNullOrEmpty(ItmNames))

@@ -8,7 +8,7 @@ namespace BelraTro.Models
     /// Local record for a document stored against a customer and a reference record. The signature
     /// image is kept as Base64 text in a string column.
     /// </summary>
-    public class SOIDocument : BelraTro.Abstractions.GenericItem
+    public class SOIDocument : GenericItem
     {
         /// <summary>
         /// The human-readable names differ from the table name. Everything that refers to the table

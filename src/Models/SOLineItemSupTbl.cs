@@ -12,7 +12,7 @@ namespace BelraTro.Models
     /// loading, delivery and submission. It also holds notes for each step and unit-of-measure
     /// overrides.
     /// </summary>
-    public class SOLineItemSupTbl : BelraTro.Abstractions.GenericItem
+    public class SOLineItemSupTbl : GenericItem
     {
         /// <summary>
         /// The table, API and sync names must stay "SOLineItemSupTbl" so storage and sync find this

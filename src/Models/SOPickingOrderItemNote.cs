@@ -8,7 +8,7 @@ namespace BelraTro.Models
     /// <summary>
     /// A picker's note for one line of a sales order, linked to both the order and the order item.
     /// </summary>
-    public class SOPickingOrderItemNote : BelraTro.Abstractions.GenericItem
+    public class SOPickingOrderItemNote : GenericItem
     {
 		/// <summary>
 		/// The base constructor runs first, then the table names are set and the fields registered.

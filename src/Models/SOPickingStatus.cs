@@ -9,7 +9,7 @@ namespace BelraTro.Models
     /// Picking status of a sales order. It records the picker, customer, driver and a free-text
     /// status.
     /// </summary>
-    public class SOPickingStatus : BelraTro.Abstractions.GenericItem
+    public class SOPickingStatus : GenericItem
     {
 		public SOPickingStatus ()
         {

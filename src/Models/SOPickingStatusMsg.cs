@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Primitives;
-using BelraTro.Enums;
 using BelraTro.Helpers;
 using System;
 using System.Collections.Generic;

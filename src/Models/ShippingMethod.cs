@@ -8,7 +8,7 @@ namespace BelraTro.Models
     /// Local record for a shipping method, read and written by field name through the GenericItem
     /// accessors. The invoice and credit-memo serial numbers live on this record.
     /// </summary>
-    public class ShippingMethod : BelraTro.Abstractions.GenericItem
+    public class ShippingMethod : GenericItem
     {
         /// <summary>
         /// Table and API names must match what sync and storage look up. Every field is registered

@@ -1,7 +1,5 @@
 using Microsoft.Extensions.Primitives;
-using BelraTro.Enums;
 using BelraTro.Helpers;
-using static BelraTro.Resources.Languages.Strings;
 
 namespace BelraTro.Models
 {

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
-using BelraTro.BaseClasses;
 using BelraTro.CustomControls;
 using BelraTro.Helpers.Commands;
 using BelraTro.Models;
@@ -75,7 +74,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, "AddItemOrderGuidePopup", "Constructor", "");
+            BaseViewModel.AppErrorLogs(ex, "AddItemOrderGuidePopup", "Constructor", "");
         }
 
     }
@@ -105,7 +104,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
     protected void OnOpened(object? sender, CommunityToolkit.Maui.Core.PopupOpenedEventArgs args)
@@ -135,7 +134,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
     /// <summary>
@@ -151,7 +150,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
     #endregion
@@ -192,7 +191,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
     }
     #region Click Events
@@ -208,31 +207,11 @@ public partial class AddItemOrderGuidePopUp : Popup
         Close("OnlyClose");
     }
     /// <summary>
-    /// Saves checked items only when the order list has entries and the popup was opened from
-    /// "CustomerOrderGuide"; a failed save shows a toast but the popup still closes and returns the
-    /// order list.
+    /// Saves the checked items to the customer's order guide and closes the popup.
     /// </summary>
-    private async void Button_Clicked(object sender, EventArgs e)
+    private void Button_Clicked(object sender, EventArgs e)
     {
-        var orderList = vm.GetOrderList();
-
-        if (orderList != null && orderList.Count > 0)
-        {
-            var addItems = vm.OrderGuideAddItems.Where(x => x.IsChecked == true).ToList();
-            if (vm.FromPage == "CustomerOrderGuide" && addItems.Count > 0)
-            {
-                var value = vm.objRadius360XQuery.InsertUpdateOrderguide(vm.objSelectedCustomer.CustomerID, addItems);
-                if (!value)
-                {
-                    await AppShell.DisplayToastAsync(Radius360XConstant.ValidationSaveMsg);
-                }
-            }
-        }
-        if (vm.IsDropDownClose)
-        {
-            vm.IsDropDownClose = false;
-        }
-        Close(orderList);
+        SaveClicked();
     }
     public void CloseOnResize()
     {
@@ -262,7 +241,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
         }
     }
     private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
@@ -276,7 +255,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
         }
     }
     private async Task OpenToolbar()
@@ -292,7 +271,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            _ = BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
         }
     }
     private async Task CloseToolbar()
@@ -308,7 +287,7 @@ public partial class AddItemOrderGuidePopUp : Popup
         }
         catch (Exception ex)
         {
-            await BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, nameof(AddItemOrderGuidePopUp), MethodBase.GetCurrentMethod().Name, "");
         }
     }
     #endregion

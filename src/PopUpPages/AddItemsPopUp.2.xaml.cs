@@ -1,6 +1,5 @@
 using CommunityToolkit.Maui.Views;
 using BelraTro.CustomControls;
-using BelraTro.Errors;
 using BelraTro.Helpers.Commands;
 using BelraTro.ViewModels;
 using System.Reflection;

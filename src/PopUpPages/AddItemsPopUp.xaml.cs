@@ -13,7 +13,6 @@ using static Microsoft.Maui.ApplicationModel.Permissions;
 using DevicePlatform = Microsoft.Maui.Devices.DevicePlatform;
 using Microsoft.Maui.Devices;
 using BelraTro.ViewModels;
-using CommunityToolkit.Maui.Animations;
 using Microsoft.Maui.Storage;
 using static SQLite.SQLite3;
 using CommunityToolkit.Maui.Converters;

@@ -7,8 +7,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Telerik.Maui.Controls;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
-using Telerik.Maui.Core;
-using Telerik.Maui.Core.Commands;
 using Telerik.Maui.Controls.Compatibility;
 namespace BelraTro.PopUpPages;
 

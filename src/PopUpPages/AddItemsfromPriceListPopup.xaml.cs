@@ -8,7 +8,6 @@ using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Telerik.Maui.Controls;
-using Telerik.Maui.Controls.DataForm;
 
 namespace BelraTro.PopUpPages;
 

@@ -1,6 +1,7 @@
 namespace BelraTro.PopUpPages;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Devices;
+using BelraTro.Models;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class CustomerDetailInfoPopUp : Popup

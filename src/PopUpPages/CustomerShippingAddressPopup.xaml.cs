@@ -1,6 +1,7 @@
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Primitives;
 using BelraTro.Models;
+using LayoutAlignment = Microsoft.Maui.Primitives.LayoutAlignment;
 
 namespace BelraTro.PopUpPages;
 

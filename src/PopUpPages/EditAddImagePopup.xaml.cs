@@ -24,7 +24,7 @@ public partial class EditAddImagePopup : Popup
 
     private void PopupSize()
     {
-        Microsoft.Maui.Graphics.Size popupSize = PrinetroXGlobal.PopupSize;
+        Microsoft.Maui.Graphics.Size popupSize = Radius360XGlobal.PopupSize;
         var idiom = Microsoft.Maui.Devices.DeviceInfo.Current.Idiom;
 
         // iOS sets fixed sizes only for phone and tablet; any other iOS idiom keeps the size from

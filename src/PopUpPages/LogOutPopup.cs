@@ -31,7 +31,7 @@ public partial class LogOutPopup : Popup
     {
         var lastFlyOut = Microsoft.Maui.Controls.Internals.PageExtensions.AncestorToRoot(Application.Current.MainPage);
 
-        App.SelectedApp = AppType.Addrify;
+        App.SelectedApp = default(AppType);
         Radius360XGlobal.IsLoggedIn = false;
         App.ResetTimer();
         App.DisposeTimer();
@@ -55,7 +55,7 @@ public partial class LogOutPopup : Popup
         // Sent before the unregister calls below, so current recipients still receive it.
         WeakReferenceMessenger.Default.Send("ClearShell");
         WeakReferenceMessenger.Default.Unregister<string>("ClearShell");
-        WeakReferenceMessenger.Default.Unregister<Radius360X.Business.Common.ShellContentData>(this);
+        WeakReferenceMessenger.Default.Unregister<ShellContentData>(this);
     }
     private void yesButton_Clicked(object sender, EventArgs e)
     {

@@ -14,7 +14,7 @@ namespace BelraTro.PopUpPages
 
             this.BindingContext = vm = new ProductCatalogPopupViewModel();
 
-            this.Size = PrinetroXGlobal.GetPopupSize();
+            this.Size = Radius360XGlobal.GetPopupSize();
 
             PopupSize();
 
@@ -25,8 +25,8 @@ namespace BelraTro.PopUpPages
         {
             try
             {
-                var maumSize = PrinetroXGlobal.PopupSize;
-                var PageSize = PrinetroXGlobal.PopupSize;
+                var maumSize = Radius360XGlobal.PopupSize;
+                var PageSize = Radius360XGlobal.PopupSize;
                 var Orientationcurr = DeviceDisplay.Current.MainDisplayInfo.Orientation;
 
                 if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone && Orientationcurr == DisplayOrientation.Landscape)
@@ -46,8 +46,8 @@ namespace BelraTro.PopUpPages
 
         private void PopupSize()
         {
-            var maumSize = PrinetroXGlobal.PopupSize;
-            var PageSize = PrinetroXGlobal.PopupSize;
+            var maumSize = Radius360XGlobal.PopupSize;
+            var PageSize = Radius360XGlobal.PopupSize;
 
             if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone)
             {

@@ -23,8 +23,8 @@ public partial class ProductCatalogPreferencePopup : Popup
 
     private void Current_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
     {
-        var size = PrinetroXGlobal.PopupSize;
-        var height = PrinetroXGlobal.PopupSize.Height;
+        var size = Radius360XGlobal.PopupSize;
+        var height = Radius360XGlobal.PopupSize.Height;
         var orientation = DeviceDisplay.Current.MainDisplayInfo.Orientation;
         if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone && orientation == DisplayOrientation.Landscape)
         {
@@ -37,7 +37,7 @@ public partial class ProductCatalogPreferencePopup : Popup
     }
     private void PopupSize()
     {
-        var size = PrinetroXGlobal.PopupSize;
+        var size = Radius360XGlobal.PopupSize;
         PreferencePopupSize.Size = size;
         // The grid is kept as wide as the popup.
         itemDataGrid.WidthRequest = size.Width;

@@ -1,5 +1,4 @@
 using Microsoft.Maui.Devices;
-using BelraTro.Models.DataBase;
 using System;
 using System.Reflection;
 using Telerik.Maui.Controls.Compatibility.DataGrid;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Mvvm.Messaging;
 using BelraTro.ViewModels;
 using System.Reflection;

@@ -2,10 +2,9 @@ using CommunityToolkit.Maui.Views;
 using BelraTro.Models;
 using Telerik.Maui.Controls.Compatibility.DataGrid.Commands;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
-using BelraTro.Resources.Constants;
-using BelraTro.Resources.Languages;
 using Microsoft.Maui.Graphics.Text;
 using Microsoft.Maui.Controls;
+using LayoutAlignment = Microsoft.Maui.Primitives.LayoutAlignment;
 
 namespace BelraTro.PopUpPages;
 

@@ -82,7 +82,7 @@ public partial class ViewImagePopUp : Popup
 
 	void PopupSize()
 	{
-		Size size = PrinetroXGlobal.PopupSize;
+		Size size = Radius360XGlobal.PopupSize;
 		var idiom =  DeviceInfo.Idiom;
 		
 		if (DeviceInfo.Platform == DevicePlatform.iOS)

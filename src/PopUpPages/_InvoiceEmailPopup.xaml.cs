@@ -7,7 +7,8 @@ using System.Reflection;
 using BelraTro.Models;
 using System.Net.Mail;
 using Microsoft.AppCenter.Analytics;
-using MainLib;
+using static BelraTro.MainLib;
+using EmailAttachment = BelraTro.Generics.EmailAttachment;
 
 namespace BelraTro.PopUpPages;
 public partial class InvoiceEmailPopup : Popup
@@ -28,7 +29,7 @@ public partial class InvoiceEmailPopup : Popup
     public InvoiceEmailPopup(string Body,string Invoienumber, string customerId, AlternateView view = null, string viewName = "", byte[] byteArray = null)
     {
         InitializeComponent();
-        var suer = ProgramDB.GetItemsFromIdOfField("loginusername", GalreNixGlobal.GetLoginUserName());
+        var suer = ProgramDB.GetItemsFromIdOfField("loginusername", Radius360XGlobal.GetLoginUserName());
         // Throws if no stored user matches the login name, because FirstOrDefault returns null and
         // .Email is then read from it.
         userEmail.Text = suer.FirstOrDefault().Email;
@@ -65,14 +66,14 @@ public partial class InvoiceEmailPopup : Popup
 
         // These are the recipients saved for this customer and screen. The same list is later
         // extended with the on-screen entries at send time.
-        SendToEmailList = GalreNixGlobal.CheckSetupEmail(viewName, customerId);
+        SendToEmailList = Radius360XGlobal.CheckSetupEmail(viewName, customerId);
         vm.EmailList = SendToEmailList;
         vm.SetItemSource();
         ByteArray = byteArray;
     }
     void PopupSize()
     {
-        var size = GalreNixGlobal.MediumPopupSize;
+        var size = Radius360XGlobal.MediumPopupSize;
         var device = DeviceInfo.Current;
         invoiceEmailPopupSize.Size = size;
         if (device.Idiom == DeviceIdiom.Phone)
@@ -103,8 +104,8 @@ public partial class InvoiceEmailPopup : Popup
     }
     private void Current_MainDisplayInfoChanged(object sender, Microsoft.Maui.Devices.DisplayInfoChangedEventArgs e)
     {
-        var size = GalreNixGlobal.MediumPopupSize;
-        var popupSize = GalreNixGlobal.PopupSize;
+        var size = Radius360XGlobal.MediumPopupSize;
+        var popupSize = Radius360XGlobal.PopupSize;
         var orientation = DeviceDisplay.Current.MainDisplayInfo.Orientation;
 
         if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone && orientation == DisplayOrientation.Landscape)
@@ -135,15 +136,15 @@ public partial class InvoiceEmailPopup : Popup
             {
                 try
                 {
-                    if (GalreNixGlobal.IsConnection())
+                    if (Radius360XGlobal.IsConnection())
                     {
-                        var musr = r360statsDB.GetItemsFromIdOfField("LoginUserName", GalreNixGlobal.GetLoginUserName()).FirstOrDefault();
+                        var musr = r360statsDB.GetItemsFromIdOfField("LoginUserName", Radius360XGlobal.GetLoginUserName()).FirstOrDefault();
                         string companyName = "";
                         if (musr != null) companyName = musr.name;
                         // SOPDF_HEADER_TXT sets the document type name. The Invoices view always
                         // uses "Invoice", and an empty setting falls back to "Sales Order". The
                         // result names both the attachment and the subject.
-                        string doctype = GalreNixGlobal.GetClientOptionData(ClientOptionEnum.SOPDF_HEADER_TXT).ToString();
+                        string doctype = Radius360XGlobal.GetClientOptionData(ClientOptionEnum.SOPDF_HEADER_TXT).ToString();
                         if (_ViewName == "Invoices")
                         {
                             doctype = "Invoice";
@@ -198,7 +199,7 @@ public partial class InvoiceEmailPopup : Popup
                             // The SendEmail result is not checked. The popup closes with "Send"
                             // and reports success whenever no exception is thrown, even when there
                             // were no recipients.
-                            GalreNixGlobal.SendEmail(emailDetail, null);
+                            Radius360XGlobal.SendEmail(emailDetail, null);
                         }
                         Close("Send");
                         await Application.Current.MainPage.DisplayAlert("Success", "Email sent successfully.", "Ok");
@@ -207,10 +208,10 @@ public partial class InvoiceEmailPopup : Popup
                     {
                         // Offline, a demo user sees a different message. The popup stays open in
                         // both cases.
-                        if (GalreNixGlobal.IsDemoUser)
-                            GalreNixGlobal.ShowToast("Not Allow with demo user");
+                        if (Radius360XGlobal.IsDemoUser)
+                            Radius360XGlobal.ShowToast("Not Allow with demo user");
                         else
-                            GalreNixGlobal.ShowToast("Please connect to the internet to perform this operation.");
+                            Radius360XGlobal.ShowToast("Please connect to the internet to perform this operation.");
                     }
                 }
                 catch (Exception ex)
@@ -231,7 +232,7 @@ public partial class InvoiceEmailPopup : Popup
         if (!string.IsNullOrEmpty(emailEntry.Text))
         {
             // Add content to the list
-            if (GalreNixGlobal.IsValid("Email", emailEntry.Text))
+            if (Radius360XGlobal.IsValid("Email", emailEntry.Text))
             {
                 var emaildata = new EmailModel();
                 emaildata.EmailId = emailEntry.Text;

@@ -1,7 +1,6 @@
 using BelraTro.Helpers;
 using BelraTro.Models;
 using Microsoft.Maui.Controls;
-using LocalQueryLibrary;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -11,9 +10,6 @@ using System.Text;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using MainLibrary;
-using MainLibrary.Models;
-using static MainLibrary.MainDefinitions;
 using CommunityToolkit.Maui.Views;
 using Telerik.Windows.Documents.Fixed.Model;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf;
@@ -25,9 +21,6 @@ using Telerik.Windows.Documents.Fixed.Model.ColorSpaces;
 using Telerik.Documents.Core.Fonts;
 using Application = Microsoft.Maui.Controls.Application;
 using System.Net.Mail;
-using BelraTro.Navigation;
-using BelraTro.Resources.Languages;
-using BelraTro.Respositories;
 using BelraTro.PopUpPages;
 using BelraTro.Views;
 using static BelraTro.Helpers.LQDate;
@@ -40,6 +33,7 @@ using VerticalAlignment = Telerik.Windows.Documents.Fixed.Model.Editing.Flow.Ver
 using FontFamily = Telerik.Documents.Core.Fonts.FontFamily;
 using ImageSource = Telerik.Windows.Documents.Fixed.Model.Resources.ImageSource;
 using FontsRepository = Telerik.Windows.Documents.Fixed.Model.Fonts.FontsRepository;
+using FontWeights = Telerik.Documents.Core.Fonts.FontWeights;
 
 namespace BelraTro.ViewModels
 {

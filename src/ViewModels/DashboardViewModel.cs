@@ -10,12 +10,9 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 using BelraTro.Models;
-using BelraTro.Pages;
 using BelraTro.Services;
-using BelraTro.Services.IServices;
-using MainLib;
+using static BelraTro.MainLib;
 using System.Reflection;
-using static BelraTro.Models.EnumCollection;
 using File = System.IO.File;
 
 namespace BelraTro.ViewModels;

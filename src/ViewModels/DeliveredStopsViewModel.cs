@@ -8,14 +8,11 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 using BelraTro.Models;
-using BelraTro.Pages;
 using BelraTro.Services;
-using BelraTro.Services.IServices;
-using MainLib;
+using static BelraTro.MainLib;
 using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Reflection;
-using static BelraTro.Models.EnumCollection;
 
 namespace BelraTro.ViewModels;
 

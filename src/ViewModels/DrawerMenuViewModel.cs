@@ -6,12 +6,9 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 using BelraTro.Models;
-using BelraTro.Pages;
 using BelraTro.Services;
-using BelraTro.Services.IServices;
-using MainLib;
+using static BelraTro.MainLib;
 using System.Collections.ObjectModel;
-using static BelraTro.Models.EnumCollection;
 using File = System.IO.File;
 
 namespace BelraTro.ViewModels;

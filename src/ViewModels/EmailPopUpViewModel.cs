@@ -7,14 +7,11 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 using BelraTro.Models;
-using BelraTro.Pages;
 using BelraTro.Services;
-using BelraTro.Services.IServices;
-using MainLib;
+using static BelraTro.MainLib;
+using static BelraTro.MainDefinitions;
 using System.Collections.ObjectModel;
-using static BelraTro.Models.EnumCollection;
 using File = System.IO.File;
-using BelraTro.Models.MainClasses;
 
 namespace BelraTro.ViewModels;
 

@@ -287,7 +287,7 @@ public partial class EmailSetupViewModel : BBaseViewModel
         }
         catch (Exception ex)
         {
-            AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name,
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name,
                             "");
         }
         return value;
@@ -309,7 +309,7 @@ public partial class EmailSetupViewModel : BBaseViewModel
         }
         catch (Exception ex)
         {
-            AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name,
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name,
                             "");
         }
         return value;
@@ -329,7 +329,7 @@ public partial class EmailSetupViewModel : BBaseViewModel
         }
         catch (Exception ex)
         {
-            AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name,
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name,
                             "");
         }
         return value;
@@ -354,7 +354,7 @@ public partial class EmailSetupViewModel : BBaseViewModel
         }
         catch (Exception ex)
         {
-            AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
+            BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
         return emailSetup;
     }

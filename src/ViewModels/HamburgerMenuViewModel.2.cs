@@ -12,7 +12,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using static BelraTro.ViewModels.StopsViewModel;
 
 namespace BelraTro.ViewModels;
 public partial class HamburgerMenuViewModel : BBaseViewModel
@@ -552,7 +551,7 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
                 ShellContentData message9 = new ShellContentData()
                 {
                     IsDefault = item.IsDefault,
-                    TargetPage = typeof(InvoiceView)
+                    TargetPage = typeof(OpenInvoiceView)
                 };
                 WeakReferenceMessenger.Default.Send(message9);
                 break;
@@ -644,14 +643,6 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
                     TargetPage = typeof(DriverInvoiceView)
                 };
                 WeakReferenceMessenger.Default.Send(message20);
-                break;
-            case "PaymentsView":
-                ShellContentData message21 = new ShellContentData()
-                {
-                    IsDefault = item.IsDefault,
-                    TargetPage = typeof(PaymentsView)
-                };
-                WeakReferenceMessenger.Default.Send(message21);
                 break;
             case "DriverRouteView":
                 ShellContentData message22 = new ShellContentData()
@@ -785,7 +776,7 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
             if (AppList == null)
             {
                 var userRoles = MainDefinitions.UserRoleDB?.GetItems()
-                   ?.Where(x => x.AppId != (int)AppType.DSD && x.AppId != (int)AppType.ADMINISTRATION && x.TMID == Radius360XGlobal.GetLoginUser()?.TMID).ToList();
+                   ?.Where(x => x.AppId != (int)AppType.DSD && x.AppId != (int)AppType.ADMIN && x.TMID == Radius360XGlobal.GetLoginUser()?.TMID).ToList();
                 // If no roles match, AppList stays null and App.SelectedApp is not changed here.
                 if (userRoles != null && userRoles.Count() > 0)
                 {

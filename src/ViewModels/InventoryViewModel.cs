@@ -21,7 +21,7 @@ namespace BelraTro.ViewModels
 			try
 			{
 				SetDynamicProperty("Inventory", "InventoryGrid", "");
-				this.IsMultipleWareHouse = PrinetroXGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_MULTI_WARE_HOUSE);
+				this.IsMultipleWareHouse = Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_MULTI_WARE_HOUSE);
 			}
 			catch (Exception ex)
 			{
@@ -78,7 +78,7 @@ namespace BelraTro.ViewModels
 			try
 			{
 				//Setting filter fields to sort by
-				this.GridFilterList = new ObservableCollection<GridFilter>(objPrinetroXQuery.GetGridFilterList(GridPropertyList));
+				this.GridFilterList = new ObservableCollection<GridFilter>(objRadius360XQuery.GetGridFilterList(GridPropertyList));
 
 				// The first filter field becomes the default search column.
 				if (this.GridFilterList != null && this.GridFilterList.Count > 0)
@@ -86,12 +86,12 @@ namespace BelraTro.ViewModels
 					this.GridFilter = this.GridFilterList?.FirstOrDefault();
 				}
 
-				this.InventorySites = new ObservableCollection<Models.InventorySite>(objPrinetroXQuery.InventorySites());
+				this.InventorySites = new ObservableCollection<Models.InventorySite>(objRadius360XQuery.InventorySites());
 
-				if (PrinetroXGlobal.IsAllow(ClientOptionEnum.IS_SALES_REP_INVENTORYSITE_MAP))
+				if (Radius360XGlobal.IsAllow(ClientOptionEnum.IS_SALES_REP_INVENTORYSITE_MAP))
 				{
 					IEnumerable<SalesRepInventorySiteMap> lstSalesRepMap = BelraTro.MainDefinitions.SalesRepInventorySiteMapDB
-																					.GetItemsFromIdOfField("SalesRepId", objPrinetroXQuery.GetSalesRep().ID);
+																					.GetItemsFromIdOfField("SalesRepId", objRadius360XQuery.GetSalesRep().ID);
 
 					if (lstSalesRepMap.Any())
 					{
@@ -105,12 +105,12 @@ namespace BelraTro.ViewModels
 				if (InventorySites != null && InventorySites.Count > 0)
 				{
 					InventorySite? firstSite = null;
-					if (objPrinetroXQuery.IsAllowAnyWareHouse())
+					if (objRadius360XQuery.IsAllowAnyWareHouse())
 					{
 						// The default site is either the one whose Name equals the client option
 						// value or the one flagged IsDefaultSite == 1. If neither matches, or the
 						// match has an empty ID, the first site is used.
-						firstSite = InventorySites.Where(x => x.Name == PrinetroXGlobal.GetClientOptionData(ClientOptionEnum.IS_ALLOW_ANY_SITE)).FirstOrDefault();
+						firstSite = InventorySites.Where(x => x.Name == Radius360XGlobal.GetClientOptionData(ClientOptionEnum.IS_ALLOW_ANY_SITE)).FirstOrDefault();
 					}
 					else
 					{
@@ -145,7 +145,7 @@ namespace BelraTro.ViewModels
 			{
 				// The count query fetches with skip 0, take 0, no sort order and no site name, and
 				// it passes true instead of false.
-				this.itemCount = this.objPrinetroXQuery.GetInventories(0, 0, SearchBarText, GridFilter?.FilterColumnId, "", true, this.InventorySiteId, "").Count();
+				this.itemCount = this.objRadius360XQuery.GetInventories(0, 0, SearchBarText, GridFilter?.FilterColumnId, "", true, this.InventorySiteId, "").Count();
 			}
 			catch (Exception ex)
 			{
@@ -291,20 +291,20 @@ namespace BelraTro.ViewModels
 					skipCount = currentCount * batchCount;
 				}
 
-				itemTempList = objPrinetroXQuery.GetInventories(skipCount, batchCount, SearchBarText, GridFilter?.FilterColumnId, OrderByQth, false, this.InventorySiteId, InventorySite?.Name);
+				itemTempList = objRadius360XQuery.GetInventories(skipCount, batchCount, SearchBarText, GridFilter?.FilterColumnId, OrderByQth, false, this.InventorySiteId, InventorySite?.Name);
 				foreach (BelraTro.Models.InventoryGridProperty eachEntry in itemTempList)
 				{
 					// Available quantity is derived per item from on-hand, sales-order and
 					// reserved quantities.
-					eachEntry.AvailableQty = objPrinetroXQuery.GetAllocatedQty(eachEntry.ItemId, "", eachEntry.QuantityOnHand, eachEntry.QuantityOnSalesOrders, eachEntry.ReserveQty);
+					eachEntry.AvailableQty = objRadius360XQuery.GetAllocatedQty(eachEntry.ItemId, "", eachEntry.QuantityOnHand, eachEntry.QuantityOnSalesOrders, eachEntry.ReserveQty);
 
-					BelraTro.Models.PriceLevelPerItem priceLevel = this.objPrinetroXQuery.GetPriceByItemId(eachEntry.ItemId);
+					BelraTro.Models.PriceLevelPerItem priceLevel = this.objRadius360XQuery.GetPriceByItemId(eachEntry.ItemId);
 					if (priceLevel != null)
 					{
 						// With family automation both the customer and sales price are shown.
 						// Otherwise only Rate is set. Items with no price level keep their loaded
 						// prices.
-						if (PrinetroXGlobal.IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION))
+						if (Radius360XGlobal.IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION))
 						{
 							eachEntry.CPrice = priceLevel.CustomPrice;
 							eachEntry.SPrice = priceLevel.SPrice;

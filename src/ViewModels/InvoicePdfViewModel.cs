@@ -13,20 +13,20 @@ using Telerik.Windows.Documents.Fixed.Model.Editing.Flow;
 using Telerik.Windows.Documents.Fixed.Model.Editing;
 using Telerik.Windows.Documents.Fixed.Model.Resources;
 using Telerik.Documents.Core.Fonts;
-using Telerik.Windows.Documents.Fixed.Model.Editing.Tables.Grid;
 using Telerik.Windows.Documents.Fixed.Model.Fonts;
 using Telerik.Maui.Controls.PdfViewer;
-using Telerik.Windows.Documents.Fixed.Model.Graphics;
+using Border = Telerik.Windows.Documents.Fixed.Model.Editing.Border;
+using HorizontalAlignment = Telerik.Windows.Documents.Fixed.Model.Editing.Flow.HorizontalAlignment;
+using VerticalAlignment = Telerik.Windows.Documents.Fixed.Model.Editing.Flow.VerticalAlignment;
+using FontWeights = Telerik.Documents.Core.Fonts.FontWeights;
 using BelraTro.Helpers;
 using BelraTro.PopUpPages;
 using CommunityToolkit.Maui.Views;
 using System.Reflection;
-using BelraTro.Models.RepluxSpecificModals;
 using Microsoft.Maui.Platform;
 using BelraTro.Services;
 using SQLite;
 using System.Threading.Tasks;
-using BelraTro.Repositories;
 namespace BelraTro.ViewModels;
 
 [QueryProperty(nameof(InvoiceId), nameof(InvoiceId))]
@@ -606,7 +606,7 @@ internal partial class InvoicePdfViewModel : BBaseViewModel
             cell = tableRow.Cells.AddTableCell();
             // Description is changed on the item itself, so the stock note stays on the object
             // held in InvoiceItems. Building the rows again would append the note a second time.
-            invoiceItem.Description = invoiceItem.Description + GetOutOfShortStockMessage(Invoice.SalesOrderId, invoiceItem.ItemId, invoiceItem.LineNumber, invoiceItem.Quantity);
+            invoiceItem.Description = invoiceItem.Description + GetOutOfShortStockMessage(Invoice.SalesOrderId, invoiceItem.ItemId, invoiceItem.LineNumber.ToString(), invoiceItem.Quantity);
             PopulateHeaderValueCell(cell, thickness, desWidth, invoiceItem.Description, fontFamily, colCount: 0, horizontalAlignment: HorizontalAlignment.Left);
 
             cell = tableRow.Cells.AddTableCell();

@@ -113,7 +113,7 @@ namespace BelraTro.ViewModels
                 {
                     // The popup field is cleared only for these results, so ClosePopupOnResizes
                     // stops targeting it. Any other result leaves the field set.
-                    if (result.ToString() == EnumPopUpOnlyResult.Send.ToString() || result == EnumPopUpOnlyResult.OnlyClose || result == EnumPopUpOnlyResult.CloseOnResize)
+                    if (result.ToString() == EnumPopUpOnlyResult.Send.ToString() || result?.ToString() == EnumPopUpOnlyResult.OnlyClose.ToString() || result?.ToString() == EnumPopUpOnlyResult.CloseOnResize.ToString())
                     {
                         if (emailPopup != null)
                         {

@@ -95,7 +95,7 @@ namespace BelraTro.ViewModels
             {
                 // The field is cleared only when the popup closes normally or on resize. Any other
                 // result leaves it set.
-                if (result == EnumPopUpOnlyResult.OnlyClose || result == EnumPopUpOnlyResult.CloseOnResize)
+                if (result?.ToString() == EnumPopUpOnlyResult.OnlyClose.ToString() || result?.ToString() == EnumPopUpOnlyResult.CloseOnResize.ToString())
                 {
                     if (productCatalogPreferencePopup != null)
                     {
@@ -114,7 +114,7 @@ namespace BelraTro.ViewModels
             var result = await mypage.ShowPopupAsync(emailPopup);
             if (result != null)
             {
-                if (result == EnumPopUpOnlyResult.OnlyClose || result == EnumPopUpOnlyResult.CloseOnResize || result == (object)"send")
+                if (result?.ToString() == EnumPopUpOnlyResult.OnlyClose.ToString() || result?.ToString() == EnumPopUpOnlyResult.CloseOnResize.ToString() || result == (object)"send")
                 {
                     if (emailPopup != null)
                     {

@@ -8,7 +8,6 @@ using BelraTro.PopUpPages;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using Telerik.Maui.Controls.PdfViewer;
-using Telerik.Windows.Documents.Common.FormatProviders;
 using Telerik.Windows.Documents.Extensibility;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf.Export;

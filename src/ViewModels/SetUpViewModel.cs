@@ -56,7 +56,7 @@ public partial class SetUpViewModel : BBaseViewModel
             g_nativeService = new NativeService();
             // Subscribes to the "TOFROMDone" message. On receipt, the busy flag is cleared and the
             // app timer is reset, the same as after SyncAll.
-            MessagingCenter.Subscribe<string>("SyncDone", "TOFROMDone", args =>
+            WeakReferenceMessenger.Default.Register<string, string>("SyncDone", "TOFROMDone", (r, args) =>
             {
                 UpdateCallback("ok", null);
             });
@@ -486,9 +486,9 @@ public partial class SetUpViewModel : BBaseViewModel
                                 }
                             }
                         }
-                        // Both MessagingCenter and WeakReferenceMessenger get the pending-status
-                        // message, so subscribers on either channel receive it.
-                        MessagingCenter.Send("PENDINGSTATUS", "pending");
+                        // The pending-status message goes out with the "pending" token and without one, so
+                        // subscribers on either channel receive it.
+                        WeakReferenceMessenger.Default.Send("PENDINGSTATUS", "pending");
                         WeakReferenceMessenger.Default.Send("PENDINGSTATUS");
                         await Shell.Current.DisplayAlert("", "Upload completed.", "Ok");
                     }
@@ -611,11 +611,6 @@ public partial class SetUpViewModel : BBaseViewModel
     private async void TableSyncStatus(object obj)
     {
        await Shell.Current.GoToAsync(nameof(TableSyncStatusView));
-    }
-    [RelayCommand]
-    private async Task OtherAppSetting(object obj)
-    {
-        await Shell.Current.ShowPopupAsync(new OtherAppSettingPopUp());
     }
     [RelayCommand]
     private async Task About(object obj)

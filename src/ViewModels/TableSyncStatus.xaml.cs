@@ -1,11 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using BelraTro.BaseViews;
 using BelraTro.Models;
 using BelraTro.Services;
-using BelraTro.Utilities;
 using System.Collections.ObjectModel;
 using System.Reflection;
+using CommunityToolkit.Maui.Core.Extensions;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
 
 namespace BelraTro.ViewModels;

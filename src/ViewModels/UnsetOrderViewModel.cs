@@ -1,18 +1,11 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using RDSCommon.Classes;
-using RDSCommon.Interfaces;
 using BelraTro.Views;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Microsoft.Maui.ApplicationModel.Permissions;
-using BelraTro.Services.Properties;
 using Microsoft.Maui.Controls.Compatibility;
-using RDSCommon.Models.DataContract.Requests;
-using RDSCommon.Models.DataContract.Special_Pricing;
-using RDSCommon.Properties;
-using RDSCommon.Models.DataContract.Payment;
 using System.Reflection;
 using System.Collections.ObjectModel;
 

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Firebase.Storage;
-using MainDefinitions = MainLib.MainDefinitions;
 using BelraTro.Models;
 using BelraTro.Helpers;
 using System.Collections.ObjectModel;

@@ -16,10 +16,10 @@ public partial class AboutView : MasterContentPage
         version.Text = MainLib.APPLICATION_VERSION;
         // Null-conditional chain leaves the field empty when no user is signed in or ClientId is
         // missing.
-        clientId.Text = GalreNixGlobal.GetLoginUser()?.ClientId?.ToUpper();
+        clientId.Text = Radius360XGlobal.GetLoginUser()?.ClientId?.ToUpper();
         // Only the first record matching the login name is shown; none found leaves the field
         // empty.
-        var pUserId = MainLib.ProgramDB.GetItemsFromIdOfField("loginusername", GalreNixGlobal.GetLoginUserName())
+        var pUserId = MainLib.ProgramDB.GetItemsFromIdOfField("loginusername", Radius360XGlobal.GetLoginUserName())
                                        .FirstOrDefault();
         programUserId.Text = pUserId?.ID?.ToUpper();
     }

@@ -4,11 +4,9 @@ using BelraTro.CustomControls;
 
 namespace BelraTro.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
-[QueryProperty(nameof(CustomerId), nameof(CustomerId))]
 public partial class CallPlanView : MasterContentPage
 {
-    async Task HideCallHistoryPopup()
+    async Task CloseToolbar()
     {
         try
         {

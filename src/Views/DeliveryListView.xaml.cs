@@ -3,11 +3,9 @@ using System.Reflection;
 using BelraTro.CustomControls;
 using BelraTro.ViewModels;
 using Telerik.Maui.Controls;
-using static BelraTro.ViewModels.HelpRequestDetailViewModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
-using BelraTro.ViewModels.BaseView;
 
 namespace BelraTro.Views;
 

@@ -1,8 +1,5 @@
-using BelraTro.Behaviours;
-using BelraTro.Controllers;
 using BelraTro.CustomControls;
 using BelraTro.Models;
-using BelraTro.Utilities;
 using BelraTro.ViewModels;
 using System.Net.Mail;
 

@@ -2,7 +2,6 @@ using System.Reflection;
 using CommunityToolkit.Maui.Views;
 using Newtonsoft.Json.Linq;
 using BelraTro.CustomControls;
-using BelraTro.CustomControls.PopUps;
 
 namespace BelraTro.Views;
 

@@ -1,13 +1,25 @@
 using BelraTro.CustomControls;
-using BelraTro.Enums;
 using BelraTro.Helpers;
-using BelraTro.Interfaces;
 using BelraTro.ViewModels;
 namespace BelraTro.Views;
 
 [QueryProperty(nameof(PassedVM), nameof(PassedVM))]
 public partial class ItemUpdateView : MasterContentPage
 {
+	ItemsViewModel passedVM;
+	/// <summary>
+	/// The item list's view model, handed over by Shell; the page edits its SelectedItem.
+	/// </summary>
+	public ItemsViewModel PassedVM
+	{
+		get => passedVM;
+		set
+		{
+			passedVM = value;
+			BindingContext = value;
+		}
+	}
+
 	/// <summary>
 	/// Route parameter "PassedVM" is applied to the PassedVM property during Shell navigation.
 	/// </summary>
@@ -15,5 +27,13 @@ public partial class ItemUpdateView : MasterContentPage
 	{
 		// Builds the XAML tree, including the image editor overlay.
 		InitializeComponent();
+	}
+
+	/// <summary>
+	/// The close button of the crop overlay, the same as its cancel command.
+	/// </summary>
+	private void CloseClicked(object sender, EventArgs e)
+	{
+		passedVM?.CancelCropPopupCommand.Execute(null);
 	}
 }

@@ -2,10 +2,8 @@ using CommunityToolkit.Maui.Views;
 using System.Reflection;
 using Microsoft.Maui.Controls.Xaml;
 using BelraTro.CustomControls;
-using BelraTro.DataServices;
 using BelraTro.Helpers.Commands;
 using BelraTro.Models;
-using BelraTro.Models.PropertyModel;
 using BelraTro.PopUpPages;
 using BelraTro.ViewModels;
 using Telerik.Maui.Controls.Compatibility.Common.Data;
@@ -367,9 +365,25 @@ public partial class NewOrderConfrimView : MasterContentPage
 			// the animation go through to the content underneath.
 			await Task.WhenAll(
 				Backdrop.FadeTo(1, duration),
-				ButtonsPopUp.TranslateTo(0, openY, duration: duration, easing: Easing.CubicIn)
+				ButtonsPopUp.TranslateTo(0, openY, length: duration, easing: Easing.CubicIn)
 				);
 			Backdrop.InputTransparent = false;
+		}
+		catch (Exception ex)
+		{
+			BaseViewModel.AppErrorLogs(ex, "NewOrderConfrimView", MethodBase.GetCurrentMethod().Name);
+		}
+	}
+	private async Task CloseToolbar()
+	{
+		try
+		{
+			await Task.WhenAll(
+				Backdrop.FadeTo(0, duration),
+				ButtonsPopUp.TranslateTo(0, this.Height + 120, duration, Easing.CubicIn)
+				);
+			vm.IsVisibleBackdrop = false;
+			Backdrop.InputTransparent = true;
 		}
 		catch (Exception ex)
 		{

@@ -8,7 +8,6 @@ using Microsoft.UI.Xaml.Media.Animation;
 #endif
 
 using BelraTro.Models;
-using BelraTro.Views.Popups;
 using BelraTro.ViewModels;
 using Microsoft.Maui.Layouts;
 

@@ -22,16 +22,6 @@ public partial class PaymentReceiveView : MasterContentPage
     private CompatGrid.RadDataGrid itemDataGrid;
     private Label PaymentGridNoDataLabelPh;
 
-    public PaymentReceiveView()
-    {
-        InitializeComponent();
-
-        #region Bindings
-        this.SetValue(MasterContentPage.PageTitleProperty, "Payment Receive");
-        this.SetBinding(MasterContentPage.IsActivityInProgresProperty, new Binding(nameof(PaymentReceiveViewModel.IsActivityInProgres), BindingMode.OneWay));
-        #endregion Bindings
-    }
-
     /// <summary>
     /// Idiom is read on every access; the layout only consults it while building the page.
     /// </summary>
@@ -81,6 +71,11 @@ public partial class PaymentReceiveView : MasterContentPage
     private void InitializeComponent()
     {
         Shell.SetNavBarIsVisible(this, false);
+
+        #region Bindings
+        this.SetValue(MasterContentPage.PageTitleProperty, "Payment Receive");
+        this.SetBinding(MasterContentPage.IsActivityInProgresProperty, new Binding(nameof(PaymentReceiveViewModel.IsActivityInProgres), BindingMode.OneWay));
+        #endregion Bindings
 
         // Header: customer, serial number, payment mode, reference and amount
         var customerNameLabel = new Label

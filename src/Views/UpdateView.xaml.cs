@@ -1,6 +1,5 @@
 using CommunityToolkit.Maui.Views;
 using BelraTro;
-using BelraTro.Shared;
 using BelraTro.Views;
 using BelraTro.CustomControls;
 using System.Collections.Generic;
@@ -181,7 +180,7 @@ public partial class UpdateView : MasterContentPage
         }
         // A customer with no ID is saved first so the address popup has an ID to attach to.
         if (PassedVM?.Customer == null || string.IsNullOrEmpty(passedVM?.Customer.ID))
-            await PassedVM.SaveUpdateCustomer(1, showSuccessMsg: false, false);
+            await PassedVM.SaveUpdateCustomer(1, isNeedBack: false, false);
 
         var shell = Shell.Current;
         // Addresses belong to the parent customer when one is set, otherwise to this customer.
@@ -193,7 +192,7 @@ public partial class UpdateView : MasterContentPage
             CustomerShippingAddressMod csa = val as CustomerShippingAddressMod;
             if (csa != null) 
             {                
-                passedVM.SaveCustomerShipping(id : PassedVM?.Customer?.ID,csa,1,true);
+                passedVM.SaveCustomerShipping(customerId : PassedVM?.Customer?.ID,csa,1,true);
                 var item1 = csa;
                 // Every listed address other than the customer's default ship-to is reset to the
                 // non-default colour.
@@ -216,7 +215,7 @@ public partial class UpdateView : MasterContentPage
             }
             // A new list instance is assigned so bindings see a changed ShippingAddress and
             // refresh.
-            passedVM.ShippingAddress = new List<Shared.CustomerShippingAddressMod>(passedVM.ShippingAddress);
+            passedVM.ShippingAddress = new List<CustomerShippingAddressMod>(passedVM.ShippingAddress);
         }
     }
     private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
