@@ -13,7 +13,7 @@ using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Networking;
 using Microsoft.Maui.Storage;
 
-namespace BelraTro.Host
+namespace BelraTroHost
 {
     public static class HostPlatform
     {
@@ -70,7 +70,7 @@ namespace BelraTro.Host
         // from App.CreateWindow, then the window's created and activated events.
         static void Open()
         {
-            MauiApp = MauiProgram.CreateMauiApp();
+            MauiApp = BelraTro.MauiProgram.CreateMauiApp();
             context = new MauiContext(new HostServices(MauiApp.Services));
             var app = MauiApp.Services.GetRequiredService<IApplication>();
             ((Element)app).Handler = new HostHandler(context);
@@ -152,8 +152,8 @@ namespace BelraTro.Host
             {
                 return Enumerable.Empty<Page>();
             }
-            return new[] { root, (root as Shell)?.CurrentPage }.Concat(root.Navigation.NavigationStack).Concat(root.Navigation.ModalStack)
-                .Where(p => p != null).Distinct();
+            return new[] { root, (root as Shell)?.CurrentPage }.Concat(root.Navigation.NavigationStack ?? Array.Empty<Page>())
+                .Concat(root.Navigation.ModalStack ?? Array.Empty<Page>()).Where(p => p != null).Distinct();
         }
 
         static void Realize()
@@ -336,7 +336,7 @@ namespace BelraTro.Host
         // The version of the program's assembly, as the package version on a device.
         sealed class HostAppInfo : IAppInfo
         {
-            static readonly AssemblyName program = typeof(MauiProgram).Assembly.GetName();
+            static readonly AssemblyName program = typeof(BelraTro.MauiProgram).Assembly.GetName();
 
             public string PackageName => program.Name;
             public string Name => program.Name;

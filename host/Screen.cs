@@ -9,7 +9,7 @@ using System.Collections;
 using System.Reflection;
 using System.Text;
 
-namespace BelraTro.Host
+namespace BelraTroHost
 {
     public static class Screen
     {
@@ -112,7 +112,7 @@ namespace BelraTro.Host
         static Page ShownPage()
         {
             var root = HostPlatform.Window.Page;
-            var page = root?.Navigation.ModalStack.LastOrDefault() ?? root;
+            var page = root?.Navigation.ModalStack?.LastOrDefault() ?? root;
             for (Page inner; (inner = page switch { Shell s => s.CurrentPage, NavigationPage n => n.CurrentPage, FlyoutPage f => f.Detail, TabbedPage t => t.CurrentPage, _ => null }) != null;)
             {
                 page = inner;
@@ -195,7 +195,7 @@ namespace BelraTro.Host
                 ListView or CollectionView => Target(element, "list", name ?? element.AutomationId, (element as SelectableItemsView)?.SelectedItem is object o ? "selected: " + RowText(element, o) : null),
                 WebView w => "web: " + (w.Source as UrlWebViewSource)?.Url,
                 ActivityIndicator { IsRunning: true } => "(busy)",
-                View v when Tappable(v) => Target(v, "tap", name ?? v.AutomationId ?? v.GetType().Name, null),
+                View v when Tappable(v) => Target(v, "tap", name ?? v.AutomationId ?? Texts(v).Select(Clean).FirstOrDefault(t => t != null) ?? v.GetType().Name, null),
                 _ => StandIns.Describe(element, name, Target),
             };
             if (!string.IsNullOrWhiteSpace(line))
@@ -346,7 +346,7 @@ namespace BelraTro.Host
             {
                 return "a dialog is open: answer it first";
             }
-            var element = Find(verb == "more" && line.Length == 0 ? "grid" : verb == "tap" ? line : Word(ref line));
+            var element = Find(verb == "more" && line.Length == 0 ? "grid" : verb == "tap" ? line.Trim().Trim('"') : Word(ref line));
             if (element == null)
             {
                 return "no such target";
@@ -523,7 +523,7 @@ namespace BelraTro.Host
                 return StandIns.Dismiss(popup);
             }
             var root = HostPlatform.Window.Page;
-            if (root.Navigation.ModalStack.LastOrDefault() is Page modal)
+            if (root.Navigation.ModalStack?.LastOrDefault() is Page modal)
             {
                 if (!modal.SendBackButtonPressed())
                 {

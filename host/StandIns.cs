@@ -8,7 +8,7 @@ using Telerik.Maui.Controls;
 using Telerik.Maui.Controls.Compatibility.DataControls.ListView;
 using Telerik.Maui.Controls.Compatibility.DataGrid;
 
-namespace BelraTro.Host
+namespace BelraTroHost
 {
     static class StandIns
     {

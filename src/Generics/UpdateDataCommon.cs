@@ -183,7 +183,7 @@ namespace BelraTro.Generics
         /// parent rows come before their children. For example, SalesOrder comes before
         /// SalesOrderLineItem and Item comes before ItemImage.
         /// </summary>
-        private static GenericItem[] _allSyncTables = new GenericItem[] { new AppErrorLog(), new Allocation(), new SalesOrder(), new SalesOrderLineItem(), new SOLineItemSupTbl(), new SalesOrderSupTbl(),
+        internal static GenericItem[] _allSyncTables = new GenericItem[] { new AppErrorLog(), new Allocation(), new SalesOrder(), new SalesOrderLineItem(), new SOLineItemSupTbl(), new SalesOrderSupTbl(),
             new ItemSite(), new OrderGuideItem(), new CustomerPriceList(), new SalesRep(), new Customer(), new CustomerShippingAddress(), new Item(), new ItemImage(),
 
             new PriceLevel(), new PriceLevelPerItem(), new SalesRepCustomerRelation(), new MasterGridCustom(), new MasterButtonCustom(), new MasterMenuCustom(), new ClientOption(),

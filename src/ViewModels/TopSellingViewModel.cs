@@ -127,17 +127,38 @@ namespace BelraTro.ViewModels
             }
         }
 
+        /// <summary>
+        /// A resize or rotation closes the open popup and re-places the bar buttons for the new
+        /// layout.
+        /// </summary>
         public void ClosePopupOnResize()
         {
-            topSellingPopUp?.CloseOnResize();
-            SetModeFlags();
+            try
+            {
+                topSellingPopUp?.CloseOnResize();
+                SetModeFlags();
+            }
+            catch (Exception ex)
+            {
+                AppErrorLogs(ex, nameof(TopSellingViewModel), MethodBase.GetCurrentMethod().Name);
+            }
         }
 
+        /// <summary>
+        /// Phones and portrait tablets keep the mode switches in the "more" menu, not on the bar.
+        /// </summary>
         static bool IsCompactLayout()
         {
-            var idiom = DeviceInfo.Current.Idiom;
-            return idiom == DeviceIdiom.Phone
-                || (idiom == DeviceIdiom.Tablet && DeviceDisplay.Current.MainDisplayInfo.Orientation != DisplayOrientation.Landscape);
+            try
+            {
+                var idiom = DeviceInfo.Current.Idiom;
+                return idiom == DeviceIdiom.Phone
+                    || (idiom == DeviceIdiom.Tablet && DeviceDisplay.Current.MainDisplayInfo.Orientation != DisplayOrientation.Landscape);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         void SetModeFlags()
@@ -313,8 +334,9 @@ namespace BelraTro.ViewModels
                 }
                 popupCustomerId = customer.CustomerId;
                 PopupTitle = title;
-                GridPropertyListPopUp = Radius360XGlobal.GetGridPropertyList(ViewName, gridName);
-                var sodColumns = Radius360XGlobal.GetGridPropertyList(ViewName, "TopSellingSalesOrderDetailGrid");
+                // Both lists must be set (the popup builds both grids); a missing table reads as null.
+                GridPropertyListPopUp = Radius360XGlobal.GetGridPropertyList(ViewName, gridName) ?? new List<MasterGridCustom>();
+                var sodColumns = Radius360XGlobal.GetGridPropertyList(ViewName, "TopSellingSalesOrderDetailGrid") ?? new List<MasterGridCustom>();
                 if (!CommanStatic.GetFamilyAutomation())
                     sodColumns.RemoveAll(x => x.PropertyName == "SingleQty" || x.PropertyName == "SingleRate");
                 GridPropertySODListPopUp = sodColumns;
@@ -338,7 +360,7 @@ namespace BelraTro.ViewModels
             }
             catch (Exception ex)
             {
-                AppErrorLogs(ex, nameof(TopSellingViewModel), MethodBase.GetCurrentMethod().Name);
+                AppErrorLogs(ex, nameof(TopSellingViewModel), nameof(OpenPopup));
             }
         }
 

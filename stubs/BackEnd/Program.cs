@@ -91,7 +91,8 @@ namespace BackEnd
         }
 
         // The self-signed certificate for 127.0.0.1/localhost, made once and kept, and put in the current
-        // user's root store so that a plain HttpClient or SmtpClient of this user accepts it.
+        // user's root store so that a plain HttpClient or SmtpClient of this user accepts it. Each one has
+        // its own subject, so the certificates of several data folders don't hide one another.
         static X509Certificate2 LoadOrMakeCertificate(string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -99,7 +100,7 @@ namespace BackEnd
             if (cert == null || cert.NotAfter < DateTime.Now.AddDays(7))
             {
                 using RSA rsa = RSA.Create(2048);
-                var request = new CertificateRequest("CN=BelraTro local back end", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                var request = new CertificateRequest("CN=BelraTro local back end " + Guid.NewGuid().ToString("N"), rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
                 var san = new SubjectAlternativeNameBuilder();
                 san.AddIpAddress(IPAddress.Loopback);
                 san.AddDnsName("localhost");
