@@ -196,9 +196,9 @@ public partial class Radius360Query : DynamicGrid
             std.Append(".IsViewVisible = 1 ");
             std.Append(" And ");
             std.Append(MainLib.MasterMenuCustomDB.m_sTableName);
-            // Only menu entries for exactly this app type are shown. With the default "", only
-            // rows whose AppType is empty are returned.
-            std.Append($".AppType In ('{appType?.Replace("'", "''")}') ");
+            // The menu entries of the app types given, one type or several joined with "','"
+            // (SetMenuItemShellContent). With the default "", only rows whose AppType is empty.
+            std.Append($".AppType In ('{appType}') ");
             std.Append(" Order By ");
             std.Append(MainLib.MasterMenuCustomDB.m_sTableName);
             // Menu order comes from MenuOrder, not from the title.

@@ -21,7 +21,9 @@ public sealed class AppFixture : IDisposable
         int port = FreePort(), smtp = FreePort();
         MailFolder = Path.Combine(Folder, "mail");
         BaseUrl = "https://127.0.0.1:" + port;
-        string backEnd = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/BackEnd/bin/Debug/net10.0/BackEnd.dll"));
+        // Built beside the tests: in the project's bin folder, or under an --artifacts-path.
+        string backEnd = new[] { "../../../../../stubs/BackEnd/bin/Debug/net10.0/BackEnd.dll", "../../BackEnd/debug/BackEnd.dll" }
+            .Select(p => Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, p))).First(File.Exists);
         var start = new ProcessStartInfo("dotnet", backEnd) { RedirectStandardOutput = true, WorkingDirectory = Path.GetDirectoryName(backEnd) };
         start.Environment["BELRATRO_SERVER_PORT"] = port.ToString();
         start.Environment["BELRATRO_SMTP_PORT"] = smtp.ToString();
