@@ -54,6 +54,7 @@ namespace BelraTroHost
                 SetService(typeof(AppInfo), "SetCurrent", new HostAppInfo());
                 SetService(typeof(DeviceInfo), "SetCurrent", new HostDeviceInfo());
                 SetService(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
+                DependencyService.RegisterSingleton<IFontNamedSizeService>(new HostFontSizes());
                 DispatcherProvider.SetCurrent((IDispatcherProvider)Dispatcher);
                 mainThread = new Thread(Loop) { Name = "host main", IsBackground = true };
                 mainThread.Start();
@@ -235,13 +236,19 @@ namespace BelraTroHost
             }
         }
 
-        // The main thread's await context; it counts the async void handlers still running.
+        // The main thread's await context; it counts the async void handlers still running. A binding's
+        // own (a relative-source binding waiting for its templated parent, which may never come) is no
+        // work a user waits for, so it is not counted; it starts and ends in the binding's types.
         sealed class HostContext : SynchronizationContext
         {
             public override void Post(SendOrPostCallback d, object state) => HostPlatform.Post(() => d(state));
             public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
-            public override void OperationStarted() => Interlocked.Increment(ref asyncOps);
-            public override void OperationCompleted() => Interlocked.Decrement(ref asyncOps);
+            public override void OperationStarted() => Interlocked.Add(ref asyncOps, InBinding() ? 0 : 1);
+            public override void OperationCompleted() => Interlocked.Add(ref asyncOps, InBinding() ? 0 : -1);
+
+            static bool InBinding() => new StackTrace(2, false).GetFrames().Select(f => f.GetMethod()?.DeclaringType)
+                .FirstOrDefault(t => t != null && t.Assembly != typeof(object).Assembly)?.FullName is string name
+                && (name.StartsWith("Microsoft.Maui.Controls.Binding") || name.StartsWith("Microsoft.Maui.Controls.Internals.TypedBinding"));
             public override SynchronizationContext CreateCopy() => this;
         }
 
@@ -360,6 +367,16 @@ namespace BelraTroHost
             public DevicePlatform Platform => DevicePlatform.WinUI;
             public DeviceIdiom Idiom => DeviceIdiom.Desktop;
             public DeviceType DeviceType => DeviceType.Physical;
+        }
+
+        // The sizes a XAML named font size ("Small", "Medium", ...) stands for, as a platform gives them.
+        sealed class HostFontSizes : IFontNamedSizeService
+        {
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+            {
+                NamedSize.Micro => 10, NamedSize.Small or NamedSize.Caption => 12, NamedSize.Medium => 16,
+                NamedSize.Large or NamedSize.Subtitle => 20, NamedSize.Title => 24, NamedSize.Header => 46, _ => 14,
+            };
         }
 
         sealed class HostDeviceDisplay : IDeviceDisplay

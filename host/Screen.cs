@@ -4,7 +4,9 @@
 //   type <target> <text>    tap <target>    pick <target> <row number|text>    menu <text>
 //   answer <text>           back            more [<target>]                    show    quit
 // A target is a number shown in brackets, or a name, AutomationId, text or placeholder ("quoted"
-// when it has spaces). The commands run on the host's main thread; stdin is read on this one.
+// when it has spaces); typing "x,y x,y ..." into a drawing pad draws one stroke; "tap <grid> <row>
+// <column>" taps a cell of a row without selecting the row. The commands run
+// on the host's main thread; stdin is read on this one.
 using System.Collections;
 using System.Reflection;
 using System.Text;
@@ -192,7 +194,7 @@ namespace BelraTroHost
                 Switch s => Target(s, "switch", name, s.IsToggled ? "on" : "off"),
                 RadioButton r => Target(r, "radio", r.Content?.ToString() ?? name, r.IsChecked ? "(o)" : "( )"),
                 DatePicker d => Target(d, "date", name, d.Date?.ToString("yyyy-MM-dd")),
-                ListView or CollectionView => Target(element, "list", name ?? element.AutomationId, (element as SelectableItemsView)?.SelectedItem is object o ? "selected: " + RowText(element, o) : null),
+                ListView or ItemsView => Target(element, "list", name ?? element.AutomationId, (element as SelectableItemsView)?.SelectedItem is object o ? "selected: " + RowText(element, o) : null),
                 WebView w => "web: " + (w.Source as UrlWebViewSource)?.Url,
                 ActivityIndicator { IsRunning: true } => "(busy)",
                 View v when Tappable(v) => Target(v, "tap", name ?? v.AutomationId ?? Texts(v).Select(Clean).FirstOrDefault(t => t != null) ?? v.GetType().Name, null),
@@ -212,6 +214,11 @@ namespace BelraTroHost
                 if (rows.Count > 50)
                 {
                     text.AppendLine("    ... " + (rows.Count - 50) + " more rows");
+                }
+                foreach (var (header, cell) in StandIns.SelectedCells(element))
+                {
+                    text.AppendLine("  " + header + ":");
+                    Walk(cell, text);
                 }
                 return;
             }
@@ -347,6 +354,10 @@ namespace BelraTroHost
                 return "a dialog is open: answer it first";
             }
             var element = Find(verb == "more" && line.Length == 0 ? "grid" : verb == "tap" ? line.Trim().Trim('"') : Word(ref line));
+            if (element == null && verb == "tap" && GridCell(line) is Element cell)
+            {
+                return Tap(cell);
+            }
             if (element == null)
             {
                 return "no such target";
@@ -362,6 +373,16 @@ namespace BelraTroHost
                 "pick" => Pick(element, line),
                 _ => StandIns.LoadMore(element),
             };
+        }
+
+        // "<grid> <row> <column>": a cell of a grid row, tapped where it is, without selecting the row.
+        static Element GridCell(string line)
+        {
+            string grid = Word(ref line), row = Word(ref line);
+            var element = Find(grid);
+            var rows = element == null ? null : Rows(element);
+            int index = rows == null ? -1 : Choose(rows, row, r => RowText(element, r));
+            return index < 0 ? null : StandIns.Cell(element, rows[index], line.Trim('"'));
         }
 
         static string Word(ref string line)
@@ -400,7 +421,7 @@ namespace BelraTroHost
                     date.Date = DateTime.Parse(text);
                     return null;
                 default:
-                    return "cannot type into that";
+                    return StandIns.Draw(element, text);
             }
         }
 
@@ -476,8 +497,9 @@ namespace BelraTroHost
                     }
                     return null;
                 case ItemsView:
-                    // No selection: the tap goes to what the row's template listens with.
-                    return RowView(element, rows[row]) is Element view && TapTarget(view) != null ? Tap(view) : "the rows take no taps";
+                    // No selection: the tap goes to what the row's template listens with, else to its button.
+                    return RowView(element, rows[row]) is not Element view ? "the rows take no taps" : TapTarget(view) != null ? Tap(view)
+                        : view.GetVisualTreeDescendants().OfType<Button>().FirstOrDefault() is Button button ? Tap(button) : "the rows take no taps";
                 default:
                     return StandIns.Select(element, rows[row]);
             }

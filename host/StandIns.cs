@@ -1,6 +1,6 @@
 // The host's view of the stand-in controls (stubs/CommunityToolkit.Maui, stubs/Telerik.Maui.Controls.Compatibility):
-// the open popups and toasts, and the rows and selection of the data grid, combo box, list view and
-// segmented control.
+// the open popups and toasts, and the rows and selection of the data grid (with the selected row's
+// cells), combo box, list view and segmented control, and the strokes drawn on a drawing pad.
 using System.Collections;
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Views;
@@ -35,8 +35,66 @@ namespace BelraTroHost
                 combo.SelectedItem == null ? "(none)" : RowText(combo, combo.SelectedItem), combo.Placeholder),
             RadListView list => target(list, "list", name ?? list.AutomationId, null, null),
             RadSegmentedControl tabs => target(tabs, "tabs", name ?? tabs.AutomationId, tabs.SelectedIndex < 0 ? "(none)" : "selected " + (tabs.SelectedIndex + 1), null),
+            RadScheduler scheduler => target(scheduler, "scheduler", name ?? scheduler.AutomationId, null, null),
+            DrawingView pad => target(pad, "drawing", name ?? pad.AutomationId, pad.Lines.Count + " lines", null),
             _ => null,
         };
+
+        // The selected row's cells, made from their columns' templates as the grid shows them: the row is
+        // their BindingContext and the grid their Parent (so their handlers reach the grid's view model).
+        // Made once per row and column, so what is typed into a cell stays there.
+        public static IEnumerable<(string Header, Element Cell)> SelectedCells(Element element)
+        {
+            if (element is not RadDataGrid { SelectedItem: object item } grid)
+            {
+                yield break;
+            }
+            foreach (var column in grid.Columns.Where(c => c.CellContentTemplate != null).ToList())
+            {
+                if (Cell(grid, item, column) is Element cell)
+                {
+                    yield return (column.HeaderText ?? column.PropertyName, cell);
+                }
+            }
+        }
+
+        public static Element Cell(Element grid, object item, string header) => grid is RadDataGrid dataGrid
+            && dataGrid.Columns.FirstOrDefault(c => string.Equals(c.HeaderText ?? c.PropertyName, header, StringComparison.OrdinalIgnoreCase)) is DataGridColumn column
+            ? Cell(dataGrid, item, column) : null;
+
+        static Element Cell(RadDataGrid grid, object item, DataGridColumn column)
+        {
+            var made = cells.GetOrCreateValue(item);
+            if (!made.TryGetValue(column, out var cell) && (cell = column.CellContentTemplate?.CreateContent() as Element) != null)
+            {
+                cell.BindingContext = item;
+                cell.Parent = grid;
+                made[column] = cell;
+            }
+            return cell;
+        }
+
+        // The texts of a template cell's labels (a column bound to no property shows only these).
+        static string Labels(Element cell) => cell == null ? "" : string.Join(" ", new[] { (cell as Label)?.Text }
+            .Concat(((IVisualTreeElement)cell).GetVisualChildren().OfType<Element>().Select(Labels)).Where(t => !string.IsNullOrEmpty(t)));
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<DataGridColumn, Element>> cells = new();
+
+        // A stroke on a drawing pad, as the finger draws it: "x,y x,y ..." (one line).
+        public static string Draw(Element element, string points)
+        {
+            if (element is not DrawingView pad)
+            {
+                return "cannot type into that";
+            }
+            var line = new DrawingLine();
+            foreach (var point in points.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(',')))
+            {
+                line.Points.Add(new PointF(float.Parse(point[0]), float.Parse(point[1])));
+            }
+            pad.Lines.Add(line);
+            return null;
+        }
 
         public static IReadOnlyList<object> Rows(Element element) => element switch
         {
@@ -44,6 +102,7 @@ namespace BelraTroHost
             RadComboBox combo => List(combo.ItemsSource),
             RadListView list => List(list.ItemsSource),
             RadSegmentedControl tabs => List(tabs.ItemsSource),
+            RadScheduler scheduler => List(scheduler.AppointmentsSource),
             _ => null,
         };
 
@@ -53,8 +112,9 @@ namespace BelraTroHost
 
         public static string RowText(Element list, object item) => list switch
         {
-            RadDataGrid grid => string.Join(" | ", grid.Columns.Select(c => c.PropertyName == null ? "" : Value(item, c.PropertyName))),
+            RadDataGrid grid => string.Join(" | ", grid.Columns.Select(c => c.PropertyName == null ? Labels(Cell(grid, item, c)) : Value(item, c.PropertyName))),
             RadComboBox combo => Value(item, combo.DisplayMemberPath),
+            RadScheduler => item is Telerik.Maui.Controls.Scheduler.Appointment a ? $"{a.Start:yyyy-MM-dd HH:mm}-{a.End:HH:mm} {a.Subject}" : null,
             _ => null,
         };
 
@@ -73,6 +133,10 @@ namespace BelraTroHost
                     return null;
                 case RadSegmentedControl tabs:
                     tabs.SelectedIndex = List(tabs.ItemsSource).ToList().IndexOf(item);
+                    return null;
+                case RadScheduler scheduler:
+                    // A pick on the scheduler taps that appointment.
+                    scheduler.TapAppointment((Telerik.Maui.Controls.Scheduler.Appointment)item);
                     return null;
             }
             return "cannot pick from that";

@@ -589,7 +589,7 @@ namespace BelraTro
                                 { "CustomerId", GriP.Id }
                             };
                 IsGridRefreshRequired = false;
-                await Shell.Current.GoToAsync("CallPlanView", navigationParameter);
+                await Shell.Current.GoToAsync("//CallPlanView", navigationParameter);
                 IsActivityInProgres = false;
             }
             catch (Exception Outerexc)

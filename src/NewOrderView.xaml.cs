@@ -148,6 +148,12 @@ public partial class NewOrderView : MasterContentPage
         base.OnAppearing();
         try
         {
+            if (vm != null)
+            {
+                // The customer's unsent lines; OnDisappearing clears the grid's commands each time.
+                vm.LoadData();
+                itemDataGrid.Commands.Add(new NewOrderViewLoadMoreDataCommand());
+            }
         }
         catch (Exception ex)
         {

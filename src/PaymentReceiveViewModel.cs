@@ -374,7 +374,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
             currentCount = 0;
             this.itemLoadMoreItem = true;
             IsVisibleNoData = false;
-            var list = objRadius360XQuery.GetOrderPaymentReceive(0, 0, DeliveredOrder?.SalesOrderId);
+            var list = objRadius360XQuery.GetOrderPaymentReceive(0, 0, DeliveredOrder?.SalesOrderId, true);
 
             if (isInit)
             {
@@ -503,7 +503,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
             {
                 // Switching away from On Account recomputes the due from the stored payments, the
                 // same way the initial ReloadGrid does.
-                var list = objRadius360XQuery.GetOrderPaymentReceive(0, 0, DeliveredOrder?.SalesOrderId);
+                var list = objRadius360XQuery.GetOrderPaymentReceive(0, 0, DeliveredOrder?.SalesOrderId, true);
                 SrNumber = list.Count + 1;
                 PaymentAmount = Math.Round(DeliveredOrder.Amount, Radius360XGlobal.roundUpDigit).ToString();
                 double.TryParse(PaymentAmount, out double amount);

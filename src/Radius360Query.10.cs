@@ -100,9 +100,9 @@ public partial class Radius360Query : DynamicGrid
                 stringBuilder.Append(" And ");
                 stringBuilder.Append(" ( ");
                 stringBuilder.Append(MainDefinitions.CustomerDB.m_sTableName);
-                // Double quotes inside the search text are doubled to stay inside the
-                // double-quoted LIKE literal. The text is matched anywhere in the customer name.
-                stringBuilder.Append($".Name LIKE \"%{searchText.Replace("\"", "\"\"")}%\" ");
+                // Quotes inside the search text are doubled to stay inside the LIKE literal. The
+                // text is matched anywhere in the customer name.
+                stringBuilder.Append($".Name LIKE '%{searchText.Replace("'", "''")}%' ");
                 stringBuilder.Append(") ");
             }
             stringBuilder.Append(" And ");

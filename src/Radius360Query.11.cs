@@ -243,13 +243,13 @@ namespace BelraTro
                     // Price mode leaves quantities alone and rescales the rate. For the base unit
                     // the ratio is 1, so ConvertedRate is just salesPrice rounded to
                     // displayRoundudDigit places. For example, 4.5 with 2 digits gives "4.50".
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\",Round( (CAST(({salesPrice} * {1}) AS REAL) ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * {1}) AS REAL) ");
                     sbQuery.Append($" ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedRate, ");
 
                     // Dividing by a literal 1 keeps this branch shaped like the related-unit
                     // branch, because the base unit's ratio is always 1.
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\", Round((CAST(({affectedQty} * {currentUomRatio}) As REAL)  / ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f', Round((CAST(({affectedQty} * {currentUomRatio}) As REAL)  / ");
                     sbQuery.Append($" 1 ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedQty, ");
                     sbQuery.Append("'Price' As ConvertedType, ");
@@ -258,18 +258,18 @@ namespace BelraTro
                 {
                     sbQuery.Append(" (( ");
                     sbQuery.Append($"'Convert {affectedQty} {currentUom?.Replace("'", "''")}  to ' || ");
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\", Round(( CAST(({affectedQty} * {currentUomRatio}) As REAL) / ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f', Round(( CAST(({affectedQty} * {currentUomRatio}) As REAL) / ");
                     sbQuery.Append($" 1 ),{Radius360XGlobal.displayRoundudDigit})))) ");
                     sbQuery.Append(" ||' '|| ");
                     sbQuery.Append(UnitOfMeasureDB.m_sTableName);
                     sbQuery.Append(".BaseUnitAbbreviation ) ");
                     sbQuery.Append(" As UnitDescription, ");
 
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\",Round( (CAST(({salesPrice} * {1}) AS REAL) ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * {1}) AS REAL) ");
                     sbQuery.Append($" ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedRate, ");
 
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\", Round((CAST(({affectedQty} * {currentUomRatio}) As REAL)  / ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f', Round((CAST(({affectedQty} * {currentUomRatio}) As REAL)  / ");
                     sbQuery.Append($" 1 ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedQty, ");
                     sbQuery.Append("'Qty' As ConvertedType, ");
@@ -321,7 +321,7 @@ namespace BelraTro
                     sbQuery.Append(" As UnitDescription, ");
                     // A related unit's rate is the base price times its ConversionRatio. For
                     // example, salesPrice 1.50 with ratio 6 gives 9.00 per related unit.
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\",Round( (CAST(({salesPrice} * UnitOfMeasureRelatedUnit.ConversionRatio) AS REAL) ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * UnitOfMeasureRelatedUnit.ConversionRatio) AS REAL) ");
                     sbQuery.Append($" ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedRate, ");
 
@@ -329,7 +329,7 @@ namespace BelraTro
                     // target ratio. For example, 2 of a unit with currentUomRatio 12 is 24 base
                     // units, which is 4 units of a ratio-6 unit. A ConversionRatio of 0 or NULL
                     // gives NULL here.
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\", Round(( CAST(({affectedQty} * {currentUomRatio}) AS REAL) / ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f', Round(( CAST(({affectedQty} * {currentUomRatio}) AS REAL) / ");
                     sbQuery.Append(UnitOfMeasureRelatedUnitDB.m_sTableName);
                     sbQuery.Append($".ConversionRatio),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedQty, ");
@@ -342,7 +342,7 @@ namespace BelraTro
 
                     // The same quantity formula is built into the description text, so the text
                     // and ConvertedQty always show the same rounded number.
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\", Round(( CAST(({affectedQty} * {currentUomRatio}) AS REAL) / ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f', Round(( CAST(({affectedQty} * {currentUomRatio}) AS REAL) / ");
                     sbQuery.Append(UnitOfMeasureRelatedUnitDB.m_sTableName);
                     sbQuery.Append($".ConversionRatio ),{Radius360XGlobal.displayRoundudDigit})))) ");
                     sbQuery.Append(" ||' '|| ");
@@ -350,11 +350,11 @@ namespace BelraTro
                     sbQuery.Append(".Abbreviation ) ");
                     sbQuery.Append(" As UnitDescription, ");
 
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\",Round( (CAST(({salesPrice} * UnitOfMeasureRelatedUnit.ConversionRatio) AS REAL) ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * UnitOfMeasureRelatedUnit.ConversionRatio) AS REAL) ");
                     sbQuery.Append($" ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedRate, ");
 
-                    sbQuery.Append($" ( Printf(\"%.{Radius360XGlobal.displayRoundudDigit}f\", Round(( CAST(({affectedQty} * {currentUomRatio}) AS REAL) / ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f', Round(( CAST(({affectedQty} * {currentUomRatio}) AS REAL) / ");
                     sbQuery.Append(UnitOfMeasureRelatedUnitDB.m_sTableName);
                     sbQuery.Append($".ConversionRatio),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedQty, ");

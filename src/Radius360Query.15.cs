@@ -704,6 +704,7 @@ public partial class Radius360Query : DynamicGrid
             query.Append(" Set ");
             if (string.IsNullOrEmpty(viewName))
             {
+                query.Append("SyncPending = 1, ");
                 query.Append("LoadingQty = PickingQty, ");
                 query.Append("DeliveredRate = LoadingRate, ");
             }

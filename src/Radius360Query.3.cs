@@ -26,10 +26,10 @@ namespace BelraTro
         {
             List<NewOrderGridProperty> newOrderGridProperties = null;
 
-            // Each id is wrapped in double quotes, and any double quote inside it is doubled. A
-            // null id becomes "". An empty sequence gives "IN ()", which matches no rows in
+            // Each id is wrapped in single quotes, and any single quote inside it is doubled. A
+            // null id becomes ''. An empty sequence gives "IN ()", which matches no rows in
             // SQLite.
-            string items = string.Join(",", matchingIds.Select(id => $"\"{id?.Replace("\"", "\"\"")}\""));
+            string items = string.Join(",", matchingIds.Select(id => $"'{id?.Replace("'", "''")}'"));
             try
             {
                 // An empty tempInventory means "all warehouses" in the rest of this method. It

@@ -30,7 +30,7 @@ namespace BelraTro
         public List<NewOrderGridProperty> GetFilteredItemFromPriceList(IEnumerable<string> matchingIds, string customerId = "",
             string iDefSiteId = "", string iDefSiteName = "", double minPrice = -1, double maxPrice = -1, int isSort = 0)
         {
-            string matchingIdsString = string.Join(",", matchingIds.Select(id => "\"" + id?.Replace("\"", "\"\"") + "\""));
+            string matchingIdsString = string.Join(",", matchingIds.Select(id => "'" + id?.Replace("'", "''") + "'"));
             StringBuilder mQuery = new StringBuilder();
 
             var siteId = iDefSiteId;

@@ -184,11 +184,11 @@ namespace BelraTro
             string includeIds = "";
 
             // The ids are only used when the advanced filter is applied. Each id is wrapped in
-            // double quotes with embedded quotes doubled. An empty list produces "IN ()", which
+            // single quotes with embedded quotes doubled. An empty list produces "IN ()", which
             // SQLite accepts and which matches nothing.
             if (matchingIds != null && advFilterApplied)
             {
-                includeIds = string.Join(",", matchingIds.Select(id => "\"" + id?.Replace("\"", "\"\"") + "\""));
+                includeIds = string.Join(",", matchingIds.Select(id => "'" + id?.Replace("'", "''") + "'"));
             }
 
             try

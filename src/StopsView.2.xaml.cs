@@ -20,7 +20,7 @@ public partial class StopsView : MasterContentPage
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 vm.IsActivityInProgres = false;
-                vm.StopList = vm.StopList;
+                vm.ReloadGrid();
                 vm.TotalItemCount = vm.StopList.Count;
                 vm.IsVisibleNoData = false;
             }

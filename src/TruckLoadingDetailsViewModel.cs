@@ -184,6 +184,7 @@ namespace BelraTro
                 objRadius360XQuery.UpdateSOLineItemSupTblFillQty(TodayOrder.SalesOrderId, TodayOrder.SalesOrderSupId);
                 // The reload refreshes rows and totals after the database update.
                 ReloadGrid();
+                objRadius360XQuery.UpdateSOSupTblTotal(TodayOrder.SalesOrderSupId, TotalQty, Total, "TruckLoadingDetailsViewModel");
             }
             catch (Exception ex)
             {
@@ -251,7 +252,7 @@ namespace BelraTro
                             }
                             IsActivityInProgres = false;
                             await Application.Current.MainPage.DisplayAlert("", "Stops Created.", "Ok");
-                            await Shell.Current.GoToAsync("..");
+                            await Shell.Current.GoToAsync("../" + nameof(PreInvoicePdfView), new Dictionary<string, object> { { "SalesOrderId", TodayOrder.SalesOrderId } });
                         }
                     }
                 }

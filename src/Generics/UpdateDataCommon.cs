@@ -1162,7 +1162,7 @@ namespace BelraTro.Generics
 
                 if (timeInterval == "Update by buttons" || !Radius360XGlobal.IsUpdateStart)
                 {
-                    UpdateDataCommon.CheckForMultipleDeviceLogin(SyncUpdate, comingFrom);
+                    UpdateDataCommon.CheckForMultipleDeviceLogin((isOtherLogin, from) => SyncUpdate(isOtherLogin, from, callback), comingFrom);
                 }
               
             }
@@ -1176,7 +1176,7 @@ namespace BelraTro.Generics
         /// Another device's login wipes the local data. Otherwise, each table is uploaded and then
         /// downloaded in the order of _allSyncTables.
         /// </summary>
-        private static async void SyncUpdate(bool IsUserExistAlreadyLogin, string comingFrom)
+        private static async void SyncUpdate(bool IsUserExistAlreadyLogin, string comingFrom, Action<string, object> callback = null)
         {
             if (IsUserExistAlreadyLogin)
             {
@@ -1318,6 +1318,7 @@ namespace BelraTro.Generics
                     // timer run.
                     Radius360XGlobal.IsUpdateStart = false;
                     App.ResetTimer(null);
+                    callback?.Invoke("", null);
                     if (Radius360XGlobal.IsMenuItemChanged && comingFrom != "FromTimer")
                     {
                         Application.Current.Dispatcher.Dispatch(() =>
@@ -1791,6 +1792,20 @@ namespace BelraTro.Generics
                                     MainDefinitions.CustomerTypeDB.ExecuteNonQuery(deleteCommand);
                                     MainDefinitions.CustomerTypeDB.SaveManyItems(myList);
                                     SetRadiusSyncStatusLocal(nameof(CustomerType), myList.Count, msg);
+                                }
+                                break;
+                            }
+                        case nameof(CustomerShippingAddress):
+                            {
+                                List<CustomerShippingAddress> myList = JsonConvert.DeserializeObject<List<CustomerShippingAddress>>(data);
+                                if (myList != null && myList.Count > 0)
+                                {
+                                    // As for the other tables, rows with unsent local changes stay.
+                                    myList = myList.Where(x => MainDefinitions.CustomerShippingAddressDB.GetItem(x.ID)?.SyncPending != 1).ToList();
+                                    myList.ForEach(x => MainDefinitions.CustomerShippingAddressDB.DeleteItem(x.ID));
+                                    MainDefinitions.CustomerShippingAddressDB.ConvertManyDates(myList);
+                                    MainDefinitions.CustomerShippingAddressDB.SaveManyItems(myList);
+                                    SetRadiusSyncStatusLocal(nameof(CustomerShippingAddress), myList.Count, msg);
                                 }
                                 break;
                             }
@@ -2324,6 +2339,19 @@ namespace BelraTro.Generics
                                     MainDefinitions.ItemTypeDB.SaveManyItems(myList);
                                     SetRadiusSyncStatusLocal(nameof(ItemType), myList.Count, msg);
 
+                                }
+                                break;
+                            }
+                        case nameof(SalesTaxCode):
+                            {
+                                // The line tax codes that the order's tax details join on.
+                                List<SalesTaxCode> myList = JsonConvert.DeserializeObject<List<SalesTaxCode>>(data);
+                                if (myList != null && myList.Count > 0)
+                                {
+                                    myList.ForEach(x => MainDefinitions.SalesTaxCodeDB.DeleteItem(x.ID));
+                                    MainDefinitions.SalesTaxCodeDB.ConvertManyDates(myList);
+                                    MainDefinitions.SalesTaxCodeDB.SaveManyItems(myList);
+                                    SetRadiusSyncStatusLocal(nameof(SalesTaxCode), myList.Count, msg);
                                 }
                                 break;
                             }

@@ -290,18 +290,14 @@ namespace BelraTro.Models
 						{
 							mod.PopupType = "InventorySitePopup";
 							Page mdp = Shell.Current;
-							Application.Current.Dispatcher.Dispatch(() =>
-							{
-							});
+							Application.Current.Dispatcher.Dispatch(() => OpenInventorySitePopup(sender));
 						}
 					}
 					else if (((View)sender).AutomationId.Contains("Price"))
 					{
 						mod.PopupType = "PriceListPopUp";
 						Page mdp = Shell.Current;
-						Application.Current.Dispatcher.Dispatch(() =>
-						{
-						});
+						Application.Current.Dispatcher.Dispatch(() => OpenPricePopup(sender));
 					}
 					else if (((View)sender).AutomationId.Contains("UOM"))
 					{
@@ -309,17 +305,13 @@ namespace BelraTro.Models
 						Page mdp = Shell.Current;
 						// Throws when no price level row comes back; the catch below logs it.
 						mod.ActualRate = objRadius360XQuery.GetPriceLevelPerItemByItemId(mod.ItemId, mod.SalesPrice, mod.UnitOfMeasureRatio, mod.PriceLevelId, 0.0).FirstOrDefault().ActualRate;
-						Application.Current.Dispatcher.Dispatch(() =>
-						{
-						});
+						Application.Current.Dispatcher.Dispatch(() => OpenUomPopup(sender));
 					}
 					else if (((View)sender).AutomationId.Contains("Name") || ((View)sender).AutomationId.Contains("FullName") || ((View)sender).AutomationId.Contains("Description"))
 					{
 						mod.PopupType = "ProductDescriptionPopup";
 						Page mdp = Shell.Current;
-						Application.Current.Dispatcher.Dispatch(() =>
-						{
-						});
+						Application.Current.Dispatcher.Dispatch(() => OpenSelectionPopup(sender));
 					}
 					else if (((View)sender).AutomationId.Contains("Image"))
 					{

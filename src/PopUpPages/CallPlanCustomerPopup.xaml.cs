@@ -56,7 +56,7 @@ namespace BelraTro.PopUpPages
             // and cannot call Close on it again after navigation.
             DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
             Close();
-            await Shell.Current.GoToAsync("CallPlanView");
+            await Shell.Current.GoToAsync("//CallPlanView");
         }
     }
 }

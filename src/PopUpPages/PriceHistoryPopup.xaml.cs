@@ -15,9 +15,6 @@ public partial class PriceHistoryPopup : Popup
         {
             InitializeComponent();
             BindingContext = this.vm = vm;
-            // Set in code as well as bound in XAML, so the grid has the list before columns are
-            // built.
-            priceDataGrid.ItemsSource = this.vm.CustomerPriceList;
             vm.SetViewDynamicProperty("CustomerAccount", "CustomerPriceListGrid");
             // Columns must be added here because the XAML turns off AutoGenerateColumns.
             DataGridInit();

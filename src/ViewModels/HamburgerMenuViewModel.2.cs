@@ -373,7 +373,9 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
     internal void SetMenuItemShellContent()
     {
         var appList1 = string.Join("','", AppList?.ToList());
-        foreach (var item in objRadius360XQuery.GetMenuItems(appList1))
+        // One shell item per page: a page on the menus of two modes would otherwise get two items
+        // with the same route, and "//" + its route would match both.
+        foreach (var item in objRadius360XQuery.GetMenuItems(appList1).DistinctBy(x => x.TargetType))
         {
             SetShellContentData(item);
         }
@@ -443,6 +445,8 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
             Routing.RegisterRoute(nameof(PaymentReceiveView), typeof(PaymentReceiveView));
             Routing.RegisterRoute(nameof(InvoiceFormView), typeof(InvoiceFormView));
             Routing.RegisterRoute(nameof(PreInvoicePdfView), typeof(PreInvoicePdfView));
+            Routing.RegisterRoute(nameof(InvoicePdfView), typeof(InvoicePdfView));
+            Routing.RegisterRoute(nameof(InvoicePaymentPdfView), typeof(InvoicePaymentPdfView));
             Debug.WriteLine("Register Route App Type RM");
         }
         else if (App.SelectedApp == AppType.LOADER)
@@ -551,7 +555,7 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
                 ShellContentData message9 = new ShellContentData()
                 {
                     IsDefault = item.IsDefault,
-                    TargetPage = typeof(OpenInvoiceView)
+                    TargetPage = typeof(InvoiceView)
                 };
                 WeakReferenceMessenger.Default.Send(message9);
                 break;

@@ -123,6 +123,15 @@ public partial class LoginViewModel : BBaseViewModel
                 }
             }
 
+            // The client row and the SqliteInit folder came with the first load's database package
+            // (NativeService.ProcessSqliteFile); the sync list leaves them out.
+            Directory.CreateDirectory(Path.Combine(new NativeService().GetPath(), "SqliteInit"));
+            string clients = await HttpService.GetFromServer(nameof(Client));
+            if (!string.IsNullOrEmpty(clients))
+            {
+                HttpService.Full_Reset_LocalDB(nameof(Client), clients);
+            }
+
             UpdateDataCommon.SetCurrentUserAndTokenData(Radius360XGlobal.GetLoginSecurityToken());
             new DBR360Stats().Set1UserNow(name, Radius360XGlobal.GetLoginUserGUID(), "");
             SetRoles();

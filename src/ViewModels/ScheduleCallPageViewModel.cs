@@ -26,7 +26,7 @@ public partial class ScheduleCallPageViewModel : BBaseViewModel
         public CallPlanGridProperty Call { get; set; }
     }
 
-    readonly string customerId;
+    internal string customerId;
     string editingCallId;
     string lastSearchText = "";
     DateTime? toDate;

@@ -56,6 +56,7 @@ public partial class SetUpViewModel : BBaseViewModel
             g_nativeService = new NativeService();
             // Subscribes to the "TOFROMDone" message. On receipt, the busy flag is cleared and the
             // app timer is reset, the same as after SyncAll.
+            WeakReferenceMessenger.Default.Unregister<string, string>("SyncDone", "TOFROMDone");
             WeakReferenceMessenger.Default.Register<string, string>("SyncDone", "TOFROMDone", (r, args) =>
             {
                 UpdateCallback("ok", null);

@@ -188,6 +188,7 @@ public partial class CallPlanView : MasterContentPage
         set
         {
             isCustomerInfo = value;
+            vm.customerId = value ?? "";
             OnPropertyChanged(nameof(CustomerId));
         }
     }

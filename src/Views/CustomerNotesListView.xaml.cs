@@ -6,7 +6,7 @@ namespace BelraTro.Views;
 public partial class CustomerNotesListView : MasterContentPage
 {
     CustomerAccountViewModel passedVM, vm;
-    internal CustomerAccountViewModel PassedVM
+    public CustomerAccountViewModel PassedVM
     {
         get => passedVM;
         set

@@ -14,7 +14,7 @@ public partial class CustomerNotesView : MasterContentPage
 	CustomerAccountViewModel vm;
 	CustomerAccountViewModel passedVM;
 
-	internal CustomerAccountViewModel PassedVM
+	public CustomerAccountViewModel PassedVM
     {
         get => passedVM;
         set

@@ -6,14 +6,8 @@ using Microsoft.Maui.Graphics;
 
 namespace BelraTro.Views;
 
-[QueryProperty(nameof(PassedVM), nameof(PassedVM))]
 public partial class ItemUpdateView : CustomControls.MasterContentPage
 {
-	public ItemUpdateView()
-	{
-		this.InitializeComponent();
-	}
-
 	private DataTemplate CreatePhotoTemplate()
 	{
 		return new DataTemplate(() =>

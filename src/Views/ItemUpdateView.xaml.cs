@@ -27,6 +27,19 @@ public partial class ItemUpdateView : MasterContentPage
 	{
 		// Builds the XAML tree, including the image editor overlay.
 		InitializeComponent();
+		carView.ItemTemplate = CreatePhotoTemplate();
+	}
+
+	/// <summary>
+	/// Shows the item's stored photos: Update empties the image lists before coming here.
+	/// </summary>
+	protected override async void OnAppearing()
+	{
+		base.OnAppearing();
+		if (passedVM != null && passedVM.ImgSourcesList == null)
+		{
+			passedVM.ImgSourcesList = new System.Collections.ObjectModel.ObservableCollection<ImageSource>(await passedVM.GetItemImage());
+		}
 	}
 
 	/// <summary>

@@ -1,7 +1,9 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using BelraTroHost;
+using CommunityToolkit.Maui.Views;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,12 +56,72 @@ public sealed class AppFixture : IDisposable
     public string SignIn(string user, string password)
     {
         string screen = Do("show");
+        // What another test left open (dialogs, popups) is closed first.
+        for (int i = 0; i < 10 && HostPlatform.Dialogs.Count > 0; i++)
+        {
+            screen = Do("back");
+        }
+        if (screen.StartsWith("== popup"))
+        {
+            HostPlatform.Invoke(() => Popup.OpenPopups.ToList().ForEach(p => p.Close()));
+            screen = Do("show");
+        }
         if (!screen.Contains("(Login)"))
         {
             screen = Do("tap Logout", "answer Yes");
         }
         return Do("type userNameEntry " + user, "type passwordEntry " + password, "tap Sign In");
     }
+
+    // Shows the screen again until it holds the text, for up to two minutes.
+    public string Until(string text, string screen = null)
+    {
+        screen ??= Do("show");
+        for (var clock = Stopwatch.StartNew(); !screen.Contains(text) && clock.Elapsed.TotalSeconds < 120;)
+        {
+            Thread.Sleep(100);
+            screen = Do("show");
+        }
+        Assert.Contains(text, screen);
+        return screen;
+    }
+
+    // Answers the notices with their first button as they come (an upload's "Synced successfully" may
+    // come after the page has gone on); the screen after the last.
+    public string Close(params string[] notices)
+    {
+        var left = notices.ToList();
+        string screen = Do("show");
+        for (int i = 0; i < 300 && (left.Count > 0 || notices.Any(n => Alert(screen)?.Contains(n) == true)); i++)
+        {
+            string alert = Alert(screen);
+            if (alert != null && notices.Any(alert.Contains))
+            {
+                left.RemoveAll(alert.Contains);
+                screen = Do("answer 1");
+            }
+            else
+            {
+                Thread.Sleep(100);
+                screen = Do("show");
+            }
+        }
+        Assert.Empty(left);
+        return screen;
+    }
+
+    public static string Alert(string screen) => screen.Split('\n').Select(l => l.TrimEnd()).FirstOrDefault(l => l.StartsWith("[alert]"));
+
+    // A table's rows as the back-end stand-in stores them.
+    public List<JsonObject> ServerRows(string table)
+    {
+        string file = Path.Combine(Folder, "server", "tables", table.ToLowerInvariant() + ".json");
+        return JsonNode.Parse(File.ReadAllText(file)).AsArray().Select(r => r["Row"].AsObject()).ToList();
+    }
+
+    public string ServerTable(string table) => File.ReadAllText(Path.Combine(Folder, "server", "tables", table + ".json"));
+
+    public string[] Mails() => Directory.Exists(MailFolder) ? Directory.GetFiles(MailFolder) : Array.Empty<string>();
 
     static int FreePort()
     {

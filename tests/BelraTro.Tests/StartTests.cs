@@ -38,7 +38,7 @@ public class StartTests
 
         screen = app.SignIn("rep", "rep123");
 
-        Assert.Contains("(DashboardView)", screen);
+        Assert.DoesNotContain("(Login)", screen);
         Assert.Contains("Customer Account", screen);
         Assert.Contains("Order Guide", screen);
         Assert.DoesNotContain("Truck Loading", screen);

@@ -1,11 +1,11 @@
 namespace BelraTro;
 
-public partial class OpenInvoiceView
+public partial class InvoiceView
 {
     /// <summary>
     /// The base type comes from the XAML root element through the generated partial class.
     /// </summary>
-    public OpenInvoiceView()
+    public InvoiceView()
     {
         InitializeComponent();
     }
