@@ -48,6 +48,8 @@ namespace BelraTroHost
                 DataDirectory = Environment.GetEnvironmentVariable("BELRATRO_DATA_DIR") is { Length: > 0 } d ? d
                     : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BelraTro");
                 Directory.CreateDirectory(Path.Combine(DataDirectory, "cache"));
+                // An installed app runs in its install folder, where its bundled images lie.
+                Environment.CurrentDirectory = AppContext.BaseDirectory;
                 SetService(typeof(FileSystem), "SetCurrent", new HostFileSystem());
                 SetService(typeof(Connectivity), "SetCurrent", new HostConnectivity());
                 SetService(typeof(Preferences), "SetDefault", new HostPreferences());
