@@ -1456,7 +1456,7 @@ namespace BelraTro.Generics
                                     string deleteCommand = "Delete from " + MainLib.AllocationDB.m_sTableName + " where ID In (" + string.Join(",", ids) + ") AND " + " SyncPending = 0;";
                                     MainLib.AllocationDB.ExecuteNonQuery(deleteCommand);
                                     MainLib.AllocationDB.SaveManyItems(myList);
-                                    SetRadiusSyncStatusLocal("Allocations", myList.Count, msg);
+                                    SetRadiusSyncStatusLocal(nameof(Allocation), myList.Count, msg);
 
                                 }
                                 break;
@@ -2703,6 +2703,10 @@ namespace BelraTro.Generics
                     case nameof(CustomerType):
                         {
                             return JsonConvert.SerializeObject((List<CustomerType>)MainDefinitions.CustomerTypeDB.GetItemsFromIdOfField("SyncPending", "1"));
+                        }
+                    case nameof(ScheduledCall):
+                        {
+                            return JsonConvert.SerializeObject((List<ScheduledCall>)MainDefinitions.ScheduledCallDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
                     case nameof(SOIDocument):
                         {

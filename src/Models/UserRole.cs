@@ -9,6 +9,7 @@ namespace BelraTro.Models
         {
             m_sTableName = "UserRole";
             m_sAPITableName = "UserRole";
+            m_sRadiusSyncTableName = m_sAPITableName;
             m_sHumanReadableName = "User Role";
             m_sHumanReadablePluralName = "User Roles";
 

@@ -2107,7 +2107,8 @@ namespace BelraTro.Services
             try
             {
                 string tableName = typeof(T).Name;
-                var propertyInfo = typeof(MainLib).BaseType.GetProperty(tableName + "DB");
+                // The stores stand in MainDefinitions and in MainLib (the sync status ones).
+                var propertyInfo = typeof(MainLib).GetProperty(tableName + "DB", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
                 object dbInstance = propertyInfo.GetValue(typeof(MainLib));
 
                 // The JSON must be an array of T. A null or empty list still runs the delete

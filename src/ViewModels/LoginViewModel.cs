@@ -108,7 +108,10 @@ public partial class LoginViewModel : BBaseViewModel
             }
 
             // Rows a returning user left unsent go up first; then every table is read in full.
+            // The server's sync status is read before the tables, so the dates it gives the
+            // next sync are no later than the rows loaded here.
             await Task.Run(() => UpdateDataCommon.HTTP_BULK_PUT(firstLoadTables, false));
+            string syncStatus = await HttpService.GetFromServer(nameof(Radius360SyncStatus));
             foreach (GenericItem table in firstLoadTables)
             {
                 string response = await HttpService.HTTP_GET_ALL(table.m_sAPITableName, table.m_sRadiusSyncTableName);
@@ -130,6 +133,12 @@ public partial class LoginViewModel : BBaseViewModel
             if (!string.IsNullOrEmpty(clients))
             {
                 HttpService.Full_Reset_LocalDB(nameof(Client), clients);
+            }
+            // As after the first load's database package: the server's sync status becomes the local one.
+            if (!string.IsNullOrEmpty(syncStatus))
+            {
+                HttpService.Full_Reset_LocalDB(nameof(Radius360SyncStatus), syncStatus);
+                Radius360XGlobal.ProcessInstallOperations();
             }
 
             UpdateDataCommon.SetCurrentUserAndTokenData(Radius360XGlobal.GetLoginSecurityToken());

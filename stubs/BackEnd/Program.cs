@@ -184,7 +184,7 @@ namespace BackEnd
             {
                 string table = (string)ctx.Request.RouteValues["table"];
                 string ims = ctx.Request.Headers.IfModifiedSince.ToString();
-                DateTime? since = string.IsNullOrWhiteSpace(ims) ? null : ParseHttpDate(ims)?.AddSeconds(-30);
+                DateTime? since = string.IsNullOrWhiteSpace(ims) ? null : ParseHttpDate(ims)?.AddSeconds(-2);
                 // Echo suppression: on incremental reads a user's own Customer writes are left out.
                 string notBy = !string.IsNullOrWhiteSpace(ims) && table.Equals("Customer", StringComparison.OrdinalIgnoreCase) ? user : null;
                 return Send(ctx, 200, store.Query(table, since, notBy).ToJsonString());
@@ -372,9 +372,7 @@ namespace BackEnd
                 var rows = Table(Path.GetFileNameWithoutExtension(file));
                 foreach (JsonObject r in JsonNode.Parse(File.ReadAllText(file)).AsArray().OfType<JsonObject>())
                 {
-                    string by = r["By"].ToString();
-                    // Seed rows count as changed at start-up, so a client's one-hour default If-Modified-Since still gets them.
-                    var rec = new Rec { Row = (JsonObject)r["Row"].DeepClone(), Stamp = by == "seed" ? now : r["Stamp"].GetValue<DateTime>(), By = by };
+                    var rec = new Rec { Row = (JsonObject)r["Row"].DeepClone(), Stamp = r["Stamp"].GetValue<DateTime>(), By = r["By"].ToString() };
                     rows[Program.Str(rec.Row, "ID")] = rec;
                 }
             }
@@ -452,6 +450,16 @@ namespace BackEnd
                 foreach (Rec r in Table(table).Values.Where(r => (since == null || r.Stamp >= since) && (notBy == null || r.By != notBy)))
                 {
                     result.Add(Served(r));
+                }
+                // The sync status says how current the tables read after it are: as of this read.
+                if (table.Equals("Radius360SyncStatus", StringComparison.OrdinalIgnoreCase))
+                {
+                    string now = DateTime.UtcNow.ToString("u");
+                    foreach (JsonObject row in result.OfType<JsonObject>())
+                    {
+                        row["LastModified"] = now;
+                        row["LastRun"] = now;
+                    }
                 }
                 return result;
             }

@@ -191,6 +191,11 @@ public class CustomerJobsTests
 
         Assert.DoesNotContain(saturday, screen);
         Assert.Equal(1, MainDefinitions.ScheduledCallDB.GetItem(call.ID).IsDeleted);
+        // The next Update sends the deleted call to the server.
+        app.Do("tap UpdateBtn");
+        app.Until("Data synced successfully");
+        app.Do("answer Ok");
+        Assert.Equal(1, (int)app.ServerRows("ScheduledCall").Single(r => (string)r["ID"] == call.ID)["IsDeleted"]);
 
         // From a customer's page the plan shows that customer's calls only.
         screen = app.Do("menu Customer Account", "pick itemDataGrid Green Grocer");

@@ -69,9 +69,13 @@ public class ShellJobsTests
     public void UpdateButtonSendsPendingRowsAndBringsServerChangesAndNeedsTheInternet()
     {
         app.SignIn("rep2", "rep2123");
+        // The sign-in brings the server's sync status: a row per synced table, the date each sync asks from.
+        var signedIn = MainLib.Radius360SyncStatusLocalDB.GetItems().ToDictionary(s => s.TableName);
+        Assert.Contains("ScheduledCall", signedIn.Keys);
         Term pending = SaveTerm("Net 60", 1);
-        string remote = Guid.NewGuid().ToString().ToUpper();
+        string remote = Guid.NewGuid().ToString().ToUpper(), other = Guid.NewGuid().ToString().ToUpper();
         PutToServer("Term", new { ID = remote, Identifier = "T-" + remote, Name = "Net 90", IsActive = 1, StdDueDays = 90, IsDeleted = 0, TimeModified = DateTime.UtcNow.ToString("o") });
+        PutToServer("Term", new { ID = other, Identifier = "T-" + other, Name = "Net 75", IsActive = 1, StdDueDays = 75, IsDeleted = 0, TimeModified = DateTime.UtcNow.ToString("o") });
 
         app.Do("tap UpdateBtn");
         app.Until("Data synced successfully");
@@ -79,7 +83,11 @@ public class ShellJobsTests
 
         Assert.Equal(0, MainDefinitions.TermDB.GetItem(pending.ID).SyncPending);
         Assert.Contains(pending.ID, app.ServerTable("term"));
-        Assert.Equal("Net 90", TermName(remote));
+        Assert.Equal(("Net 90", "Net 75"), (TermName(remote), TermName(other)));
+        // Only the changed table was downloaded and moved on; unchanged ones keep their date.
+        var synced = MainLib.Radius360SyncStatusLocalDB.GetItems().ToDictionary(s => s.TableName);
+        Assert.StartsWith("Item Changed", synced["Term"].Info);
+        Assert.All(new[] { "PriceLevel", "UserRole", "Item" }, t => Assert.Equal((signedIn[t].LastModified, ""), (synced[t].LastModified, synced[t].Info)));
 
         Environment.SetEnvironmentVariable("BELRATRO_PING_HOST", "offline.invalid");
         try
@@ -307,7 +315,9 @@ public class ShellJobsTests
         MainDefinitions.TermDB.SaveItem(term);
         MainDefinitions.TermDB.DeleteItem(cod);
 
-        string screen = app.Do("tap SettingBtn", "tap TableSyncStatusBtn", "tap Full Reset");
+        string screen = app.Do("tap SettingBtn", "tap TableSyncStatusBtn");
+        Assert.Contains(". Term | ", screen);
+        screen = app.Do("tap Full Reset");
         for (int i = 0; i < 600 && (screen.Contains("(busy)") || TermName(cod) == null); i++)
         {
             Thread.Sleep(100);
@@ -317,6 +327,7 @@ public class ShellJobsTests
         Assert.Equal("Net 15", TermName(net15));
         Assert.Equal("COD", TermName(cod));
         Assert.DoesNotContain("(busy)", screen);
+        Assert.StartsWith("Full Reset Count: ", MainLib.Radius360SyncStatusLocalDB.GetItemsFromIdOfField("TableName", "Term").Single().Info);
     }
 
     [Fact]
