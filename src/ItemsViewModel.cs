@@ -1228,9 +1228,10 @@ namespace BelraTro
                             {
                                 FirebaseStorage firebase = new FirebaseStorage("YOUR_FIREBASE_STORAGE_BUCKET");
                                 // The storage path is environment mode / RAS / folder /
-                                // upper-cased client id / ItemImages / file name. GetItemImage
-                                // downloads from the same path, so both must change together.
-                                firebase.Child(Radius360XGlobal.GetEnvironmentMode()).Child("RAS").Child("YOUR_STORAGE_FOLDER_ID").Child(client.ID.ToUpper()).Child("ItemImages").Child(ItemImage.FileName).PutAsync(AddedImgStream[temp]);
+                                // upper-cased client id / ItemImages / file name. GetItemImage, the
+                                // image popup and Settings' upload and download use the same path,
+                                // so all must change together.
+                                firebase.Child(Radius360XGlobal.GetEnvironmentMode()).Child("RAS").Child("437DCA74-C677-486B-8D70-98226BB21003").Child(client.ID.ToUpper()).Child("ItemImages").Child(ItemImage.FileName).PutAsync(AddedImgStream[temp]);
                             }
                             else
                             {
@@ -1500,7 +1501,7 @@ namespace BelraTro
                             string fPath1 = string.Empty;
                             Client client = MainLib.ClientDB.GetItems().FirstOrDefault();
                             var wClient = new WebClient();
-                            string url = await firebase.Child(Radius360XGlobal.GetEnvironmentMode()).Child("RAS").Child("YOUR_STORAGE_FOLDER_ID").Child(client.ID.ToUpper()).Child("ItemImages").Child(item.FileName).GetDownloadUrlAsync();
+                            string url = await firebase.Child(Radius360XGlobal.GetEnvironmentMode()).Child("RAS").Child("437DCA74-C677-486B-8D70-98226BB21003").Child(client.ID.ToUpper()).Child("ItemImages").Child(item.FileName).GetDownloadUrlAsync();
                             byte[] imageBytes = wClient.DownloadData(url);
 
                             fPath1 = Path.Combine(sInitPath, item.FileName);

@@ -2613,10 +2613,10 @@ namespace BelraTro.Generics
 
                                 if (Radius360XGlobal.IsConnection())
                                 {
-                                    var firebaseStorage = new FirebaseStorage("YOUR_FIREBASE_BUCKET.appspot.com")
+                                    var firebaseStorage = new FirebaseStorage("YOUR_FIREBASE_STORAGE_BUCKET")
                                 .Child(Radius360XGlobal.GetEnvironmentMode())
                                 .Child("RAS")
-                                .Child("YOUR_STORAGE_ROOT_ID")
+                                .Child("437DCA74-C677-486B-8D70-98226BB21003")
                                 .Child(client.ID.ToUpper())
                                 .Child("ItemImages")
                                 .Child(item.FileName)
@@ -3467,10 +3467,10 @@ namespace BelraTro.Generics
                                     System.Net.WebClient webClient = new System.Net.WebClient();
 
 
-                                    var url = await new FirebaseStorage("YOUR_FIREBASE_BUCKET.appspot.com")
+                                    var url = await new FirebaseStorage("YOUR_FIREBASE_STORAGE_BUCKET")
                         .Child(Radius360XGlobal.GetEnvironmentMode())
                         .Child("RAS")
-                        .Child("YOUR_STORAGE_ROOT_ID")
+                        .Child("437DCA74-C677-486B-8D70-98226BB21003")
                         .Child(MainLib.GetLoggedInClientId().ToUpper())
                         .Child("ItemImages")
                         .Child(pi.FileName)

@@ -52,7 +52,7 @@ public partial class ViewImagePopUpViewModel : BBaseViewModel
                 ImgSourcesList = new ObservableCollection<ImageSource>();
             }
 
-            var storage = new FirebaseStorage("your-firebase-bucket.appspot.com", null);
+            var storage = new FirebaseStorage("YOUR_FIREBASE_STORAGE_BUCKET", null);
             NativeService NS = new NativeService();
 
             string ANDROID_FOLDER = NS.GetPath();
