@@ -1,15 +1,19 @@
 // The host's platform part: what MAUI's platform head does on a device, done on plain net10.0.
 // One main thread with a message loop (MAUI's dispatcher and the await context), the platform
-// services the program reads (set through MAUI's own internal SetCurrent/SetDefault), the app
-// built by MauiProgram.CreateMauiApp() and its window opened through App.CreateWindow. As the
-// renderer would, it gives each shown page a handler, so that Page.DisplayAlert and the like reach
-// HostDialogs through MAUI's own alert subscription. Tests call Start() and then Invoke().
+// services the program reads (set through MAUI's own internal SetCurrent/SetDefault, or patched
+// where MAUI has none), the app built by MauiProgram.CreateMauiApp() and its window opened through
+// App.CreateWindow. As the renderer would, it gives each shown page a handler, so that
+// Page.DisplayAlert and the like reach HostDialogs through MAUI's own alert subscription. Tests call
+// Start() and then Invoke().
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using HarmonyLib;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Media;
 using Microsoft.Maui.Networking;
 using Microsoft.Maui.Storage;
 
@@ -21,6 +25,8 @@ namespace BelraTroHost
         static Thread mainThread;
         static int pending, asyncOps;
         static MauiContext context;
+        // Where the user started the host: a picked file's relative path is read from here.
+        static readonly string startDirectory = Environment.CurrentDirectory;
 
         public static readonly Size ScreenSize = new(1366, 768);
         public static IDispatcher Dispatcher { get; } = new HostDispatcher();
@@ -56,6 +62,13 @@ namespace BelraTroHost
                 SetService(typeof(AppInfo), "SetCurrent", new HostAppInfo());
                 SetService(typeof(DeviceInfo), "SetCurrent", new HostDeviceInfo());
                 SetService(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
+                SetService(typeof(FilePicker), "SetDefault", new HostPickers());
+                SetService(typeof(MediaPicker), "SetDefault", new HostPickers());
+                // MainThread's calls, on the host's main thread.
+                typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { (Func<bool>)(() => IsMainThread), (Action<Action>)Post });
+                // A picked file is read from its path, as the platform's file result reads it.
+                new Harmony("BelraTroHost").Patch(AccessTools.Method(typeof(FileBase), "PlatformOpenReadAsync"), new HarmonyMethod(typeof(HostPlatform), nameof(OpenRead)));
                 DependencyService.RegisterSingleton<IFontNamedSizeService>(new HostFontSizes());
                 DispatcherProvider.SetCurrent((IDispatcherProvider)Dispatcher);
                 mainThread = new Thread(Loop) { Name = "host main", IsBackground = true };
@@ -67,6 +80,12 @@ namespace BelraTroHost
         static void SetService(Type facade, string setter, object implementation)
         {
             facade.GetMethod(setter, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { implementation });
+        }
+
+        static bool OpenRead(FileBase __instance, ref Task<Stream> __result)
+        {
+            __result = Task.FromResult<Stream>(File.OpenRead(__instance.FullPath));
+            return false;
         }
 
         // What the platform head does at launch: the app from the program's builder, its window
@@ -379,6 +398,28 @@ namespace BelraTroHost
                 NamedSize.Micro => 10, NamedSize.Small or NamedSize.Caption => 12, NamedSize.Medium => 16,
                 NamedSize.Large or NamedSize.Subtitle => 20, NamedSize.Title => 24, NamedSize.Header => 46, _ => 14,
             };
+        }
+
+        // The file picker and the camera as a prompt: the user answers with the paths of one or more files
+        // ("quoted" when one has spaces); an empty answer cancels, as a closed picker does. Capture is
+        // supported, as on the desktop head, and answered the same way.
+        sealed class HostPickers : IFilePicker, IMediaPicker
+        {
+            public bool IsCaptureSupported => true;
+            public async Task<FileResult> PickAsync(PickOptions options = null) => (await Pick(options?.PickerTitle ?? "Pick a file")).FirstOrDefault();
+            public async Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options = null) => await Pick(options?.PickerTitle ?? "Pick files");
+            public async Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => (await Pick(options?.Title ?? "Pick a photo")).FirstOrDefault();
+            public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options = null) => Pick(options?.Title ?? "Pick photos");
+            public async Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => (await Pick(options?.Title ?? "Take a photo")).FirstOrDefault();
+            public async Task<FileResult> PickVideoAsync(MediaPickerOptions options = null) => (await Pick(options?.Title ?? "Pick a video")).FirstOrDefault();
+            public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions options = null) => Pick(options?.Title ?? "Pick videos");
+            public async Task<FileResult> CaptureVideoAsync(MediaPickerOptions options = null) => (await Pick(options?.Title ?? "Record a video")).FirstOrDefault();
+
+            static async Task<List<FileResult>> Pick(string title)
+            {
+                string answer = await Invoke(() => OpenDialog(new HostDialog("prompt", title, "answer <path> [<path> ...]", null, null, Array.Empty<string>())));
+                return Regex.Matches(answer ?? "", "\"([^\"]*)\"|\\S+").Select(m => new FileResult(Path.GetFullPath(m.Groups[1].Success ? m.Groups[1].Value : m.Value, startDirectory))).ToList();
+            }
         }
 
         sealed class HostDeviceDisplay : IDeviceDisplay

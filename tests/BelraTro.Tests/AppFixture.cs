@@ -16,12 +16,14 @@ public sealed class AppFixture : IDisposable
     readonly Process server;
     public readonly string Folder = Path.Combine(Path.GetTempPath(), "belratro-tests-" + Guid.NewGuid().ToString("N"));
     public readonly string MailFolder;
+    public readonly string PrinterFolder;
     public readonly string BaseUrl;
 
     public AppFixture()
     {
         int port = FreePort(), smtp = FreePort();
         MailFolder = Path.Combine(Folder, "mail");
+        PrinterFolder = Directory.CreateDirectory(Path.Combine(Folder, "printed")).FullName;
         BaseUrl = "https://127.0.0.1:" + port;
         // Built beside the tests: in the project's bin folder, or under an --artifacts-path.
         string backEnd = new[] { "../../../../../stubs/BackEnd/bin/Debug/net10.0/BackEnd.dll", "../../BackEnd/debug/BackEnd.dll" }
@@ -39,6 +41,9 @@ public sealed class AppFixture : IDisposable
         Environment.SetEnvironmentVariable("BELRATRO_SMTP_PORT", smtp.ToString());
         Environment.SetEnvironmentVariable("BELRATRO_DATA_DIR", Path.Combine(Folder, "app"));
         Environment.SetEnvironmentVariable("FIREBASE_STORAGE_DIR", Path.Combine(Folder, "firebase"));
+        // The printer stand-in (stubs/lp, copied beside the tests) on the PATH, as the README's start puts it.
+        Environment.SetEnvironmentVariable("PATH", Path.Combine(AppContext.BaseDirectory, "lp") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+        Environment.SetEnvironmentVariable("BELRATRO_PRINTER_DIR", PrinterFolder);
         Screen.Start();
     }
 
@@ -120,6 +125,23 @@ public sealed class AppFixture : IDisposable
     }
 
     public string ServerTable(string table) => File.ReadAllText(Path.Combine(Folder, "server", "tables", table + ".json"));
+
+    // Taps Print and returns what the printer stand-in filed under the document's name.
+    public string Print(string name)
+    {
+        string file = Path.Combine(PrinterFolder, name);
+        File.Delete(file);
+        Do("tap Print");
+        for (int i = 0; i < 100 && !(File.Exists(file) && new FileInfo(file).Length > 0); i++)
+        {
+            Thread.Sleep(200);
+        }
+        return File.ReadAllText(file);
+    }
+
+    // The storage stand-in's folder of the signed-in client's product images.
+    public string ProductImages() => Path.Combine(Folder, "firebase", "YOUR_FIREBASE_STORAGE_BUCKET", BelraTro.Radius360XGlobal.GetEnvironmentMode(), "RAS",
+        "437DCA74-C677-486B-8D70-98226BB21003", BelraTro.MainLib.GetLoggedInClientId().ToUpper(), "ItemImages");
 
     public string[] Mails() => Directory.Exists(MailFolder) ? Directory.GetFiles(MailFolder) : Array.Empty<string>();
 

@@ -151,7 +151,7 @@ public class DeliveryJobsTests
         try
         {
             Assert.Contains("Invoice for Valley Wholesale", app.Do("pick itemDataGrid 10103 |"));
-            Assert.StartsWith("%PDF", Print());
+            Assert.StartsWith("%PDF", app.Print("InvoicePdf.pdf"));
             var before = app.Mails();
             app.Do("tap Email", "type txtEntry buyer@valley.test", "tap Add", "tap Send Email");
             app.Close("Email sent successfully.");
@@ -273,31 +273,6 @@ public class DeliveryJobsTests
         var option = MainLib.ClientOptionDB.GetItems().Single(o => o.OptionEnum == nameof(ClientOptionEnum.IS_ALLOW_PDF));
         option.AdditionalStatus = form ? 1 : 0;
         MainLib.ClientOptionDB.SaveItem(option);
-    }
-
-    // Taps Print with a print spooler (lp) on the PATH; what it was handed.
-    string Print()
-    {
-        string spool = Path.Combine(app.Folder, "delivery-spool");
-        string printed = Path.Combine(spool, "printed.pdf");
-        Directory.CreateDirectory(spool);
-        File.WriteAllText(Path.Combine(spool, "lp"), "#!/bin/sh\ncp \"$1\" \"" + printed + "\"\n");
-        File.SetUnixFileMode(Path.Combine(spool, "lp"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        string path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", spool + ":" + path);
-        try
-        {
-            app.Do("tap Print");
-            for (int i = 0; i < 100 && !File.Exists(printed); i++)
-            {
-                Thread.Sleep(200);
-            }
-            return File.ReadAllText(printed);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-        }
     }
 
     static string Line(string screen, string start) => screen.Split('\n').Select(l => l.TrimEnd()).FirstOrDefault(l => l.StartsWith(start));

@@ -84,27 +84,7 @@ public class LoadingJobsTests
         Assert.Contains("To: loader@belra.test", mail);
         Assert.Contains("Sales Order.pdf", mail);
 
-        // A print spooler (lp) on the PATH is handed the PDF.
-        string spool = Path.Combine(app.Folder, "spool");
-        Directory.CreateDirectory(spool);
-        File.WriteAllText(Path.Combine(spool, "lp"), "#!/bin/sh\ncp \"$1\" \"" + spool + "/printed.pdf\"\n");
-        File.SetUnixFileMode(Path.Combine(spool, "lp"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        string path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", spool + ":" + path);
-        try
-        {
-            app.Do("tap Print");
-            string printed = Path.Combine(spool, "printed.pdf");
-            for (int i = 0; i < 100 && !File.Exists(printed); i++)
-            {
-                Thread.Sleep(200);
-            }
-            Assert.StartsWith("%PDF", File.ReadAllText(printed));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-        }
+        Assert.StartsWith("%PDF", app.Print("PreInvoicePdf.pdf"));
     }
 
     [Fact]

@@ -113,8 +113,8 @@ public class OrderJobsTests
 
             app.Do("tap Email", "type txtEntry c-1004@customers.test", "tap Add", "tap Send Email");
             Until("Email sent successfully.");
-            screen = app.Do("answer Ok", "tap Print");
-            Assert.Contains("(SalesOrderPdfView)", screen);
+            app.Do("answer Ok");
+            Assert.StartsWith("%PDF", app.Print("OrderPdf.pdf"));
         }
         finally
         {

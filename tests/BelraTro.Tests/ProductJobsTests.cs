@@ -2,9 +2,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using BelraTro;
 using BelraTro.Models;
-using BelraTro.PopUpPages;
 using BelraTroHost;
-using CommunityToolkit.Maui.Views;
 using Xunit;
 
 // Products, their photos and custom fields, the catalog, inventory, top selling and the three web
@@ -73,13 +71,12 @@ public class ProductJobsTests
         Assert.Contains("Cheddar Cheese", screen);
     }
 
-    // Job 34: the edit page shows the item's stored photo, enlarges it, and on save writes the item and
-    // PUTs Item and ItemImage, the pending photo going to the storage stand-in. The host has no camera
-    // or file picker, so the photo is one saved earlier with the item and not yet sent; a capture's
-    // photo given to the image editor popup is written out by the editor, but the rest of
-    // SaveCropedImage reads the capture's own stream, which only a device platform provides.
+    // Job 34: the edit page shows the item's stored photo and enlarges it; Pick Photo takes two files
+    // through the file picker; on save the item and the image rows are written and PUT, and each photo,
+    // the picked ones and the stored one still pending, goes to the one product-image folder of the
+    // storage stand-in, where Settings' download looks for them.
     [Fact]
-    public void EditingAProductPutsItAndItsPendingPhoto()
+    public void EditingAProductPutsItAndItsPickedPhotos()
     {
         app.SignIn("rep", "rep123");
         string itemId = MainDefinitions.ItemDB.GetItems().First(i => i.Name == "Plain Flour 2kg").ID;
@@ -100,20 +97,11 @@ public class ProductJobsTests
         Assert.Contains("Plain Flour 2kg", screen);
         app.Do("tap CloseBtn");
 
-        HostPlatform.Invoke(() =>
-        {
-            var vm = (ItemsViewModel)Shell.Current.CurrentPage.BindingContext;
-            vm.ImageTakePhoto = new FileResult(Path.Combine(images, fileName));
-            vm.ImageSourceEdi = ImageSource.FromFile(Path.Combine(images, fileName));
-            vm.ItemImgId ??= new List<string>();
-            vm.editAddImagePopup = new EditAddImagePopup(vm);
-            Shell.Current.ShowPopupAsync(vm.editAddImagePopup);
-        });
-        Assert.Contains("popup EditAddImagePopup", app.Do("show"));
-        app.Do("tap Save");
-        Assert.Contains(Directory.GetFiles(images), f => f != Path.Combine(images, fileName) && File.ReadAllBytes(f).SequenceEqual(File.ReadAllBytes(Path.Combine(images, fileName))));
-
-        screen = app.Do("tap CloseBtn");
+        string shelf = Path.Combine(app.Folder, "shelf.jpg"), bag = Path.Combine(app.Folder, "bag front.jpg");
+        File.WriteAllBytes(shelf, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 4, 5, 0xFF, 0xD9 });
+        File.WriteAllBytes(bag, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 6, 7, 8, 0xFF, 0xD9 });
+        Assert.Contains("[prompt] Pick files", app.Do("tap Pick Photo"));
+        screen = app.Do("answer " + shelf + " \"" + bag + "\"");
         app.Do("type " + Number(screen, "entry txtEntry: \"FLOUR-2\"") + " FLOUR-2K");
         Assert.Contains("Updated Successfully", app.Do("tap SaveBtn"));
         screen = app.Do("answer OK");
@@ -122,9 +110,13 @@ public class ProductJobsTests
             screen = app.Do("answer Ok");
         }
         Assert.Contains("FLOUR-2K", screen);
-        Assert.Equal(0, MainDefinitions.ItemImageDB.GetItem(stored.ID).SyncPending);
-        Assert.NotEmpty(Directory.GetFiles(Path.Combine(app.Folder, "firebase"), fileName, SearchOption.AllDirectories));
-        Assert.Contains(app.ServerRows("itemimage"), r => (string)r["FileName"] == fileName && (string)r["ItemId"] == itemId);
+        var rows = MainDefinitions.ItemImageDB.GetItemsFromIdOfField("ItemId", itemId);
+        Assert.Equal(3, rows.Count);
+        Assert.All(rows, r => Assert.Equal(0, r.SyncPending));
+        var sent = rows.Select(r => File.ReadAllBytes(Path.Combine(app.ProductImages(), r.FileName))).ToList();
+        Assert.Contains(sent, b => b.SequenceEqual(File.ReadAllBytes(shelf)));
+        Assert.Contains(sent, b => b.SequenceEqual(File.ReadAllBytes(bag)));
+        Assert.All(rows, r => Assert.Contains(app.ServerRows("itemimage"), s => (string)s["FileName"] == r.FileName && (string)s["ItemId"] == itemId));
         Assert.Contains(app.ServerRows("item"), r => (string)r["ID"] == itemId && (string)r["PartNumber"] == "FLOUR-2K");
     }
 

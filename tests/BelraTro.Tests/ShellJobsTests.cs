@@ -207,8 +207,7 @@ public class ShellJobsTests
         app.SignIn("rep2", "rep2123");
         const string olive = "BE611B66-5FC8-5162-AC19-F0B90D52971B";
         string file = "olive-" + Guid.NewGuid().ToString("N")[..6] + ".png";
-        string cloud = Path.Combine(app.Folder, "firebase", "YOUR_FIREBASE_STORAGE_BUCKET", Radius360XGlobal.GetEnvironmentMode(), "RAS",
-            "437DCA74-C677-486B-8D70-98226BB21003", MainLib.GetLoggedInClientId().ToUpper(), "ItemImages");
+        string cloud = app.ProductImages();
         Directory.CreateDirectory(cloud);
         File.WriteAllBytes(Path.Combine(cloud, file), new byte[] { 137, 80, 78, 71 });
         string id = Guid.NewGuid().ToString().ToUpper();
@@ -230,7 +229,8 @@ public class ShellJobsTests
 
         Assert.Contains(image.ID, app.ServerTable("itemimage"));
         Assert.Equal(0, MainLib.ItemImagesDB.GetItem(image.ID).SyncPending);
-        Assert.Single(Directory.GetFiles(Path.Combine(app.Folder, "firebase"), "new-" + file, SearchOption.AllDirectories));
+        // Into the folder the download above reads.
+        Assert.True(File.Exists(Path.Combine(cloud, "new-" + file)));
     }
 
     [Fact]
