@@ -9,11 +9,6 @@ namespace BelraTro
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Shell
     {
-        public AppShell()
-        {
-            InitializeComponent();
-        }
-        
         private DataTemplate LoadDataTemplate() =>
 
         new DataTemplate(() =>

@@ -14,6 +14,9 @@ namespace BelraTro
         public AppShell()
         {
             InitializeComponent();
+            // The menu rows: expanded (icon and title) and collapsed (icon above a small title).
+            listView.ItemTemplate = new DataTemplate(new bs().LoadDataTemplate);
+            listViews.ItemTemplate = LoadDataTemplate();
             //added to prevent show loader while moving previous page when app launch 
             Radius360XGlobal.IsLoading = false;
             WeakReferenceMessenger.Default.Register<string>("ClearShell", (m, e) =>

@@ -7,17 +7,10 @@ using BelraTro.Models;
 
 namespace BelraTro;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TruckLoadingDetailsView : CustomControls.MasterContentPage
 
 
 {
-    public TruckLoadingDetailsView()
-    {
-        // Builds the XAML-declared content; named elements stay null until this runs.
-        InitializeComponent();
-    }
-
     private static DataTemplate CreateListContentTemplate()
     {
         // The lambda runs once for each row, so rows never share a cell or label instance.

@@ -20,6 +20,7 @@ public partial class TruckLoadingDetailsView : MasterContentPage
 
     public TruckLoadingDetailsView()
 	{
+        // Builds the XAML-declared content; named elements stay null until this runs.
         InitializeComponent();
         dynamicGrid = new DynamicGrid();
         BindingContext = vm = new TruckLoadingDetailsViewModel();

@@ -2,7 +2,7 @@ using BelraTro.CustomControls;
 
 namespace BelraTro;
 
-public class TruckLoadingView : MasterContentPage
+public partial class TruckLoadingView : MasterContentPage
 {
 	public TruckLoadingView(TruckLoadingViewModel? viewModel)
     {

@@ -1,5 +1,3 @@
-using BelraTro.Core.Events;
-using Telerik.Data.Core.Extensions.Internal;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
@@ -7,7 +5,6 @@ namespace BelraTro.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
 
-    [QueryProperty(nameof(CustomerId), nameof(CustomerId))]
     public partial class CallPlanView : CustomControls.MasterContentPage
     {
         private sealed partial class ps

@@ -5,10 +5,8 @@ using BelraTro.ViewModels;
 
 namespace BelraTro.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class NewOrderConfrimView : MasterContentPage
 {
-    NewOrderConfirmViewModel? vm;
     /// <summary>
     /// Async void: exceptions here are not observed by any caller, and vm must be set before this
     /// runs.
@@ -25,7 +23,7 @@ public partial class NewOrderConfrimView : MasterContentPage
         vm.IsActivityInProgres = false;
     }
 
-    protected override async Task OnBackButtonPressed()
+    protected override bool OnBackButtonPressed()
     {
         try
         {
@@ -47,5 +45,12 @@ public partial class NewOrderConfrimView : MasterContentPage
         {
             BaseViewModel.AppErrorLogs(ex, "NewOrderConfrimView", MethodBase.GetCurrentMethod().Name, "");
         }
+        // Returning true stops the default back handling, and the page is left through Shell
+        // navigation.
+        Dispatcher.Dispatch(async () =>
+        {
+            await Shell.Current.GoToAsync("..");
+        });
+        return true;
     }
 }

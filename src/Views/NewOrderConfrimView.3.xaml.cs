@@ -3,7 +3,6 @@ using BelraTro.CustomControls;
 
 namespace BelraTro.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class NewOrderConfrimView : MasterContentPage
 {
 

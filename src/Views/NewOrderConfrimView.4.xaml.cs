@@ -1,20 +1,12 @@
 using CommunityToolkit.Maui.Views;
 using BelraTro.CustomControls;
-using BelraTro.DesignStruct;
 using BelraTro.Services;
 using BelraTro.ViewModels;
-using Telerik.Maui.Controls.ConditionalFormatting;
-using static BelraTro.ViewModels.NewOrderConfrimViewModel;
 
 namespace BelraTro.Views
 {
     public partial class NewOrderConfrimView : MasterContentPage
     {
-        public NewOrderConfrimView()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateFlagItemTemplate()
         {
             // The factory runs once for each row built, so every row gets its own grid, visual

@@ -40,6 +40,7 @@ public partial class NewOrderConfrimView : MasterContentPage
 		try
 		{
 			InitializeComponent();
+			orderFlagList.ItemTemplate = CreateFlagItemTemplate();
             dynamicGrid = new DynamicGrid();
             BindingContext = vm = new NewOrderConfirmViewModel();
 			if (vm.FamilyAutomationEnabled)
@@ -117,16 +118,6 @@ public partial class NewOrderConfrimView : MasterContentPage
 		{
 			BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
 		}
-	}
-	protected override bool OnBackButtonPressed()
-	{
-		// Returning true stops the default back handling, and the page is left through Shell
-		// navigation.
-		Dispatcher.Dispatch(async () =>
-		{
-			await Shell.Current.GoToAsync("..");
-		});
-		return true;
 	}
 	protected override void OnAppearing()
 	{

@@ -1,12 +1,7 @@
 using CommunityToolkit.Maui.Alerts;
-using BelraTro.Logic.BusinessLayer;
-using BelraTro.Models.BusinessObject;
-using CustomTree;
 
 namespace BelraTro.Views;
 
-[QueryProperty(nameof(PassedVM), nameof(PassedVM))]
-[QueryProperty(nameof(CData), nameof(CData))]
 public partial class UpdateView : CustomControls.MasterContentPage
 {
 	private sealed partial class UpdateContext
