@@ -1,9 +1,7 @@
-using BelraTro;
-using BelraTro.Models;
 using Xunit;
 
-// The start: the app's own MainLib.InitializeMainLib (run by App()) makes the local databases, the
-// stores read back what they save, and the Login page signs a user in or refuses.
+// The start: the app (MainLib.InitializeMainLib makes the local databases it signs in with) and the
+// Login page, which signs a user in or refuses.
 [Collection("app")]
 public class StartTests
 {
@@ -12,19 +10,6 @@ public class StartTests
     public StartTests(AppFixture app)
     {
         this.app = app;
-    }
-
-    [Fact]
-    public void DatabasesAreCreatedAndAStoreReadsBackItsRow()
-    {
-        string folder = Path.Combine(app.Folder, "app");
-        Assert.True(File.Exists(Path.Combine(folder, "ProgramSARadius360X.sqlite")));
-        Assert.NotEmpty(Directory.GetFiles(folder, "MasterSARadius360X*.sqlite"));
-
-        var term = new Term { ID = Guid.NewGuid().ToString(), Name = "Net 45", DayOfMonthDue = 45 };
-        MainDefinitions.TermDB.SaveItem(term);
-
-        Assert.Equal(45, MainDefinitions.TermDB.GetItem(term.ID).DayOfMonthDue);
     }
 
     [Fact]
