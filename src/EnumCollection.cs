@@ -1,8 +1,5 @@
 namespace BelraTro
 {
-    // Enums the code names without declaring them. Where a value is stored or compared with
-    // numbers from the database or from other code, the number is the one that code uses.
-
     /// <summary>
     /// 0/1 flags (IsFree, SyncPending, IsTaxable, IsActive).
     /// </summary>

@@ -1,6 +1,8 @@
-// The sign-in page (start page, and the page after log-out); the work is in LoginViewModel.
 namespace BelraTro;
 
+/// <summary>
+/// The sign-in page; the work is in LoginViewModel.
+/// </summary>
 public partial class Login : ContentPage
 {
     public Login()

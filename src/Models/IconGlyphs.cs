@@ -1,7 +1,9 @@
 namespace BelraTro.Models
 {
-    // Icon-font glyphs that the XAML names with x:Static. Close is the materialdesignicons close
-    // glyph that the other popups show; the icomoon glyphs have no font here, so they stay blank.
+    /// <summary>
+    /// Icon-font glyphs that the XAML names with x:Static; the icomoon ones (IconFont) have no font
+    /// here, so they stay blank.
+    /// </summary>
     public static class RXAppIcons
     {
         public const string Close = "\U000F0156";

@@ -1,6 +1,3 @@
-// Sign-in: the sign-in service (UserLoginNEW on SERVER_NAME), then the program's own helpers store the
-// UserProgram row and API host (SetUserProramData), get the token (HttpService.ResetToken), load the
-// tables in full (HTTP_GET_ALL + ModifiedDate_Reset), mark the current user and open the shell.
 using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Text;
@@ -14,6 +11,10 @@ using BelraTro.Services;
 
 namespace BelraTro.ViewModels;
 
+/// <summary>
+/// Signs in through the sign-in service, stores the user's program row and API host, gets the token,
+/// loads the tables and opens the shell.
+/// </summary>
 public partial class LoginViewModel : BBaseViewModel
 {
     public static bool g_IsSFA;

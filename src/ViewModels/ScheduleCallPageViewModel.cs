@@ -1,8 +1,3 @@
-// View model of CallPlanView: shows the rep's ScheduledCall rows as scheduler appointments (repeats
-// expanded over the viewed range), filters them by customer name and date range, and adds, edits and
-// soft-deletes scheduled calls. A call keeps its start date and time in FromDate and its end date and
-// time in ToDate ("yyyy-MM-dd HH:mm:ss"); "Day" repeats every RotationDay days, "Week" repeats every
-// RotationWeek weeks on the flagged weekdays; all-day calls run from 00:00:00 to 23:59:59.
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Reflection;
@@ -14,6 +9,11 @@ using Telerik.Maui.Controls.Scheduler;
 
 namespace BelraTro.ViewModels;
 
+/// <summary>
+/// View model of CallPlanView: the rep's scheduled calls as scheduler appointments, filtered by
+/// customer and dates; adds, edits and deletes calls. "Day" repeats every RotationDay days, "Week"
+/// every RotationWeek weeks on the flagged weekdays.
+/// </summary>
 public partial class ScheduleCallPageViewModel : BBaseViewModel
 {
     const string DoesNotRepeat = "Does Not Repeat", RepeatDay = "Day", RepeatWeek = "Week";

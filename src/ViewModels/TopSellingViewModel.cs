@@ -1,6 +1,3 @@
-// View model of TopSellingView and TopSellingPopUp (and the five LMTopSelling* load-on-demand
-// commands): top-selling items, top-selling customers, a customer's items (Summary), a customer's
-// sales orders and one order's lines, read from Radius360Query's GetTopSelling* queries.
 using System.Collections.ObjectModel;
 using System.Reflection;
 using CommunityToolkit.Maui.Views;
@@ -13,6 +10,10 @@ using Telerik.Maui.Controls.Compatibility.DataGrid;
 
 namespace BelraTro.ViewModels
 {
+    /// <summary>
+    /// View model of TopSellingView and TopSellingPopUp: top-selling items and customers, a customer's
+    /// items and orders, and an order's lines.
+    /// </summary>
     public partial class TopSellingViewModel : BBaseViewModel
     {
         const string ViewName = "TopSelling";
