@@ -2,7 +2,9 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using BelraTro;
 using BelraTro.Models;
+using BelraTro.Services;
 using BelraTroHost;
+using Newtonsoft.Json;
 using Xunit;
 
 // Products, their photos and custom fields, the catalog, inventory, top selling and the three web
@@ -18,8 +20,8 @@ public class ProductJobsTests
         this.app = app;
     }
 
-    // Job 33: search, the search filter's extra term, and price and product sync putting back what
-    // the server holds over stale local rows.
+    // Job 33: search, the search filter's extra term, and price and product sync bringing the
+    // server's newer rows over stale local ones.
     [Fact]
     public void ProductsAreSearchedFilteredAndResyncedFromTheServer()
     {
@@ -36,11 +38,15 @@ public class ProductJobsTests
         Assert.DoesNotContain("Basmati Rice 5kg", Grid(screen));
 
         var beans = MainDefinitions.ItemDB.GetItem(BeansId);
+        var wholesale = MainDefinitions.PriceLevelPerItemDB.GetItemsFromIdOfField("ItemId", BeansId).First(p => p.CustomPrice == 0.99);
+        string serverBeans = JsonConvert.SerializeObject(new[] { beans }), serverPrice = JsonConvert.SerializeObject(new[] { wholesale });
         beans.Name = "Stale Beans";
         MainDefinitions.ItemDB.SaveItem(beans);
-        var wholesale = MainDefinitions.PriceLevelPerItemDB.GetItemsFromIdOfField("ItemId", BeansId).First(p => p.CustomPrice == 0.99);
         wholesale.CustomPrice = 99;
         MainDefinitions.PriceLevelPerItemDB.SaveItem(wholesale);
+        // Another device saves both rows again, after the local ones went stale.
+        HttpService.HTTP_BULK_PUT(BeansId, "Item", serverBeans).Wait();
+        HttpService.HTTP_BULK_PUT(wholesale.ID, "PriceLevelPerItem", serverPrice).Wait();
         app.Do("tap Cancel");
         Assert.Contains("Price synced successfully", app.Do("tap Price Sync"));
         screen = app.Do("answer Ok", "pick itemDataGrid Stale Beans");
