@@ -236,7 +236,7 @@ namespace BelraTro
 
                                 entry.HorizontalOptions = LayoutOptions.FillAndExpand;
                                 entry.HorizontalTextAlignment = (Microsoft.Maui.TextAlignment)item.TextAlignment;
-                                entry.SetBinding(Entry.TextProperty, new Binding { Path = item.PropertyName, Mode = BindingMode.OneWay, StringFormat = GetRoudUpValue(item.DefaultText) });
+                                entry.SetBinding(Entry.TextProperty, new Binding { Path = item.PropertyName, StringFormat = GetRoudUpValue(item.DefaultText) });
                                 entry.VerticalOptions = LayoutOptions.Center;
                                 entry.Margin = new Thickness(2, 0, 2, 0);
                                 entry.AutomationId = item.DefaultText;

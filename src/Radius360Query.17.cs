@@ -291,6 +291,7 @@ namespace BelraTro
             lStrQry.Append(".SalesOrderId = ");
             lStrQry.Append(SalesOrderDB.m_sTableName);
             lStrQry.Append(".Id "); 
+            lStrQry.Append(IsDeleted0Col(" And ", SalesOrderSupTblDB.m_sTableName));
 
             lStrQry.Append(" Left Join ");
             lStrQry.Append(CustomerTermsDB.m_sTableName);

@@ -309,6 +309,7 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(".SalesPrice As Rate, ");
             sb.Append(MainDefinitions.ItemDB.m_sTableName);
             sb.Append(".UnitOfMeasureId As UnitOfMeasureId, ");
+            sb.Append("(1) As UnitOfMeasureRatio, ");
             sb.Append(MainDefinitions.ItemDB.m_sTableName);
             sb.Append(".Taxable, ");
             sb.Append(MainDefinitions.ItemDB.m_sTableName);

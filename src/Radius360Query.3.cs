@@ -580,6 +580,7 @@ namespace BelraTro
             sqlStringBuilder.Append(".Id As ItemId, ");
             sqlStringBuilder.Append(ItemDB.m_sTableName);
             sqlStringBuilder.Append(".UnitOfMeasureId As UnitOfMeasureId, ");
+            sqlStringBuilder.Append("(1) As UnitOfMeasureRatio, ");
             sqlStringBuilder.Append(ItemDB.m_sTableName);
             sqlStringBuilder.Append(".Taxable, ");
             sqlStringBuilder.Append(ItemDB.m_sTableName);

@@ -366,6 +366,7 @@ namespace BelraTro
             mQuery.Append(".Id As ItemId, ");
             mQuery.Append(ItemDB.m_sTableName);
             mQuery.Append(".UnitOfMeasureId As UnitOfMeasureId, ");
+            mQuery.Append("(1) As UnitOfMeasureRatio, ");
             mQuery.Append(ItemDB.m_sTableName);
             mQuery.Append(".Taxable, ");
             mQuery.Append(ItemDB.m_sTableName);

@@ -923,10 +923,7 @@ namespace BelraTro
         // public methods
         public static void SendEmail(EmailDetail emailDetail, AlternateView view = null)
         {
-            if (view != null)
-            {
-                alterView = view;
-            }
+            alterView = view;
             // The details sit in a static field that EmailSend reads on another thread. A second
             // call before that thread reads it replaces the details for both sends.
             objEmailDetail = emailDetail;
@@ -981,8 +978,6 @@ namespace BelraTro
                     objMail.From = new MailAddress(string.IsNullOrEmpty(appUserEmail) ? NoReply : appUserEmail, sTo + " " + sFrom);
                     objMail.Subject = objEmailDetail.Subject;
                     objMail.Body = objEmailDetail.Body;
-                    // alterView is static and is only replaced when a non-null view is passed, so
-                    // a view from an earlier send is attached again to later mails.
                     if (alterView != null)
                     {
                         objMail.AlternateViews.Add(alterView);

@@ -34,7 +34,7 @@ namespace BelraTro
             InProgress = Delivery,
             Complete = Delivery,
             Fulfilled = Delivery,
-            Paid = Payment,
+            Paid = CreatedStop,
             Invoiced = Invoice,
             Void = 19,
             // Passed as UpdateOrderStatus's IsDeleted flag, where the delivery twin passes 1.

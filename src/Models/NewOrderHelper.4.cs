@@ -646,6 +646,7 @@ namespace BelraTro.Models
 						mod.Calculation();
 						UpdateSoAndItem(mod);
 					}
+					Calculation();
 				}
 			});		
 		}

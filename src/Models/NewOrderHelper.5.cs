@@ -359,9 +359,11 @@ namespace BelraTro.Models
                 if (mod != null)
                 {
                     // The quantity is first rounded up to a whole number and then stepped by 1 /
-                    // ItemCount. This runs on a worker thread through Task.Run.
-                    mod.Quantity = Math.Ceiling(mod.Quantity) + (1 / mod.ItemCount);
+                    // ItemCount (1 with no case count). This runs on a worker thread through Task.Run.
+                    mod.Quantity = Math.Ceiling(mod.Quantity) + (1 / Math.Max(mod.ItemCount, 1));
+                    mod.Calculation();
                     UpdateSoAndItem(mod);
+                    Calculation();
                 }
             });
         }
@@ -377,13 +379,15 @@ namespace BelraTro.Models
                 NewOrderGridProperty mod = ((View)sender).BindingContext as NewOrderGridProperty;
                 if (mod != null)
                 {
-                    mod.Quantity = Math.Ceiling(mod.Quantity) - (1 / mod.ItemCount);
+                    mod.Quantity = Math.Ceiling(mod.Quantity) - (1 / Math.Max(mod.ItemCount, 1));
                     // Quantity never goes below zero.
                     if (mod.Quantity < 0)
                     {
                         mod.Quantity = 0;
                     }
+                    mod.Calculation();
                     UpdateSoAndItem(mod);
+                    Calculation();
                 }
             });
         }

@@ -199,7 +199,7 @@ public partial class InvoiceEmailPopup : Popup
                             // The SendEmail result is not checked. The popup closes with "Send"
                             // and reports success whenever no exception is thrown, even when there
                             // were no recipients.
-                            Radius360XGlobal.SendEmail(emailDetail, null);
+                            Radius360XGlobal.SendEmail(emailDetail, alterView);
                         }
                         Close("Send");
                         await Application.Current.MainPage.DisplayAlert("Success", "Email sent successfully.", "Ok");

@@ -394,11 +394,9 @@ internal partial class InvoicePdfViewModel : BBaseViewModel
                     mainTable.Borders = new TableBorders(null);
                     mainTable.LayoutType = TableLayoutType.AutoFitToContents;
 
+                    TotalQuantity = TotalSQty = TotalBOQuantity = 0;
                     if (IsEnableFamilyAutomataion)
                     {
-                        // These sums are added onto the current values and are never reset here.
-                        // They hold the invoice totals only when the document is built once per
-                        // view model.
                         foreach (InvoiceFormGridProperty invoiceItem in InvoiceItems)
                         {
                             this.TotalQuantity += Math.Round(invoiceItem.Quantity, 2);

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using BelraTroHost;
 using CommunityToolkit.Maui.Views;
+using UglyToad.PdfPig;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -122,6 +123,33 @@ public sealed class AppFixture : IDisposable
     public string ServerTable(string table) => File.ReadAllText(Path.Combine(Folder, "server", "tables", table + ".json"));
 
     public string[] Mails() => Directory.Exists(MailFolder) ? Directory.GetFiles(MailFolder) : Array.Empty<string>();
+
+    // Taps Print with a print spooler (lp) on the PATH; the text of the PDF it was handed.
+    public string Printed()
+    {
+        string spool = Path.Combine(Folder, "spool");
+        string printed = Path.Combine(spool, "printed.pdf");
+        Directory.CreateDirectory(spool);
+        File.Delete(printed);
+        File.WriteAllText(Path.Combine(spool, "lp"), "#!/bin/sh\ncp \"$1\" \"" + printed + "\"\n");
+        File.SetUnixFileMode(Path.Combine(spool, "lp"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        string path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", spool + ":" + path);
+        try
+        {
+            Do("tap Print");
+            for (int i = 0; i < 100 && !File.Exists(printed); i++)
+            {
+                Thread.Sleep(200);
+            }
+            using var pdf = PdfDocument.Open(printed);
+            return string.Concat(pdf.GetPages().Select(p => p.Text));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+    }
 
     static int FreePort()
     {

@@ -152,6 +152,8 @@ public class CustomerJobsTests
         screen = app.Do("pick itemDataGrid Green Grocer");
         screen = app.Do("tap " + Nums(screen, "button Update")[1]);
         Assert.Contains("Customer Account - Update", screen);
+        Assert.Contains("combo Tax Code: Tax\n", screen);
+        Assert.Contains("combo Tax Item: Tax\n", screen);
         screen = app.Do("tap " + Nums(screen, "button MoreBtn")[0]);
         screen = app.Do("tap " + Nums(screen, "button Notes")[0]);
 

@@ -40,6 +40,9 @@ public class DeliveryJobsTests
         Assert.Contains("Harbour Cafe  100 Maple St", screen);
         Assert.Contains("Kidney Beans 400g | Red kidney beans, 400 g can | 3 | 0 | ea | 1.1", screen);
         Assert.Contains("Qty: 12.00", screen);
+
+        // The row's Print icon opens the stop's pre-delivery invoice.
+        app.Until("(PreInvoicePdfView)", app.Do("back", "tap itemDataGrid \"| 10012 |\" Print"));
     }
 
     [Fact]
@@ -103,6 +106,10 @@ public class DeliveryJobsTests
         var applied = MainDefinitions.ReceivePaymentApplyToDB.GetItems().Where(a => payments.Any(p => p.ID == a.ReceivePaymentId)).OrderBy(a => a.Sequence).ToList();
         Assert.Equal(new[] { (1, 20.0, "CHK-1"), (2, 25.5, "") }, applied.Select(a => (a.Sequence, a.Amount, a.RefNumber)));
         Assert.All(applied, a => Assert.Equal(invoiceId, a.AppliedToTxnId));
+
+        // Reset Delivered Qty brings the order back to the delivery page with its lines at 0.
+        app.Do("tap Reset Delivered Qty", "answer Yes");
+        app.Until("Kidney Beans 400g | Red kidney beans, 400 g can | 3 | 0 | ea");
     }
 
     [Fact]
@@ -121,6 +128,8 @@ public class DeliveryJobsTests
             string mail = Mail(before);
             Assert.Contains("buyer@bistro.test", mail);
             Assert.Contains(".pdf\"", mail);
+            // Built again after signing, its quantity total is the 15 delivered, not twice that.
+            Assert.Contains("Total15.00", app.Printed().Replace(" ", ""));
         }
         finally
         {
@@ -151,7 +160,7 @@ public class DeliveryJobsTests
         try
         {
             Assert.Contains("Invoice for Valley Wholesale", app.Do("pick itemDataGrid 10103 |"));
-            Assert.StartsWith("%PDF", Print());
+            Assert.Contains("10103", app.Printed());
             var before = app.Mails();
             app.Do("tap Email", "type txtEntry buyer@valley.test", "tap Add", "tap Send Email");
             app.Close("Email sent successfully.");
@@ -273,31 +282,6 @@ public class DeliveryJobsTests
         var option = MainLib.ClientOptionDB.GetItems().Single(o => o.OptionEnum == nameof(ClientOptionEnum.IS_ALLOW_PDF));
         option.AdditionalStatus = form ? 1 : 0;
         MainLib.ClientOptionDB.SaveItem(option);
-    }
-
-    // Taps Print with a print spooler (lp) on the PATH; what it was handed.
-    string Print()
-    {
-        string spool = Path.Combine(app.Folder, "delivery-spool");
-        string printed = Path.Combine(spool, "printed.pdf");
-        Directory.CreateDirectory(spool);
-        File.WriteAllText(Path.Combine(spool, "lp"), "#!/bin/sh\ncp \"$1\" \"" + printed + "\"\n");
-        File.SetUnixFileMode(Path.Combine(spool, "lp"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        string path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", spool + ":" + path);
-        try
-        {
-            app.Do("tap Print");
-            for (int i = 0; i < 100 && !File.Exists(printed); i++)
-            {
-                Thread.Sleep(200);
-            }
-            return File.ReadAllText(printed);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-        }
     }
 
     static string Line(string screen, string start) => screen.Split('\n').Select(l => l.TrimEnd()).FirstOrDefault(l => l.StartsWith(start));

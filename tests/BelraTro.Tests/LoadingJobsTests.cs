@@ -45,6 +45,15 @@ public class LoadingJobsTests
         app.Do("tap ReleaseDriverBtn", "answer Yes");
         app.Close("Synced successfully");
         app.Until("Start Loading");
+        // Loaded on Truck 2, its pre-delivery invoice totals the loaded order, not the transferred row.
+        app.Do("pick Driver Truck 2", "tap Start Loading");
+        app.Do("pick itemDataGrid SO-10009", "tap FillPickedQtyBtn", "tap ConfirmQtyBtn", "answer Ok");
+        app.Close("Stops Created.", "Synced successfully");
+        string preInvoice = app.Printed();
+        app.Do("back", "tap ReleaseDriverBtn", "answer Yes");
+        app.Close("Synced successfully");
+        app.Until("Start Loading");
+        Assert.Contains("139.64", preInvoice);
         Assert.DoesNotContain(app.ServerRows("LoaderDriverMap"), r => (string)r["Name"] == "loader" && (int)r["IsDeleted"] == 0);
     }
 
@@ -84,27 +93,7 @@ public class LoadingJobsTests
         Assert.Contains("To: loader@belra.test", mail);
         Assert.Contains("Sales Order.pdf", mail);
 
-        // A print spooler (lp) on the PATH is handed the PDF.
-        string spool = Path.Combine(app.Folder, "spool");
-        Directory.CreateDirectory(spool);
-        File.WriteAllText(Path.Combine(spool, "lp"), "#!/bin/sh\ncp \"$1\" \"" + spool + "/printed.pdf\"\n");
-        File.SetUnixFileMode(Path.Combine(spool, "lp"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        string path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", spool + ":" + path);
-        try
-        {
-            app.Do("tap Print");
-            string printed = Path.Combine(spool, "printed.pdf");
-            for (int i = 0; i < 100 && !File.Exists(printed); i++)
-            {
-                Thread.Sleep(200);
-            }
-            Assert.StartsWith("%PDF", File.ReadAllText(printed));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-        }
+        Assert.Contains("SO-10007", app.Printed());
     }
 
     [Fact]

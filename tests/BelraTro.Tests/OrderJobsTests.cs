@@ -32,6 +32,8 @@ public class OrderJobsTests
         screen = AddItems("Add Item From Price List", null, "Kidney Beans");
         Assert.Contains("Olive Oil 1L |", screen);
         Assert.Contains("Kidney Beans 400g |", screen);
+        // Olive Oil and Kidney Beans, never bought by the customer, take their price-level rates.
+        Assert.Contains("Gross: 49.62", screen);
         var order = Unsent("Valley Wholesale");
 
         // The Save popup: Cancel (1) leaves the order's totals as they are, Save (0) saves them.
@@ -41,7 +43,10 @@ public class OrderJobsTests
         app.Do("tap Cancel");
         Assert.Equal(subtotal, MainDefinitions.SalesOrderDB.GetItem(order.ID).Subtotal);
         app.Do("tap Save", "tap Save");
-        Assert.True(MainDefinitions.SalesOrderDB.GetItem(order.ID).Subtotal > subtotal);
+        Assert.Equal(49.62, MainDefinitions.SalesOrderDB.GetItem(order.ID).Subtotal, 2);
+        // The line's + steps its quantity by one (the item has no case count here).
+        app.Do("pick itemDataGrid Olive Oil", "tap QuantityPlusBtn");
+        Until("Gross: 57.27");
 
         // The line pickers: warehouse, price list and unit of measure of the coffee line.
         app.Do("pick itemDataGrid Ground Coffee", "tap Warehouse");
@@ -55,7 +60,7 @@ public class OrderJobsTests
         var lines = MainDefinitions.SalesOrderLineItemDB.GetItems().Where(l => l.SalesOrderId == order.ID && l.IsDeleted == 0).ToList();
         Assert.Equal(0, MainDefinitions.SalesOrderDB.GetItem(order.ID).Stage);
         Assert.Equal(3, lines.Count);
-        Assert.Contains(lines, l => l.Quantity == 3 && l.ItemId == ItemId("Olive Oil 1L"));
+        Assert.Contains(lines, l => l.Quantity == 4 && l.ItemId == ItemId("Olive Oil 1L"));
         Assert.Contains(lines, l => l.InventorySite == "North Depot" && l.ItemId == ItemId("Ground Coffee 500g"));
     }
 
@@ -164,6 +169,11 @@ public class OrderJobsTests
         screen = app.Do("tap View");
         Assert.Contains("(AfterSubmitViewSalesOrderEmailView)", screen);
         Assert.Contains("Sales Order for Green Grocer", screen);
+        // Its e-mail carries the signature image that the body's cid:id1 names.
+        app.Do("tap Email", "type txtEntry gg@greengrocer.test", "tap Add", "tap Send Email");
+        Until("Email sent successfully.");
+        app.Do("answer Ok");
+        Assert.Contains("Content-ID: <id1>", Mail("gg@greengrocer.test"));
 
         // A change made on the server reaches the list through the download button.
         var row = app.ServerRows("salesorder").Single(r => Str(r, "RadiusOrderNumber") == "SO-20002");
@@ -245,7 +255,8 @@ public class OrderJobsTests
         Assert.Contains("Order for Product with tax not allowed without selecting a tax percentage.", screen);
 
         // 150 bags at 14.00 against Corner Deli's limit of 1500.
-        app.Do("answer OK", "pick itemDataGrid Basmati", "tap QuantityPlusBtn", "tap QuantityPlusBtn");
+        app.Do("answer OK", "pick itemDataGrid Basmati", "type Quantity 150");
+        Until(_ => MainDefinitions.SalesOrderLineItemDB.GetItems().Any(l => l.SalesOrderId == Unsent("Corner Deli").ID && l.Quantity == 150), "150 saved");
         screen = app.Do("pick salesTax State Tax", "tap Confirm", "tap Submit");
         Assert.Contains("Credit limit has been exceeded", Until("Credit limit has been exceeded"));
         app.Do("answer OK");
