@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using BelraTroHost;
 using CommunityToolkit.Maui.Views;
+using UglyToad.PdfPig;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -126,7 +127,7 @@ public sealed class AppFixture : IDisposable
 
     public string ServerTable(string table) => File.ReadAllText(Path.Combine(Folder, "server", "tables", table + ".json"));
 
-    // Taps Print and returns what the printer stand-in filed under the document's name.
+    // Taps Print; the text of the PDF the printer stand-in filed under the document's name.
     public string Print(string name)
     {
         string file = Path.Combine(PrinterFolder, name);
@@ -136,7 +137,8 @@ public sealed class AppFixture : IDisposable
         {
             Thread.Sleep(200);
         }
-        return File.ReadAllText(file);
+        using var pdf = PdfDocument.Open(file);
+        return string.Concat(pdf.GetPages().Select(p => p.Text));
     }
 
     // The storage stand-in's folder of the signed-in client's product images.

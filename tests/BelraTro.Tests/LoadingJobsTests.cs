@@ -45,6 +45,15 @@ public class LoadingJobsTests
         app.Do("tap ReleaseDriverBtn", "answer Yes");
         app.Close("Synced successfully");
         app.Until("Start Loading");
+        // Loaded on Truck 2, its pre-delivery invoice totals the loaded order, not the transferred row.
+        app.Do("pick Driver Truck 2", "tap Start Loading");
+        app.Do("pick itemDataGrid SO-10009", "tap FillPickedQtyBtn", "tap ConfirmQtyBtn", "answer Ok");
+        app.Close("Stops Created.", "Synced successfully");
+        string preInvoice = app.Print("PreInvoicePdf.pdf");
+        app.Do("back", "tap ReleaseDriverBtn", "answer Yes");
+        app.Close("Synced successfully");
+        app.Until("Start Loading");
+        Assert.Contains("139.64", preInvoice);
         Assert.DoesNotContain(app.ServerRows("LoaderDriverMap"), r => (string)r["Name"] == "loader" && (int)r["IsDeleted"] == 0);
     }
 
@@ -84,7 +93,7 @@ public class LoadingJobsTests
         Assert.Contains("To: loader@belra.test", mail);
         Assert.Contains("Sales Order.pdf", mail);
 
-        Assert.StartsWith("%PDF", app.Print("PreInvoicePdf.pdf"));
+        Assert.Contains("SO-10007", app.Print("PreInvoicePdf.pdf"));
     }
 
     [Fact]
