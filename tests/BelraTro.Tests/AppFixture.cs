@@ -141,6 +141,15 @@ public sealed class AppFixture : IDisposable
         return string.Concat(pdf.GetPages().Select(p => p.Text));
     }
 
+    // The client option that picks the PDF pages (off) or the invoice form and the order's e-mail view
+    // (on, as seeded), in the signed-in user's local options.
+    public static void PdfOption(bool form)
+    {
+        var option = BelraTro.MainLib.ClientOptionDB.GetItems().Single(o => o.OptionEnum == nameof(BelraTro.ClientOptionEnum.IS_ALLOW_PDF));
+        option.AdditionalStatus = form ? 1 : 0;
+        BelraTro.MainLib.ClientOptionDB.SaveItem(option);
+    }
+
     // The storage stand-in's folder of the signed-in client's product images.
     public string ProductImages() => Path.Combine(Folder, "firebase", "YOUR_FIREBASE_STORAGE_BUCKET", BelraTro.Radius360XGlobal.GetEnvironmentMode(), "RAS",
         "437DCA74-C677-486B-8D70-98226BB21003", BelraTro.MainLib.GetLoggedInClientId().ToUpper(), "ItemImages");

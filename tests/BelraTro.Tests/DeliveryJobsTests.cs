@@ -117,7 +117,7 @@ public class DeliveryJobsTests
     {
         Deliver("10102");
         app.Do("tap Add");
-        PdfOption(false);
+        AppFixture.PdfOption(false);
         try
         {
             Assert.Contains("(InvoicePaymentPdfView)", app.Do("tap Delivery Acceptance Signature"));
@@ -133,7 +133,7 @@ public class DeliveryJobsTests
         }
         finally
         {
-            PdfOption(true);
+            AppFixture.PdfOption(true);
         }
         string id = OrderId("SO-10102");
         var invoice = MainDefinitions.InvoiceDB.GetItems().Single(i => i.SalesOrderId == id);
@@ -156,7 +156,7 @@ public class DeliveryJobsTests
         Assert.Contains("(InvoiceFormView)", screen);
         Assert.Contains("button Email", screen);
         app.Do("back");
-        PdfOption(false);
+        AppFixture.PdfOption(false);
         try
         {
             Assert.Contains("Invoice for Valley Wholesale", app.Do("pick itemDataGrid 10103 |"));
@@ -168,7 +168,7 @@ public class DeliveryJobsTests
         }
         finally
         {
-            PdfOption(true);
+            AppFixture.PdfOption(true);
         }
     }
 
@@ -273,15 +273,6 @@ public class DeliveryJobsTests
     {
         app.Do("tap Sign", "type DrawingView 10,10 40,30 80,12", "tap SaveSignatureBtn");
         Assert.Contains("button Email", app.Close("Order closed successfully.", "Synced successfully"));
-    }
-
-    // The client option that picks the PDF invoice pages (off) or the invoice form (on, as seeded), in
-    // the driver's local options.
-    static void PdfOption(bool form)
-    {
-        var option = MainLib.ClientOptionDB.GetItems().Single(o => o.OptionEnum == nameof(ClientOptionEnum.IS_ALLOW_PDF));
-        option.AdditionalStatus = form ? 1 : 0;
-        MainLib.ClientOptionDB.SaveItem(option);
     }
 
     static string Line(string screen, string start) => screen.Split('\n').Select(l => l.TrimEnd()).FirstOrDefault(l => l.StartsWith(start));

@@ -107,9 +107,7 @@ public class OrderJobsTests
         AddItems("Add Item", "4", "Basmati Rice", "Spring Water");
         string screen = app.Do("pick salesTax State Tax", "tap Confirm");
         // IS_ALLOW_PDF picks the page: off gives the PDF page, on the e-mail view of job 29.
-        var option = MainDefinitions.ClientOptionDB.GetItems().Single(o => o.OptionEnum == "IS_ALLOW_PDF");
-        option.AdditionalStatus = 0;
-        MainDefinitions.ClientOptionDB.SaveItem(option);
+        AppFixture.PdfOption(false);
         try
         {
             screen = app.Do("tap " + Num(screen, "button MoreBtn"), "tap Sales Order PDF");
@@ -123,8 +121,7 @@ public class OrderJobsTests
         }
         finally
         {
-            option.AdditionalStatus = 1;
-            MainDefinitions.ClientOptionDB.SaveItem(option);
+            AppFixture.PdfOption(true);
         }
 
         string mail = Mail("c-1004@customers.test");
