@@ -2708,6 +2708,10 @@ namespace BelraTro.Generics
                         {
                             return JsonConvert.SerializeObject((List<ScheduledCall>)MainDefinitions.ScheduledCallDB.GetItemsFromIdOfField("SyncPending", "1"));
                         }
+                    case nameof(ClientOption):
+                        {
+                            return JsonConvert.SerializeObject((List<ClientOption>)MainLib.ClientOptionDB.GetItemsFromIdOfField("SyncPending", "1"));
+                        }
                     case nameof(SOIDocument):
                         {
                             return JsonConvert.SerializeObject((List<SOIDocument>)MainDefinitions.SOIDocumentDB.GetItemsFromIdOfField("SyncPending", "1"));

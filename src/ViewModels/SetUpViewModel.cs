@@ -652,6 +652,7 @@ public partial class SetUpViewModel : BBaseViewModel
                 optionStepQty = new ClientOption();
             }
             optionStepQty.Message = StepQty.ToString();
+            optionStepQty.SyncPending = 1;
             MainLib.ClientOptionDB.SaveItem(optionStepQty);
             Shell.Current.DisplayAlert("", "Step qty saved.", "Ok");
         }

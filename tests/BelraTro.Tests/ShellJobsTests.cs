@@ -343,12 +343,19 @@ public class ShellJobsTests
             screen = app.Do("type stepQTY 12", "tap Save");
             Assert.Contains("Step qty saved.", screen);
             app.Do("answer Ok");
+            // The option goes up with the next sync, so the server's copy read back keeps it.
+            app.Do("tap ToFrmSyncBtn");
+            app.Until("Data synced successfully");
+            app.Do("answer Ok");
             Assert.Equal("12", MainLib.ClientOptionDB.GetItemsFromIdOfField("OptionEnum", "STEP_QTY").Single().Message);
+            Assert.Equal("12", app.ServerRows("ClientOption").Single(r => (string)r["OptionEnum"] == "STEP_QTY")["Message"].ToString());
             Assert.Equal(12, Radius360XGlobal.StepQty);
         }
         finally
         {
-            app.Do("type stepQTY 1", "tap Save", "answer Ok");
+            app.Do("tap SettingBtn", "type stepQTY 1", "tap Save", "answer Ok", "tap ToFrmSyncBtn");
+            app.Until("Data synced successfully");
+            app.Do("answer Ok");
         }
     }
 
