@@ -259,7 +259,9 @@ namespace BelraTroHost
 
         // The main thread's await context; it counts the async void handlers still running. A binding's
         // own (a relative-source binding waiting for its templated parent, which may never come) is no
-        // work a user waits for, so it is not counted; it starts and ends in the binding's types.
+        // work a user waits for, so it is not counted; it starts and ends in the binding's types. Once the
+        // JIT has inlined a binding's Apply into BindableObject's SetBinding or ApplyBinding(s) (profile-guided,
+        // after a while of running), it starts there.
         sealed class HostContext : SynchronizationContext
         {
             public override void Post(SendOrPostCallback d, object state) => HostPlatform.Post(() => d(state));
@@ -267,9 +269,11 @@ namespace BelraTroHost
             public override void OperationStarted() => Interlocked.Add(ref asyncOps, InBinding() ? 0 : 1);
             public override void OperationCompleted() => Interlocked.Add(ref asyncOps, InBinding() ? 0 : -1);
 
-            static bool InBinding() => new StackTrace(2, false).GetFrames().Select(f => f.GetMethod()?.DeclaringType)
-                .FirstOrDefault(t => t != null && t.Assembly != typeof(object).Assembly)?.FullName is string name
-                && (name.StartsWith("Microsoft.Maui.Controls.Binding") || name.StartsWith("Microsoft.Maui.Controls.Internals.TypedBinding"));
+            static bool InBinding() => new StackTrace(2, false).GetFrames().Select(f => f.GetMethod())
+                .FirstOrDefault(m => m?.DeclaringType != null && m.DeclaringType.Assembly != typeof(object).Assembly) is MethodBase method
+                && (method.DeclaringType.FullName.StartsWith("Microsoft.Maui.Controls.Binding")
+                    || method.DeclaringType.FullName.StartsWith("Microsoft.Maui.Controls.Internals.TypedBinding")
+                    || method.DeclaringType == typeof(BindableObject) && method.Name is "SetBinding" or "ApplyBinding" or "ApplyBindings");
             public override SynchronizationContext CreateCopy() => this;
         }
 

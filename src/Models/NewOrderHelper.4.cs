@@ -550,10 +550,12 @@ namespace BelraTro.Models
 					if (!string.IsNullOrEmpty(mod.Quantity.ToString()) && !isQtyAndSQtyNotNull)
 					{
 						// A line with no quantity and no loose units is deleted
-						// from storage rather than saved with zeros.
+						// from storage rather than saved with zeros; the order's
+						// totals are then worked out again from the lines left.
 						if (mod.Quantity == 0 && mod.SQty == 0)
 						{
 							objRadius360XQuery.DeletesalesOrderLineItemById(mod.SalesOrderLineItemId);
+							UpdateSoAndItem(mod);
 							LoadData();
 						}
 						else if (mod.IsFree == false)

@@ -286,7 +286,7 @@ namespace BelraTro.Models
         public bool EnableProductImages = false;
 
         [ObservableProperty]
-        private ObservableCollection<OrderFlag> oFlags = new ObservableCollection<OrderFlag>();
+        private ObservableCollection<OrderFlag> oFlags;
 
         public AddItemsPopUp addItemsPopUp = null;
         public AddItemsfromPriceListPopup addItemsFromPriceListPopUp = null;

@@ -2217,7 +2217,7 @@ namespace BelraTro.Services
                                 ProcessFullReset<Customer>(data, msg);
                             }
                             break;
-                        case "CustomerCustomFieldData":
+                        case "CustomerCustomFieldsData":
                             {
                                 ProcessFullReset<CustomerCustomFieldsData>(data, msg);
                             }

@@ -41,8 +41,9 @@ public class DeliveryJobsTests
         Assert.Contains("Kidney Beans 400g | Red kidney beans, 400 g can | 3 | 0 | ea | 1.1", screen);
         Assert.Contains("Qty: 12.00", screen);
 
-        // The row's Print icon opens the stop's pre-delivery invoice.
+        // The row's Print icon opens the stop's pre-delivery invoice; its total is the loaded lines with their tax.
         app.Until("(PreInvoicePdfView)", app.Do("back", "tap itemDataGrid \"| 10012 |\" Print"));
+        Assert.Contains("Total12.000.00¤50.50", app.Print("PreInvoicePdf.pdf"));
     }
 
     [Fact]

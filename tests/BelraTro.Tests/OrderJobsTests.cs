@@ -62,6 +62,13 @@ public class OrderJobsTests
         Assert.Equal(3, lines.Count);
         Assert.Contains(lines, l => l.Quantity == 4 && l.ItemId == ItemId("Olive Oil 1L"));
         Assert.Contains(lines, l => l.InventorySite == "North Depot" && l.ItemId == ItemId("Ground Coffee 500g"));
+
+        // A quantity of 0 deletes the line; the saved order and the header total the lines left.
+        app.Do("pick itemDataGrid Kidney Beans", "type Quantity 0");
+        Until(s => !Regex.IsMatch(s, @"\n    \d+\. Kidney Beans"), "the line deleted");
+        double left = MainDefinitions.SalesOrderLineItemDB.GetItems().Where(l => l.SalesOrderId == order.ID && l.IsDeleted == 0).Sum(l => l.Amount);
+        Assert.Equal(left, MainDefinitions.SalesOrderDB.GetItem(order.ID).Subtotal, 2);
+        Until("Gross: " + left.ToString("0.00"));
     }
 
     [Fact]
@@ -72,6 +79,9 @@ public class OrderJobsTests
         string screen = app.Do("pick salesTax State Tax", "tap Confirm");
         Assert.Contains("(NewOrderConfrimView)", screen);
         Assert.Contains("Tax: 2.71", screen);
+        // Flags picked on the confirm page stay through a return to the order page and its Confirm.
+        screen = app.Do("tap " + Num(screen, "button MoreBtn"), "pick orderFlagList 1", "pick orderFlagList 8", "back", "tap Confirm");
+        Assert.Contains("(NewOrderConfrimView)", screen);
 
         screen = app.Do("pick itemDataGrid Ground Coffee", "tap Tax");
         Assert.Contains("popup TaxDetailPopup", screen);
@@ -94,6 +104,7 @@ public class OrderJobsTests
 
         var row = app.ServerRows("salesorder").Last(r => Str(r, "PONumber") == "PO-7788");
         Assert.Equal(8.25, (double)row["TaxPercent"]);
+        Assert.Equal("DSM+/DIW+", Str(row, "Remark"));
         Assert.Equal(1, (int)row["Stage"]);
         Assert.Equal("Truck 2", MainDefinitions.ShippingMethodDB.GetItem(Str(row, "ShipMethodId")).Name);
         Assert.Equal(2, app.ServerRows("salesorderlineitem").Count(r => Str(r, "SalesOrderId") == Str(row, "ID")));
@@ -104,7 +115,8 @@ public class OrderJobsTests
     public void Job27_SalesOrderPdfHoldsTheCustomerAndItsLinesAndIsMailedAndPrinted()
     {
         NewOrder("C-1004");
-        AddItems("Add Item", "4", "Basmati Rice", "Spring Water");
+        // Items the customer never bought take its level's rates (Restaurant 5% off): 4 × 13.30 + 4 × 0.43.
+        Assert.Contains("Gross: 54.92", AddItems("Add Item", "4", "Basmati Rice", "Spring Water"));
         string screen = app.Do("pick salesTax State Tax", "tap Confirm");
         // IS_ALLOW_PDF picks the page: off gives the PDF page, on the e-mail view of job 29.
         AppFixture.PdfOption(false);
@@ -203,6 +215,9 @@ public class OrderJobsTests
         screen = Until("(NewOrderView)");
         Assert.Contains("Corner Deli", screen);
         Assert.Contains("Spring Water 500ml |", screen);
+        // Not on the customer's price list, the line takes the item's own price once it has a quantity.
+        app.Do("pick itemDataGrid Spring Water", "type Quantity 4");
+        Until("Gross: 1.80");
     }
 
     [Fact]

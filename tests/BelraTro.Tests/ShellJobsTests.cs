@@ -314,6 +314,10 @@ public class ShellJobsTests
         term.Name = "Net 15 changed here";
         MainDefinitions.TermDB.SaveItem(term);
         MainDefinitions.TermDB.DeleteItem(cod);
+        const string region = "7446E386-AF45-5AC4-A0DD-D2F913CA8D1B";
+        var field = MainDefinitions.CustomerCustomFieldsDataDB.GetItem(region);
+        field.DataExtValue = "changed here";
+        MainDefinitions.CustomerCustomFieldsDataDB.SaveItem(field);
 
         string screen = app.Do("tap SettingBtn", "tap TableSyncStatusBtn");
         Assert.Contains(". Term | ", screen);
@@ -326,6 +330,7 @@ public class ShellJobsTests
 
         Assert.Equal("Net 15", TermName(net15));
         Assert.Equal("COD", TermName(cod));
+        Assert.Equal("North", MainDefinitions.CustomerCustomFieldsDataDB.GetItem(region).DataExtValue);
         Assert.DoesNotContain("(busy)", screen);
         Assert.StartsWith("Full Reset Count: ", MainLib.Radius360SyncStatusLocalDB.GetItemsFromIdOfField("TableName", "Term").Single().Info);
     }
