@@ -14,7 +14,7 @@ public partial class StopsView : MasterContentPage
 {
     private async void SearchBar_TextChanged(object? sender, TextChangedEventArgs e)
     {
-        if (vm.StopList.Count() > 0)
+        if (vm.StopList.Count() > 0 || string.IsNullOrEmpty(e.NewTextValue))
         {
 
             if (string.IsNullOrEmpty(e.NewTextValue))

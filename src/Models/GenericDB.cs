@@ -700,6 +700,11 @@ namespace BelraTro.Models
 
                 var sInnerText = "";
 
+                // The transaction begun above is rolled back and the connection closed, so the
+                // write lock is freed before the error is logged.
+                database?.Rollback();
+                internalClose();
+
                 BaseViewModel.AppErrorLogs(e, sClassName, sCurrMethodName, sInnerText);
             }
         }

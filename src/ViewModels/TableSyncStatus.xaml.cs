@@ -110,7 +110,7 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
                     if (target_table.m_sAPITableName == "Item" || target_table.m_sAPITableName == "Customer"
                         || target_table.m_sAPITableName == "InvoiceLineItem" || target_table.m_sAPITableName == "ItemImage"
                         || target_table.m_sAPITableName == "Driver" || target_table.m_sAPITableName == "Territory"
-                        || target_table.m_sAPITableName == "Address")
+                        || target_table.m_sAPITableName == "Address" || target_table.m_sAPITableName == "ClientOption")
                     {
                         var response = await HttpService.UpdateToServer(target_table.m_sAPITableName);
                         if (response == "done")

@@ -34,6 +34,8 @@ public class DeliveryJobsTests
         Assert.Contains("Stops: 1", screen);
         Assert.DoesNotContain("| 10107 |", screen);
         Assert.Contains("| 10107 |", app.Do("type SearchBar "));
+        Assert.Contains("No data available.", app.Do("type SearchBar zzz"));
+        Assert.Contains("| 10107 |", app.Do("type SearchBar "));
 
         screen = app.Do("pick itemDataGrid 10012 |");
         Assert.Contains("(DeliveryListView)", screen);

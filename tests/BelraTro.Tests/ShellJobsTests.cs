@@ -318,21 +318,35 @@ public class ShellJobsTests
         var field = MainDefinitions.CustomerCustomFieldsDataDB.GetItem(region);
         field.DataExtValue = "changed here";
         MainDefinitions.CustomerCustomFieldsDataDB.SaveItem(field);
-
-        string screen = app.Do("tap SettingBtn", "tap TableSyncStatusBtn");
-        Assert.Contains(". Term | ", screen);
-        screen = app.Do("tap Full Reset");
-        for (int i = 0; i < 600 && (screen.Contains("(busy)") || TermName(cod) == null); i++)
+        try
         {
-            Thread.Sleep(100);
-            screen = app.Do("show");
-        }
+            // A Step Qty saved before the reset is a pending ClientOption row: it goes up first.
+            Assert.Contains("Step qty saved.", app.Do("tap SettingBtn", "type stepQTY 7", "tap Save"));
+            string screen = app.Do("answer Ok", "tap TableSyncStatusBtn");
+            Assert.Contains(". Term | ", screen);
+            screen = app.Do("tap Full Reset");
+            for (int i = 0; i < 600 && (screen.Contains("(busy)") || TermName(cod) == null); i++)
+            {
+                Thread.Sleep(100);
+                screen = app.Do("show");
+            }
 
-        Assert.Equal("Net 15", TermName(net15));
-        Assert.Equal("COD", TermName(cod));
-        Assert.Equal("North", MainDefinitions.CustomerCustomFieldsDataDB.GetItem(region).DataExtValue);
-        Assert.DoesNotContain("(busy)", screen);
-        Assert.StartsWith("Full Reset Count: ", MainLib.Radius360SyncStatusLocalDB.GetItemsFromIdOfField("TableName", "Term").Single().Info);
+            Assert.Equal("Net 15", TermName(net15));
+            Assert.Equal("COD", TermName(cod));
+            Assert.Equal("North", MainDefinitions.CustomerCustomFieldsDataDB.GetItem(region).DataExtValue);
+            Assert.DoesNotContain("(busy)", screen);
+            Assert.StartsWith("Full Reset Count: ", MainLib.Radius360SyncStatusLocalDB.GetItemsFromIdOfField("TableName", "Term").Single().Info);
+            var server = app.ServerRows("ClientOption");
+            Assert.Equal("7", server.Single(r => (string)r["OptionEnum"] == "STEP_QTY")["Message"].ToString());
+            Assert.Equal(server.Count, MainLib.ClientOptionDB.GetItems().Count);
+            Assert.Equal("7", MainLib.ClientOptionDB.GetItemsFromIdOfField("OptionEnum", "STEP_QTY").Single().Message);
+        }
+        finally
+        {
+            app.Do("back", "type stepQTY 1", "tap Save", "answer Ok", "tap ToFrmSyncBtn");
+            app.Until("Data synced successfully");
+            app.Do("answer Ok");
+        }
     }
 
     [Fact]
