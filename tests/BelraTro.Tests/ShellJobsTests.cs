@@ -343,9 +343,8 @@ public class ShellJobsTests
         }
         finally
         {
-            app.Do("back", "type stepQTY 1", "tap Save", "answer Ok", "tap ToFrmSyncBtn");
-            app.Until("Data synced successfully");
-            app.Do("answer Ok");
+            app.Do("back");
+            StepQtyBackToOne();
         }
     }
 
@@ -372,9 +371,8 @@ public class ShellJobsTests
         }
         finally
         {
-            app.Do("tap SettingBtn", "type stepQTY 1", "tap Save", "answer Ok", "tap ToFrmSyncBtn");
-            app.Until("Data synced successfully");
-            app.Do("answer Ok");
+            app.Do("tap SettingBtn");
+            StepQtyBackToOne();
         }
     }
 
@@ -427,6 +425,14 @@ public class ShellJobsTests
     static string Menu(string screen)
     {
         return screen.Split("\n--")[0];
+    }
+
+    // On the Settings page: Step Qty saved as 1 again and synced up, as the seed has it.
+    void StepQtyBackToOne()
+    {
+        app.Do("type stepQTY 1", "tap Save", "answer Ok", "tap ToFrmSyncBtn");
+        app.Until("Data synced successfully");
+        app.Do("answer Ok");
     }
 
     static string TermName(string id)
