@@ -653,11 +653,12 @@ namespace BelraTro
                     }
                     else
                     {
-                        // The same item is held through a row whose tick state differs, such as
-                        // another price line of the item. That entry is swapped for this row.
+                        // This row is ticked and the same item is held through a row whose tick
+                        // state differs, such as another price line of the item. That entry is
+                        // swapped for this row.
                         // Status-3 rows are set to 0 and back to 3 around the swap, so the new row
                         // also gets status 3. Rows in any other status keep it.
-                        if (addItemChecked.Column6 != mod.Column6)
+                        if (addItemChecked.Column6 != mod.Column6 && mod.Column6 == "True")
                         {
                             foreach (var item in AddItemFromPriceCheckedList)
                             {
@@ -1045,6 +1046,12 @@ namespace BelraTro
             // (Red ∪ Blue) ∩ L, so only items that are red or blue and also size L remain.
             // IntersectWith changes the first group's set in place, which is the one handed to the
             // query below.
+            if (!commonItems.Any())
+            {
+                LoadData();
+                IsActivityInProgres = false;
+                return;
+            }
             var commonItemsIntersection = commonItems.First();
 
             foreach (var set in commonItems.Skip(1))
@@ -1063,6 +1070,7 @@ namespace BelraTro
             // first row per PriceLevelPerItemId, so each price line shows exactly once.
             foreach (var item in recentItems.DistinctBy(item => item.PriceLevelPerItemId))
             {
+                SetSalesOrderItemInfo(item);
                 AddItemFromPriceList.Add(item);
             }
             if (AddItemFromPriceList == null || AddItemFromPriceList.Count() == 0)
@@ -1097,7 +1105,7 @@ namespace BelraTro
         {
             // Only rows already loaded into the grid are searched. The result is read before the
             // list is cleared because it comes from that same list.
-            var filteredData = objRadius360XQuery.FilterDataBySearchText(sText, GridFilter.FilterColumnId, AddItemFromPriceList);
+            var filteredData = objRadius360XQuery.FilterDataBySearchText(sText, GridFilter?.FilterColumnId, AddItemFromPriceList);
 
             if (AddItemFromPriceList != null)
             {
