@@ -584,10 +584,10 @@ namespace BelraTro
                     var itemList = objRadius360XQuery.GetAddItems(
                         offset, batchCount, SearchBarText, SearchBar, false,
                         GridFilter?.FilterColumnId, CustomerId, InventorySite?.ID,
-                        InventorySite?.Name, IsSort, IsCPriceApply, IsSPriceApply, MinPriceApply, MaxPrice);
+                        InventorySite?.Name, IsSort, IsCPriceApply, IsSPriceApply, MinPriceApply, MaxPriceApply);
                     // The body of a foreach over a ParallelQuery runs on this thread, one item at
                     // a time. Only the source query is partitioned.
-                    foreach (var item in itemList.AsParallel().WithDegreeOfParallelism(4))
+                    foreach (var item in itemList.AsParallel().AsOrdered().WithDegreeOfParallelism(4))
                     {
                         SetSalesOrderItemInfo(item);
                         mainItemList.Add(item);
@@ -1401,13 +1401,20 @@ namespace BelraTro
             // groups are AND-ed (set intersection). Example: Color=Red, Color=Blue and Size=L give
             // (Red ∪ Blue) ∩ L. At least one chip is expected, and the first group's set is
             // narrowed in place.
+            if (allItemIds.Count == 0)
+            {
+                LoadData();
+                IsActivityInProgres = false;
+                return;
+            }
+
             var commonItemIds = allItemIds.First();
             foreach (var itemIds in allItemIds.Skip(1))
             {
                 commonItemIds.IntersectWith(itemIds);
             }
 
-            var itemList = objRadius360XQuery.GetFilterdItems(commonItemIds.ToList(), InventorySite?.ID, InventorySite?.Name,sortType, IsCPriceApply , IsSPriceApply , MinPriceApply , MaxPrice  );
+            var itemList = objRadius360XQuery.GetFilterdItems(commonItemIds.ToList(), InventorySite?.ID, InventorySite?.Name,sortType, IsCPriceApply , IsSPriceApply , MinPriceApply , MaxPriceApply  );
 
             if (itemList != null)
             {
