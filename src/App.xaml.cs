@@ -32,6 +32,8 @@ namespace BelraTro
         public static object context;
         static Stopwatch stopWatch = new Stopwatch();
         private static System.Threading.Timer timer;
+        private static Action<string> clockCallback;
+        private static int clockTimerStarted;
         public const double MinimumRequiredRAM = 4.0;
 
         public static string SeletedFlyoutPage { get; set; }
@@ -273,13 +275,21 @@ namespace BelraTro
         public static void StartTimer(Action<string> callback = null)
         {
             stopWatch.Start();
+            if (callback != null)
+            {
+                clockCallback = callback;
+            }
+            if (Interlocked.CompareExchange(ref clockTimerStarted, 1, 0) != 0)
+            {
+                return;
+            }
             Application.Current.Dispatcher.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
                 string hours = stopWatch.Elapsed.Hours.ToString();
                 string minutes = stopWatch.Elapsed.Minutes.ToString();
                 string seconds = stopWatch.Elapsed.Seconds.ToString();
                 string timeString = hours + " : " + minutes + " : " + seconds;
-                callback?.Invoke(timeString);
+                clockCallback?.Invoke(timeString);
                 return true;
             });
         }
