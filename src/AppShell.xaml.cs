@@ -121,13 +121,13 @@ namespace BelraTro
                         // matched against it.
                         App.SeletedFlyoutPage = item.TargetType;
                         // The count is read once before any pop. A stack of two or more is popped
-                        // to its root. A stack of exactly one goes through PopAsync instead.
+                        // to its root. A stack of exactly one is already at its root and is not popped.
                         var stackCount = Shell.Current.Navigation.NavigationStack.Count();
                         if (stackCount >= 2)
                         {
                             await Shell.Current.Navigation.PopToRootAsync(false);
                         }
-                        if (stackCount == 1)
+                        if (Shell.Current.Navigation.NavigationStack.Count() > 1)
                         {
                             await Shell.Current.Navigation.PopAsync(false);
                         }
