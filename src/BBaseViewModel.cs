@@ -178,7 +178,7 @@ namespace BelraTro
             }
             catch (Exception ex1)
             {
-                AppErrorLogs(ex1, viewName, "AppErrorLogs", "");
+                Debug.WriteLine(ex1);
             }
 
         }
@@ -187,8 +187,8 @@ namespace BelraTro
 
         /// <summary>
         /// The counting is queued on the UI dispatcher. Awaiting this method waits only until the
-        /// work is queued, and SyncCount is set later. The try below covers only the Dispatch call,
-        /// not the body of the queued lambda.
+        /// work is queued, and SyncCount is set later. The outer try below covers only the Dispatch
+        /// call, and the queued lambda catches its own errors.
         /// </summary>
         public async Task SetPending()
         {
@@ -198,6 +198,8 @@ namespace BelraTro
             {
                 Application.Current.Dispatcher.Dispatch(async () =>
                 {
+                  try
+                  {
                     // After the delay, the rest of the lambda resumes on the UI thread. All
                     // queries below run there.
                     await Task.Delay(10);
@@ -450,6 +452,11 @@ namespace BelraTro
                     Radius360XGlobal.SyncCount = pendingRecord; 
 
 
+                  }
+                  catch (Exception exDispatch)
+                  {
+                      BaseViewModel.AppErrorLogs(exDispatch, nameof(BBaseViewModel), nameof(SetPending));
+                  }
                 });
             }
             catch (Exception ex)
