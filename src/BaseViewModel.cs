@@ -163,7 +163,7 @@ namespace BelraTro
                 // A failure while logging is logged once more under the method name "AppErrorLogs"
                 // with the same view name. When the view name is "FullDataStateEnum", the failure
                 // is dropped instead.
-                if(viewName != "FullDataStateEnum")
+                if(viewName != "FullDataStateEnum" && methodName != "AppErrorLogs")
                 AppErrorLogs(exe, viewName, "AppErrorLogs", "");
             }
         }
