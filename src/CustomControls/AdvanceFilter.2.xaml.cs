@@ -13,15 +13,15 @@ namespace BelraTro.CustomControls
                 nameof(AdvanceCustomFieldList),
                 typeof(ObservableCollection<PropertyItems>),
                 typeof(AdvanceFilter),
-                new ObservableCollection<PropertyItems>(),
+                null,
                 BindingMode.TwoWay,
-                propertyChanged: OnAdvanceCustomFieldListChanged);
+                propertyChanged: OnAdvanceCustomFieldListChanged,
+                defaultValueCreator: bindable => new ObservableCollection<PropertyItems>());
 
         /// <summary>
-        /// Unless a page binds its own collection, this returns the default list given in
-        /// BindableProperty.Create. That single object is created once for the property and shared
-        /// by every AdvanceFilter instance, so items added through one unbound panel show up in all
-        /// the others.
+        /// Unless a page binds its own collection, this returns a default list created separately
+        /// for each AdvanceFilter instance, so items added through one unbound panel stay in that
+        /// panel.
         /// </summary>
         public ObservableCollection<PropertyItems> AdvanceCustomFieldList
         {
@@ -38,9 +38,10 @@ namespace BelraTro.CustomControls
                 nameof(SelectedItems),
                 typeof(ObservableCollection<ChipsetModel>),
                 typeof(AdvanceFilter),
-                new ObservableCollection<ChipsetModel>(),
+                null,
                 BindingMode.TwoWay,
-                propertyChanged: OnSelectedItemsChanged);
+                propertyChanged: OnSelectedItemsChanged,
+                defaultValueCreator: bindable => new ObservableCollection<ChipsetModel>());
 
         /// <summary>
         /// The panel and the page share this collection of chips. The mode is TwoWay, so a
@@ -48,8 +49,8 @@ namespace BelraTro.CustomControls
         /// </summary>
         public ObservableCollection<ChipsetModel> SelectedItems
         {
-            // Like the field list, this getter falls back to one default chip collection shared by
-            // every unbound instance.
+            // Like the field list, this getter falls back to a default chip collection created for
+            // each unbound instance.
             get => (ObservableCollection<ChipsetModel>)GetValue(SelectedItemsProperty);
             set => SetValue(SelectedItemsProperty, value);
         }
