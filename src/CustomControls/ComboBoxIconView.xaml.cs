@@ -44,7 +44,7 @@ namespace BelraTro.CustomControls
          BindableProperty.Create("IsReadOnlyEntry", typeof(bool), typeof(ComboBoxIconView), defaultValue: true, defaultBindingMode: BindingMode.TwoWay, propertyChanged: IsReadOnlyEntryPropertyPropertyChanged);
 
         public static readonly BindableProperty IsEditableProperty =
-         BindableProperty.Create("IsEditable", typeof(bool), typeof(ComboBoxIconView), defaultValue: true, defaultBindingMode: BindingMode.TwoWay, propertyChanged: IsReadOnlyEntryPropertyPropertyChanged);
+         BindableProperty.Create("IsEditable", typeof(bool), typeof(ComboBoxIconView), defaultValue: true, defaultBindingMode: BindingMode.TwoWay, propertyChanged: IsEditablePropertyChanged);
         public static readonly BindableProperty IsDropdownOpenCloseProperty =
          BindableProperty.Create("IsDropdownOpenClose", typeof(bool), typeof(ComboBoxIconView), defaultValue: false, defaultBindingMode: BindingMode.TwoWay, propertyChanged: IsDropdownOpenClosePropertyChanged);// false close and true open
 
@@ -141,6 +141,11 @@ namespace BelraTro.CustomControls
         {
             get => (bool)GetValue(IsEditableProperty);
             set => SetValue(IsEditableProperty, value);
+        }
+
+        private static void IsEditablePropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            IsReadOnlyEntryPropertyPropertyChanged(bindable, !(bool)oldValue, !(bool)newValue);
         }
 
         private static void IsReadOnlyEntryPropertyPropertyChanged(BindableObject bindable, object oldValue, object newValue)
