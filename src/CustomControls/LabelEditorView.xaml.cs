@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Input;
 using BelraTro.Handlers;
@@ -17,11 +18,11 @@ public partial class LabelEditorView : Grid
         ((LabelEditorView)bindable).txtEntry.Text = newValue?.ToString();
     }
 
-    public static readonly BindableProperty TextChangedCommandProperty = BindableProperty.Create(nameof(TextChangedCommand), typeof(ICommand), typeof(LabelEditorView), defaultBindingMode: BindingMode.OneWayToSource);
+    public static readonly BindableProperty TextChangedCommandProperty = BindableProperty.Create(nameof(TextChangedCommand), typeof(ICommand), typeof(LabelEditorView), defaultBindingMode: BindingMode.OneWay);
     public ICommand TextChangedCommand { get => (ICommand)GetValue(TextChangedCommandProperty); set => SetValue(TextChangedCommandProperty, value); }
 
 
-    public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(LabelEditorView), propertyChanged: PlaceholderPropertyChanged, defaultBindingMode: BindingMode.OneWayToSource);
+    public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(LabelEditorView), propertyChanged: PlaceholderPropertyChanged, defaultBindingMode: BindingMode.OneWay);
     private static void PlaceholderPropertyChanged(BindableObject bindable, object oldValue, object newValue) => ((LabelEditorView)bindable).lblPlaceholder.Text = newValue?.ToString();
     public string Placeholder { get => (string)GetValue(PlaceholderProperty); set => SetValue(PlaceholderProperty, value); }
 
@@ -57,7 +58,7 @@ public partial class LabelEditorView : Grid
         InitializeComponent();
         // The Text property and the editor's text are linked both here and in TextPropertyChanged.
         txtEntry.SetBinding(Editor.TextProperty, new Binding(nameof(Text), source: this));
-        txtEntry.SetBinding(IsEnabledProperty, new Binding(nameof(IsReadOnlyEditor), source: this));
+        txtEntry.SetBinding(IsEnabledProperty, new Binding(nameof(IsReadOnlyEditor), converter: new InvertBoolConverter(), source: this));
         // Places the caption for the text present at construction, which is usually none, so the
         // caption starts in its resting spot at size 13.
         PlaceHolderChanged();
@@ -126,6 +127,12 @@ public partial class LabelEditorView : Grid
     /// caption, moves focus to the editor.
     /// </summary>
     private void TapGestureRecognizer_Tapped(object sender, EventArgs e) => txtEntry.Focus();
+
+    private sealed class InvertBoolConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
+    }
 
     private void txtEntry_TextChanged(object sender, TextChangedEventArgs e)
     {
