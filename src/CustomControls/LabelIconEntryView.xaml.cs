@@ -8,7 +8,7 @@ public partial class LabelIconEntryView : Grid
     public static readonly BindableProperty TextProperty = BindableProperty.Create(
         propertyName: "Text",
         returnType: typeof(string),
-        defaultBindingMode: BindingMode.OneWay,
+        defaultBindingMode: BindingMode.TwoWay,
         propertyChanged: TextPropertyChanged,
         declaringType: typeof(LabelIconEntryView),
         defaultValue: null);
