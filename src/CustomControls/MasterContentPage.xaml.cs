@@ -126,6 +126,15 @@ public partial class MasterContentPage : ContentPage
             var brd = (Border)GetTemplateChild("BlankView");
             brd.IsVisible = false;
             isSettingClicked = false;
+            if (!Radius360XGlobal.GetLoginUserName().Equals("DEMO"))
+            {
+                WeakReferenceMessenger.Default.Unregister<string>("CompanyLogoDownloadSuccessfull");
+                WeakReferenceMessenger.Default.Register<string>("CompanyLogoDownloadSuccessfull", (m, e) =>
+                {
+                    LoadCompanyLogo();
+                    WeakReferenceMessenger.Default.Unregister<string>("CompanyLogoDownloadSuccessfull");
+                });
+            }
             // This pairs with the removal in OnDisappearing. It keeps a page that appears many
             // times down to a single handler.
             this.SizeChanged += ContentPage_SizeChanged;
