@@ -119,6 +119,7 @@ namespace BelraTro
         [ObservableProperty]
         bool isPriecHistoryEnabled = true;
         int isOpenPopup = 3;
+        List<CustomerGridProperty> allFilteredCustomers;
         #endregion
 
         #region Constructors
@@ -1693,8 +1694,9 @@ namespace BelraTro
         {
             IsActivityInProgres = true;
             await Task.Delay(30);
-            if (CustomerList != null)
-                CustomerList.Clear();
+            if (CustomerList == null)
+                CustomerList = new ObservableCollection<CustomerGridProperty>();
+            CustomerList.Clear();
             if (AfterApplyFilters == null)
                 AfterApplyFilters = new ObservableCollection<ChipsetModel>();
 
@@ -1759,7 +1761,8 @@ namespace BelraTro
                     })
             );
 
-            foreach (var customer in filteredCustomers.DistinctBy(customer => customer.Id))
+            allFilteredCustomers = filteredCustomers.DistinctBy(customer => customer.Id).ToList();
+            foreach (var customer in allFilteredCustomers)
             {
                 CustomerList.Add(customer);
             }
@@ -1786,7 +1789,7 @@ namespace BelraTro
 
         private void SearchFilteredData(string sText)
         {
-            var filteredItems = CustomerList.Where(item => item.CustomerName.IndexOf(sText, StringComparison.OrdinalIgnoreCase) >= 0).ToObservableCollection();
+            var filteredItems = (allFilteredCustomers ?? CustomerList.ToList()).Where(item => item.CustomerName.IndexOf(sText, StringComparison.OrdinalIgnoreCase) >= 0).ToObservableCollection();
             if (CustomerList != null)
                 CustomerList.Clear();
             if (filteredItems != null)
