@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Security.Cryptography.X509Certificates;
 using CommunityToolkit.Maui.Behaviors;
 using Newtonsoft.Json;
@@ -935,7 +936,7 @@ namespace BelraTro
                 {
                     if (!string.IsNullOrEmpty((sender as Entry).Text))
                     {
-                        if ((sender as Entry).Text == " 0.00" || (sender as Entry).Text.Contains("0.00"))
+                        if ((sender as Entry).Text == " 0.00" || (decimal.TryParse((sender as Entry).Text, NumberStyles.Any, CultureInfo.CurrentCulture, out var zeroValue) && zeroValue == 0))
                         {
                             (sender as Entry).Text = string.Empty;
                         }
