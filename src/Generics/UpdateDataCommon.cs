@@ -963,14 +963,14 @@ namespace BelraTro.Generics
         /// <summary>
         /// Copies the login passwords onto the stored user and makes that user the logged-in one.
         /// If no user matches, GetUserByName returns an empty user whose ID is an empty string, and
-        /// that user is updated as well.
+        /// then nothing is changed.
         /// </summary>
         public static void SetUserPassword()
         {
             try
             {
                 Models.User userData = GetUserByName(Radius360XGlobal.GetLoginUserName());
-                if (userData != null)
+                if (userData != null && !string.IsNullOrEmpty(userData.ID))
                 {
                     userData.AuxPassword = Radius360XGlobal.GetLoginUserAuxPassword();
                     userData.Password = Radius360XGlobal.GetLoginUserPassword();
