@@ -12,7 +12,7 @@ namespace BelraTro.Helpers.Commands
     {
         public LMTopSellingItemsBySalesOrderDetailCommand()
         {
-            this.Id = DataGridCommandId.LoadOnDemand;
+            this.Id = DataGridCommandId.LoadMoreData;
         }
 
         public override bool CanExecute(object parameter)
