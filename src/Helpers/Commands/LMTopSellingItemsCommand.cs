@@ -11,7 +11,7 @@ namespace BelraTro.Helpers.Commands
     {
         public LMTopSellingItemsCommand()
         {
-            this.Id = DataGridCommandId.LoadOnDemand;
+            this.Id = DataGridCommandId.LoadMoreData;
         }
 
         public override bool CanExecute(object parameter)
