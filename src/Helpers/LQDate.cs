@@ -359,15 +359,15 @@ namespace BelraTro.Helpers
 			}
 		}
 		/// <summary>
-		/// The difference is in 100 ns ticks, not seconds. Casting to int truncates, so any date
-		/// more than about 214 seconds from 1970 wraps.
+		/// The difference in 100 ns ticks is divided down to whole seconds before the cast to
+		/// int.
 		/// </summary>
 		public static int GetIntSecondsFromDateEpoch (string szDateStringT)
 		{
 			DateTime dtCurrentTime = new DateTime (1970, 1, 1, 0, 0, 0);
 			DateTime timev = ParseDateTime(szDateStringT);
 			long ticks = timev.Ticks - dtCurrentTime.Ticks;
-			return (int)ticks;
+			return (int)(ticks / TimeSpan.TicksPerSecond);
 		}
 		/// <summary>
 		/// Returns ticks since 1970, not seconds, e.g. one second after the epoch gives 10,000,000.
@@ -407,7 +407,7 @@ namespace BelraTro.Helpers
 			return test.TotalDays;
 		}
 		/// <summary>
-		/// Convert.ToInt32 rounds to the nearest day, with ties going to even, e.g. 2.5 days gives
+		/// Counts whole days, dropping any part of a day, e.g. 2.75 days gives
 		/// 2.
 		/// </summary>
 		public static int GetDaysFromDateEpoch (DateTime dtDate)
@@ -415,7 +415,7 @@ namespace BelraTro.Helpers
 			DateTime dtCurrentTime = new DateTime (1970, 1, 1, 0, 0, 0);
 			TimeSpan difference = dtDate - dtCurrentTime;
 			double totalDays = difference.TotalDays;
-			return Convert.ToInt32(totalDays);
+			return Convert.ToInt32(Math.Floor(totalDays));
 		}
 		/// <summary>
 		/// nDays is never read. The result is the ticks since midnight divided by 1000, i.e. units
