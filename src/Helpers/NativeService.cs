@@ -214,7 +214,7 @@ namespace BelraTro.Helpers
                                         sDatabaseFilename = SQLITE3_PROCESS_DATABASE_FILE;
 
                                         string sOutPath = System.IO.Path.Combine(sEnsureItExists, sDatabaseFilename);
-                                        using (var fileOut = new FileStream(sOutPath, FileMode.OpenOrCreate))
+                                        using (var fileOut = new FileStream(sOutPath, FileMode.Create))
                                         {
                                             dataStream.WriteTo(fileOut);
                                         }
