@@ -180,7 +180,7 @@ public partial class InvoiceFormViewModel : BBaseViewModel
             // The Tax column appears only when the order has a tax item and at least one line is
             // taxable. Every header and row below adds its Tax cell under this same flag so the
             // columns stay aligned.
-            if (!string.IsNullOrEmpty(Deo.TaxItemId))
+            if (!string.IsNullOrEmpty(Deo?.TaxItemId))
             {
                 if (InvoiceItems.Any(x => x.IsTaxable))
                 {
@@ -256,8 +256,8 @@ public partial class InvoiceFormViewModel : BBaseViewModel
                         }
                     }
                 }
-                int count = ((List<ReceivePaymentApplyTo>)MainLib.ReceivePaymentApplyTODB.GetItemsFromIdOfField("AppliedToTxnId", invoiceNew.ID)).Count;
-                PaymentMethodList = objRadius360XQuery.GetPaymentInfo(invoiceNew.ID);
+                int count = invoiceNew == null ? 0 : ((List<ReceivePaymentApplyTo>)MainLib.ReceivePaymentApplyTODB.GetItemsFromIdOfField("AppliedToTxnId", invoiceNew.ID)).Count;
+                PaymentMethodList = invoiceNew == null ? new List<PaymentGridProperty>() : objRadius360XQuery.GetPaymentInfo(invoiceNew.ID);
                 PaymentData = "";
                 // Builds a comma-separated list of payment method names. The trailing comma is
                 // then removed, for example "Cash,Check," becomes "Cash,Check".
@@ -832,7 +832,7 @@ public partial class InvoiceFormViewModel : BBaseViewModel
                 sb.AppendLine("<td colspan=\"3\">");
                 // Memo here holds the rep notes; for an invoice built from a sales order, it was
                 // filled from RepNotes.
-                sb.AppendLine(HtmlText(invoiceNew.Memo));
+                sb.AppendLine(HtmlText(invoiceNew?.Memo));
                 sb.AppendLine("</td>");
                 sb.AppendLine("<td>");
                 sb.AppendLine("<p class=\"calign\"> <b> Payment/Credits</b>  </p>");
@@ -1069,11 +1069,11 @@ public partial class InvoiceFormViewModel : BBaseViewModel
                         new ShippingMethod()
 
                     };
-                    if (HttpService.CheckProgramIdFromUserManagmentAndReSetDataBase(true).Result)
+                    if (await HttpService.CheckProgramIdFromUserManagmentAndReSetDataBase(true))
                     {
                         // This waits at most five seconds. If time runs out, the flow continues to
                         // the success alert while the upload is still running.
-                        Generics.UpdateDataCommon.HTTP_BULK_PUT(obj, true).Wait(5000);
+                        await Task.WhenAny(Generics.UpdateDataCommon.HTTP_BULK_PUT(obj, true), Task.Delay(5000));
                     }
                 }
                 await Shell.Current.DisplayAlert(
