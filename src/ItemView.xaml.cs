@@ -103,9 +103,9 @@ public partial class ItemView : CustomControls.MasterContentPage
             var obj = source.BindingContext;
             if (obj is GridProperty && !string.IsNullOrEmpty(source.Text))
             {
-                // Any text containing "0.00" is cleared on focus, so "10.00" is cleared as well as
-                // " 0.00".
-                if (source.Text == " 0.00" || source.Text.Contains("0.00"))
+                // Only a zero placeholder such as " 0.00" or "0.00" is cleared on focus; other
+                // values such as "10.00" are kept.
+                if (source.Text == " 0.00" || source.Text.Trim() == "0.00")
                 {
                     source.Text = string.Empty;
                 }
@@ -171,9 +171,9 @@ public partial class ItemView : CustomControls.MasterContentPage
             }
             else if (e.StatusType == GestureStatus.Completed)
             {
-                // Only a final drag offset of exactly 110 reopens the toolbar; every other
-                // release, including a short or upward drag, closes it.
-                if (this.lastPanY == 110)
+                // A final drag offset below 110, including a short or upward drag, reopens the
+                // toolbar; a longer downward drag closes it.
+                if (this.lastPanY < 110)
                 {
                     await OpenToolbar();
                 }
