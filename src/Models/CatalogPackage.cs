@@ -53,6 +53,10 @@ namespace BelraTro.Models
             {
                 DisplayOrder = nValue;
             }
+            if (sName.CompareTo("IsDeleted") == 0)
+            {
+                IsDeleted = nValue;
+            }
 
             base.SetInt32Value(sName, nValue);
         }
@@ -133,6 +137,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("DisplayOrder") == 0)
             {
                 return DisplayOrder;
+            }
+            if (sName.CompareTo("IsDeleted") == 0)
+            {
+                return IsDeleted;
             }
 
             return base.GetInt32Value(sName);
