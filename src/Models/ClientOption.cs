@@ -103,7 +103,7 @@ namespace BelraTro.Models
         }
 
         /// <summary>
-        /// Name, Message, OptionEnum and TimeModified are matched here. Any other name goes only to
+        /// Name, Message, OptionEnum, Identifier and TimeModified are matched here. Any other name goes only to
         /// the base class.
         /// </summary>
         public override void SetStringValue(string sName, string sValue)
@@ -119,6 +119,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("OptionEnum") == 0)
             {
                 OptionEnum = sValue;
+            }
+            if (sName.CompareTo("Identifier") == 0)
+            {
+                Identifier = sValue;
             }
             if (sName.CompareTo("TimeModified") == 0)
             {
@@ -142,6 +146,10 @@ namespace BelraTro.Models
             {
                 return OptionEnum;
             }
+            if (sName.CompareTo("Identifier") == 0)
+            {
+                return Identifier;
+            }
             if (sName.CompareTo("TimeModified") == 0)
             {
                 return TimeModified;
@@ -161,6 +169,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("Status") == 0)
             {
                 return Status;
+            }
+            if (sName.CompareTo("OptionIndex") == 0)
+            {
+                return OptionIndex;
             }
             if (sName.CompareTo("SyncPending") == 0)
             {
