@@ -60,11 +60,9 @@ namespace BelraTro.Models
 			AddField("RadiusMemoNumber", "string");
 			AddField("SalesRepId", "string");
 			AddField("ShipDate", "string");
-			// Status is registered twice, first as "int" and then as "string", while the property
-			// and the accessors treat it as an int only.
+			// Status is registered once, as "int", matching the property and the accessors.
 			AddField("Status", "int");
 			AddField("ShipMethodId", "string");
-			AddField("Status", "string");
 			AddField("TermsId", "string");
 			// Amount is the only "double" column, so it is the only one handled in SetDoubleValue
 			// and GetDoubleValue.
@@ -135,8 +133,7 @@ namespace BelraTro.Models
 
 
 		/// <summary>
-		/// TransactionCount can be set here but GetInt32Value has no branch for it, so reading it
-		/// by name goes to the base class.
+		/// TransactionCount is set here and read back by name in GetInt32Value.
 		/// </summary>
 		public override void SetInt32Value(string sName, int nValue)
 		{
@@ -434,6 +431,10 @@ namespace BelraTro.Models
 			if (sName.CompareTo("ItemCount") == 0)
 			{
 				return ItemCount;
+			}
+			if (sName.CompareTo("TransactionCount") == 0)
+			{
+				return TransactionCount;
 			}
 			return base.GetInt32Value(sName);
 		}
