@@ -78,7 +78,7 @@ public class CreditMemoLineItem : GenericItem
 		AddField("OverrideUOMSetId", "string");
 		AddField("PriceLevelId", "string");
 		AddField("ItemId", "string");
-		AddField("Status", "string");
+		AddField("Status", "int");
 		AddField("TimeModified", "string");
 		AddField("InventorySiteLocationId", "string");
 		AddField("LotNumber", "string");
