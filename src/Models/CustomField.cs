@@ -41,8 +41,8 @@ namespace BelraTro.Models
             AddField("TimeCreated", "string");
             AddField("TimeModified", "string");
             AddField("ITimeModified", "long");
-            // ITimeCreated is registered and stored, but the Int64 overrides here do not handle
-            // it, so its name falls through to the base class.
+            // ITimeCreated is registered and stored, and the Int64 overrides here handle it by
+            // name.
             AddField("ITimeCreated", "long");
             AddField("IsDeleted", "int");
             AddField("SyncPending", "int");
@@ -76,7 +76,7 @@ namespace BelraTro.Models
         }
 
         /// <summary>
-        /// Only ITimeModified is matched here. Any other long field name goes straight to the base
+        /// ITimeModified and ITimeCreated are matched here. Any other long field name goes straight to the base
         /// class.
         /// </summary>
         public override void SetInt64Value(string sName, long lValue)
@@ -84,6 +84,11 @@ namespace BelraTro.Models
             if (sName.CompareTo("ITimeModified") == 0)
             {
                 ITimeModified = lValue;
+            }
+
+            if (sName.CompareTo("ITimeCreated") == 0)
+            {
+                ITimeCreated = lValue;
             }
             base.SetInt64Value(sName, lValue);
         }
@@ -180,6 +185,11 @@ namespace BelraTro.Models
             if (sName.CompareTo("ITimeModified") == 0)
             {
                 return ITimeModified;
+            }
+
+            if (sName.CompareTo("ITimeCreated") == 0)
+            {
+                return ITimeCreated;
             }
 
             return base.GetInt64Value(sName);
