@@ -189,14 +189,18 @@ namespace BelraTro.Models
         }
 
         /// <summary>
-        /// Only ITimeModified is matched. A request for ITimeCreated is answered by the base class,
-        /// not by the property below.
+        /// ITimeModified and ITimeCreated are matched. Other names are answered by the base class.
         /// </summary>
         public override long GetInt64Value(string sName)
         {
             if (sName.CompareTo("ITimeModified") == 0)
             {
                 return ITimeModified;
+            }
+
+            if (sName.CompareTo("ITimeCreated") == 0)
+            {
+                return ITimeCreated;
             }
 
             return base.GetInt64Value(sName);
