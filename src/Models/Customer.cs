@@ -120,8 +120,8 @@ namespace BelraTro.Models
             AddField("ShippingState", "string");
             AddField("TaxCodeId", "string");
             AddField("TermsId", "string");
-            // TimeCreated is registered here, but no branch in SetStringValue or GetStringValue
-            // names it, so reads and writes by that name reach only the base methods.
+            // TimeCreated is registered here and has a branch in both SetStringValue and
+            // GetStringValue.
             AddField("TimeCreated", "string");
             AddField("TimeModified", "string");
             // ITimeCreated and ITimeModified are "long" fields. They must be set through
@@ -356,6 +356,10 @@ namespace BelraTro.Models
                 TimeModified = sValue;
             }
             
+            if (sName.CompareTo("TimeCreated") == 0)
+            {
+                TimeCreated = sValue;
+            }
             if (sName.CompareTo("ParentId") == 0)
             {
                 ParentId = sValue;
@@ -545,6 +549,10 @@ namespace BelraTro.Models
             }
             
 
+            if (sName.CompareTo("TimeCreated") == 0)
+            {
+                return TimeCreated;
+            }
             if (sName.CompareTo("ParentId") == 0)
             {
                 return ParentId;
@@ -589,7 +597,7 @@ namespace BelraTro.Models
             {
                 return PriceLevel;
             }
-            // Reached for any name not listed above, TimeCreated included.
+            // Reached for any name not listed above.
             return base.GetStringValue(sName);
         }
 
