@@ -683,8 +683,8 @@ namespace BelraTro.Models
 						try
 						{
 							// Takes the last six characters of the newest order number. A number
-							// shorter than six characters throws, and the empty catch below
-							// swallows it.
+							// shorter than six characters throws, and the catch below logs
+							// it.
 							string s4_digit = rDoc.RadiusOrderNumber.Substring(rDoc.RadiusOrderNumber.Length - 6);
 
 							if (s4_digit.Length > 1)
@@ -696,18 +696,22 @@ namespace BelraTro.Models
 
 								if (m_rStats.SequenceNumber < nValue)
 								{
-									repInfo[repPos].TimeModified = m_rStats.TimeModified;
-									repInfo[repPos].SyncPending = 1;
-									MainLib.SalesRepDB.SaveItem(repInfo[repPos]);
-									// The result of this recursive call is discarded, and
-									// pReturnValue still holds the number built before the check.
-									GetNextInvoiceNumber();
+									if (repPos < repInfo.Count)
+									{
+										repInfo[repPos].TimeModified = m_rStats.TimeModified;
+										repInfo[repPos].SyncPending = 1;
+										MainLib.SalesRepDB.SaveItem(repInfo[repPos]);
+									}
+									// The sequence moves past the newest order and the number is
+									// rebuilt by the recursive call.
+									m_rStats.SequenceNumber = nValue + 1;
+									pReturnValue = GetNextInvoiceNumber();
 								}
 							}
 						}
-						catch
+						catch (Exception ex)
 						{
-
+							BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
 						}
 					}
 
