@@ -371,7 +371,7 @@ namespace BelraTro.Models
                         }
                     }
                 }
-                else if (item.ID.Length > 0)
+                else if ((item.ID != null) && (item.ID.Length > 0))
                 {
                     lock (GetLocker())
                     {
@@ -584,8 +584,8 @@ namespace BelraTro.Models
         /// <summary>
         /// Bulk insert: builds one parameterized INSERT from the field list of a new T and runs it
         /// once per item inside a single transaction. The caller must pass a non-empty list,
-        /// because items[0] is read before the try. A failure is logged and leaves the transaction
-        /// uncommitted and the connection open.
+        /// because items[0] is read before the try. A failure is logged, any open transaction is
+        /// rolled back and the connection is closed.
         /// </summary>
         void saveManyItemsInternal(List<T> items)
         {
