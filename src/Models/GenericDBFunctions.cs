@@ -390,7 +390,14 @@ namespace BelraTro.Models
                             {
                                 // The table is checked before the query runs. A missing table
                                 // gives null instead of an SQLite error.
-                                itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
+                                try
+                                {
+                                    itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
+                                }
+                                finally
+                                {
+                                    internalClose();
+                                }
                             }
 
                             internalClose();
@@ -1652,6 +1659,8 @@ namespace BelraTro.Models
                     nativeService = new NativeService();
                 }
 
+                try
+                {
                 // Only an OK result leads to preparing and reading. Any other result yields no
                 // rows.
                 if (SQLite.SQLite3.Open(nativeService.GetConnectionFileName(2, -1, Radius360XGlobal.GetLoginUserName()),
@@ -1688,18 +1697,17 @@ namespace BelraTro.Models
                                         resultType = typeof(string);
                                         break;
                                     case SQLite.SQLite3.ColType.Integer:
-                                        // Integer values are read through ColumnInt, so the
-                                        // dictionary holds a boxed Int32, not an Int64.
-                                        resultType = typeof(int);
+                                        // Integer values are read through ColumnInt64, so the
+                                        // dictionary holds a boxed Int64.
+                                        resultType = typeof(long);
                                         break;
                                     case SQLite.SQLite3.ColType.Float:
                                         resultType = typeof(double);
                                         break;
                                     default:
                                         // Null and Blob values land here. ReadCol returns null for
-                                        // Null, but a Blob with type object reaches its last
-                                        // branch and throws NotSupportedException.
-                                        resultType = typeof(object);
+                                        // Null and reads a Blob as a byte array.
+                                        resultType = typeof(byte[]);
                                         break;
                                 }
                                 object colVal = ReadCol(stmt, i, colType, resultType);
@@ -1724,6 +1732,9 @@ namespace BelraTro.Models
 
                 }
 
+                }
+                finally
+                {
                 // The handle is closed whenever one was produced, including when Open did not
                 // return OK.
                 if (aDataBase != null)
@@ -1735,6 +1746,7 @@ namespace BelraTro.Models
                     }
                     SQLite.SQLite3.Close(aDataBase);
                     aDataBase = null;
+                }
                 }
             }
         }
@@ -1806,9 +1818,8 @@ namespace BelraTro.Models
             }
             else
             {
-                // Types outside this list throw. ExecuteGenericDeferredQuery passes string, int,
-                // double or object here, so object is the only one of those that reaches this
-                // branch.
+                // Types outside this list throw. ExecuteGenericDeferredQuery passes string, long,
+                // double or byte[] here, so none of those reaches this branch.
                 throw new NotSupportedException("Don't know how to read " + clrType);
             }
         }
