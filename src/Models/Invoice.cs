@@ -267,6 +267,9 @@ namespace BelraTro.Models
             if (sName.CompareTo("TermsId") == 0)
                 return TermsId;
 
+            if (sName.CompareTo("DeliveryInfo_DeliveryTime") == 0)
+                return DeliveryInfo_DeliveryTime;
+
             if (sName.CompareTo("DeliveryInfo_DeliveryType") == 0)
                 return DeliveryInfo_DeliveryType;
 
@@ -530,6 +533,9 @@ namespace BelraTro.Models
 
             if (sName.CompareTo("TermsId") == 0)
                 TermsId = sValue;
+
+            if (sName.CompareTo("DeliveryInfo_DeliveryTime") == 0)
+                DeliveryInfo_DeliveryTime = sValue;
 
             if (sName.CompareTo("DeliveryInfo_DeliveryType") == 0)
                 DeliveryInfo_DeliveryType = sValue;
