@@ -261,6 +261,8 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
         catch (Exception ex)
         {
             AppErrorLogs(ex, nameof(NewOrderViewModel), MethodBase.GetCurrentMethod().Name, "");
+            if (IsConfirmVM && ButtonClick == 4)
+                throw;
         }
     }
 
@@ -491,6 +493,8 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
         catch (Exception ex)
         {
             AppErrorLogs(ex, nameof(NewOrderConfirmViewModel), nameof(SaveData), "");
+            if (IsConfirmVM && ButtonClick == 4)
+                throw;
         }
     }
 
