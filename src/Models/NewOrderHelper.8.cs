@@ -253,11 +253,11 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                         // Values are scaled from the unit price to the line's unit of measure. For
                         // example, price 2.5 × ratio 12 = 30. Percentages are rounded but not
                         // scaled.
-                        disItem.Price = Math.Round(zeroQtyItem.Price * zeroQtyItem.UnitOfMeasureRatio);
-                        disItem.BaseListPrice = Math.Round(zeroQtyItem.UnitPriceFromPriceLevel * zeroQtyItem.UnitOfMeasureRatio);
-                        disItem.DiscountAmount = Math.Round(zeroQtyItem.DiscountAmount * zeroQtyItem.UnitOfMeasureRatio);
+                        disItem.Price = Math.Round(zeroQtyItem.Price * zeroQtyItem.UnitOfMeasureRatio, 2);
+                        disItem.BaseListPrice = Math.Round(zeroQtyItem.UnitPriceFromPriceLevel * zeroQtyItem.UnitOfMeasureRatio, 2);
+                        disItem.DiscountAmount = Math.Round(zeroQtyItem.DiscountAmount * zeroQtyItem.UnitOfMeasureRatio, 2);
                         disItem.DiscountPercentage = Math.Round(zeroQtyItem.DiscountPercentage);
-                        disItem.MarkupAmount = Math.Round(zeroQtyItem.MarkupAmount * zeroQtyItem.UnitOfMeasureRatio);
+                        disItem.MarkupAmount = Math.Round(zeroQtyItem.MarkupAmount * zeroQtyItem.UnitOfMeasureRatio, 2);
                         disItem.MarkupPercentage = Math.Round(zeroQtyItem.MarkupPercentage);
                         disItem.PriceLevelId = selectedPriceLevel;
                         // Price levels 1, 2 and 3 pick cost, price-level price, or special price
@@ -322,7 +322,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                         // Free lines are recomputed after the cap so their totals match the capped
                         // quantity. For example, 3 × ratio 12 × price 1.5 = 54. Math.Round rounds
                         // a .5 midpoint to the even number.
-                        fi.Total = Math.Round(fi.Quantity * fi.UnitOfMeasureRatio * fi.Price);
+                        fi.Total = Math.Round(fi.Quantity * fi.UnitOfMeasureRatio * fi.Price, 2);
                     }
             }
             #endregion
@@ -615,8 +615,8 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                                         // Loose units are folded in only when ItemCount is 0 or 1
                                         // and the unit is not each-type. With ItemCount 1, all of
                                         // SQty moves into Quantity and SQty becomes 0.
-                                        itemMod.Quantity = itemListMod.Quantity + itemMod.SQty / itemMod.ItemCount;
-                                        itemMod.SQty = itemMod.SQty % itemMod.ItemCount;
+                                        itemMod.Quantity = itemListMod.Quantity + itemMod.SQty / (itemMod.ItemCount == 0 ? 1 : itemMod.ItemCount);
+                                        itemMod.SQty = itemMod.SQty % (itemMod.ItemCount == 0 ? 1 : itemMod.ItemCount);
                                     }
                                     else
                                         itemMod.Quantity = itemListMod.Quantity;
@@ -793,10 +793,10 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                 }
             }
         }
-        // The lot cleanup runs on a background thread and is not awaited. Calculation() below runs
-        // before it finishes.
+        // The lot cleanup runs on the main thread and is not awaited. Calculation() below can run
+        // before its saves finish.
         if(IsValidQuantity == true)
-            Task.Run(async() =>
+            MainThread.InvokeOnMainThreadAsync(async() =>
             {
                 var extraLotList = this.SalesOrderList?.RawSource?.Where(x => (FamilyAutomationEnabled ? (x.IsFree && x.ItemId == mod.ItemId) : (!x.IsFree && x.ItemId == mod.ItemId))).ToList();
             // A line set to zero removes every matching extra lot line, but only when the first
@@ -811,7 +811,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
             else if (mod.FamilyCode != null)
             {
 
-                if (FamilyAutomationEnabled && mod.IsComponent && mod.Quantity>0 && mod.MasterItemId == extraLotList.FirstOrDefault().MasterItemId)
+                if (FamilyAutomationEnabled && mod.IsComponent && mod.Quantity>0 && mod.MasterItemId == (extraLotList?.FirstOrDefault()?.MasterItemId ?? mod.MasterItemId))
                 {
                     // Widens the match to lines of the same master item, or lines with no master
                     // and the same item number, within the same family code. They all inherit the
@@ -928,13 +928,12 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                                 }
                             }
                         }
-                        if (mod.SQty >= mod.ItemCount)
+                        if (mod.ItemCount > 0 && mod.SQty >= mod.ItemCount)
                         {
-                            // With ItemCount 12, Quantity 2 and SQty 30, this gives Math.Round(2 +
-                            // 2.5) = 4, because Math.Round rounds a midpoint to the even number,
-                            // and SQty becomes 6. Whole packs in SQty are folded into Quantity and
-                            // only the remainder stays in SQty.
-                            mod.Quantity = Math.Round(mod.Quantity + mod.SQty / mod.ItemCount);
+                            // With ItemCount 12, Quantity 2 and SQty 30, this gives 2 + 2 = 4
+                            // whole packs, and SQty becomes 6. Whole packs in SQty are folded
+                            // into Quantity and only the remainder stays in SQty.
+                            mod.Quantity = Math.Round(mod.Quantity + Math.Floor(mod.SQty / mod.ItemCount));
                             mod.SQty = Math.Round(mod.SQty % mod.ItemCount);
                         }
                         Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
@@ -960,11 +959,11 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                                 }
                             }
                         }
-                        if (mod.SQty >= mod.ItemCount)
+                        if (mod.ItemCount > 0 && mod.SQty >= mod.ItemCount)
                         {
                             // Same folding as the family-automation branch: with ItemCount 12,
                             // Quantity 2 and SQty 30, Quantity becomes 4 and SQty becomes 6.
-                            mod.Quantity = Math.Round(mod.Quantity + mod.SQty / mod.ItemCount);
+                            mod.Quantity = Math.Round(mod.Quantity + Math.Floor(mod.SQty / mod.ItemCount));
                             mod.SQty = Math.Round(mod.SQty % mod.ItemCount);
                         }
                         Radius360XGlobal.CheckQtyItemSites(mod.Quantity.ToString(), Customer?.Id, mod, objRadius360XQuery);
