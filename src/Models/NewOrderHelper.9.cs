@@ -86,7 +86,7 @@ namespace BelraTro.Models
                             }
                             if (freeItemGridMod.Quantity > freeItemGridMod.AvailableQty)
                             {
-                                freeItemGridMod.Quantity = mod.AvailableQty - mod.Quantity;
+                                freeItemGridMod.Quantity = freeItemGridMod.AvailableQty;
                                 // A paid line using all or more of the stock would give a negative
                                 // free quantity, so it is floored at 0.
                                 if (freeItemGridMod.Quantity < 0)
@@ -196,7 +196,7 @@ namespace BelraTro.Models
                         mod.AvailableQty = mod.BaseAvailableQty / temp.Ratio;
                         mod.TotalAvailableQty = mod.BaseAvailableQty;
                         var qty = mod.Quantity;
-                        Radius360XGlobal.CheckQtyItemSites(qty.ToString(), Customer.Id, mod, objRadius360XQuery);
+                        Radius360XGlobal.CheckQtyItemSites(qty.ToString(), Customer?.Id, mod, objRadius360XQuery);
                     }
                     else
                     {
@@ -341,9 +341,17 @@ namespace BelraTro.Models
                             {
                                 if (mod.inventorySiteId == freeItemGridMod.InventorySiteId && freeItemGridMod.ItemId == mod.ItemId)
                                 {
-                                    // Here the free line's availability is simply the paid line's
-                                    // leftover, without any unit conversion.
-                                    freeItemGridMod.AvailableQty = mod.AvailableQty - mod.Quantity;
+                                    // Here the free line's availability is the paid line's
+                                    // leftover, converted when the units differ.
+                                    if (mod.RelatedUnitOfMeasureId == freeItemGridMod.RelatedUnitOfMeasureId)
+                                    {
+                                        freeItemGridMod.AvailableQty = mod.AvailableQty - mod.Quantity;
+                                    }
+                                    else
+                                    {
+                                        var convertBaseQty1 = mod.Quantity * mod.UnitOfMeasureRatio;
+                                        freeItemGridMod.AvailableQty = (mod.BaseAvailableQty - convertBaseQty1) / freeItemGridMod.UnitOfMeasureRatio;
+                                    }
                                     if (freeItemGridMod.Quantity > freeItemGridMod.AvailableQty)
                                     {
                                         freeItemGridMod.Quantity = freeItemGridMod.AvailableQty;
