@@ -570,7 +570,7 @@ namespace BelraTro.Models
                 else
                 {
                     bool isAllowed = false;
-                    if (OrderType.Id == "2")
+                    if (OrderType?.Id == "2")
                     {
                         isAllowed = Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_SAMPLE_ORDER_ZERO_PRICE);
                     }
