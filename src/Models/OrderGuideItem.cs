@@ -125,8 +125,8 @@ namespace BelraTro.Models
         /// <param name="sValue">The s value.</param>
         public override void SetStringValue(string sName, string sValue)
         {
-            // TimeCreated is registered as a field but has no branch in this setter. A value sent
-            // for it reaches only the base setter.
+            // Each registered text field has a branch in this setter. A value sent for it also
+            // reaches the base setter.
             if (sName.CompareTo("SalesRepCustomerRelationId") == 0)
             {
                 this.SalesRepCustomerRelationId = sValue;
@@ -146,6 +146,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("TimeModified") == 0)
             {
                 this.TimeModified = sValue;
+            }
+            if (sName.CompareTo("TimeCreated") == 0)
+            {
+                this.TimeCreated = sValue;
             }
             base.SetStringValue(sName, sValue);
         }
@@ -178,6 +182,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("TimeModified") == 0)
             {
                 return this.TimeModified;
+            }
+            if (sName.CompareTo("TimeCreated") == 0)
+            {
+                return this.TimeCreated;
             }
             return base.GetStringValue(sName);
         }
