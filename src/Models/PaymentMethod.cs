@@ -270,7 +270,7 @@ namespace BelraTro.Models
         /// <returns></returns>
         public static List<PaymentMethod> CheckNoDuplicates(List<PaymentMethod> typesList, ref List<PaymentMethod> typesListInsert)
         {
-            // This splits typesList in two. Items that share at least one of the compared values
+            // This splits typesList in two. Items that share at least one of the compared key values
             // with any stored row are returned; all others are appended to typesListInsert.
             List<PaymentMethod> typesListNoDuplicates = new List<PaymentMethod>();
             // The stored rows come from MainDefinitions.ReceivePaymentDB. Going through object
@@ -292,18 +292,11 @@ namespace BelraTro.Models
                 bool bSameUnique = false;
                 foreach (PaymentMethod dbpm in dbPM)
                 {
-                    // A match on any single field sets the flag. For example, an item whose only
-                    // shared value with a stored row is DisplaySequence 0 is treated as a
-                    // duplicate. These Equals calls throw if the incoming item's string field is
-                    // null.
+                    // A match on any key field (ID, Identifier or Name) sets the flag. These
+                    // Equals calls throw if the incoming item's string field is null.
                     if (pm.ID.Equals(dbpm.ID)) { bSameUnique = true; }
                     if (pm.Identifier.Equals(dbpm.Identifier)) { bSameUnique = true; }
                     if (pm.Name.Equals(dbpm.Name)) { bSameUnique = true; }
-                    if (pm.DisplaySequence == dbpm.DisplaySequence) { bSameUnique = true; }
-                    if (pm.CertifiedFunds == dbpm.CertifiedFunds) { bSameUnique = true; }
-                    if (pm.NotationRequired == dbpm.NotationRequired) { bSameUnique = true; }
-                    if (pm.NotationName.Equals(dbpm.NotationName)) { bSameUnique = true; }
-                    if (pm.NotationFormat.Equals(dbpm.NotationFormat)) { bSameUnique = true; }
                 }
                 // Duplicates are returned, and only non-duplicates are added to the caller's
                 // insert list. The caller sees the second group through the ref parameter.
