@@ -192,11 +192,19 @@ namespace BelraTro.Models
         /// <returns></returns>
         public override double GetDoubleValue(string sName)
         {
-            // Only CustomPrice and SPrice are returned here. Other double names, including
-            // CustomPricePercent and AdjustPercentage, go to the base getter.
+            // All four registered double fields are returned here. Other double names go to the
+            // base getter.
             if (sName.CompareTo("CustomPrice") == 0)
             {
                 return this.CustomPrice;
+            }
+            if (sName.CompareTo("CustomPricePercent") == 0)
+            {
+                return this.CustomPricePercent;
+            }
+            if (sName.CompareTo("AdjustPercentage") == 0)
+            {
+                return this.AdjustPercentage;
             }
             if (sName.CompareTo("SPrice") == 0)
             {
