@@ -76,6 +76,7 @@ namespace BelraTro.Models
 			if (sName.CompareTo("ModuleName") == 0) ModuleName = sValue;
 			if (sName.CompareTo("Formula") == 0) Formula = sValue;
 			if (sName.CompareTo("TimeModified") == 0) TimeModified = sValue;
+			if (sName.CompareTo("Identifier") == 0) Identifier = sValue;
 
 			base.SetStringValue(sName, sValue);
 		}
@@ -88,6 +89,7 @@ namespace BelraTro.Models
 			if (sName.CompareTo("ModuleName") == 0) return ModuleName;
 			if (sName.CompareTo("Formula") == 0) return Formula;
 			if (sName.CompareTo("TimeModified") == 0) return TimeModified;
+			if (sName.CompareTo("Identifier") == 0) return Identifier;
 
 
 			return base.GetStringValue(sName);
