@@ -81,8 +81,8 @@ namespace BelraTro.Models
             AddField("SyncPending", "int");
         }
         /// <summary>
-        /// ItemCount is a double property, so it is read and written through the double accessors
-        /// alongside TotalAmount and ItemQuantity.
+        /// ItemCount is a double property registered as "int", so it is read and written through
+        /// the int accessors and also here alongside TotalAmount and ItemQuantity.
         /// </summary>
         public override void SetDoubleValue(string sName, double dbValue)
         {
@@ -101,6 +101,7 @@ namespace BelraTro.Models
             if (sName.CompareTo("TxnNumber") == 0) TxnNumber = nValue;
             if (sName.CompareTo("IsDeleted") == 0) IsDeleted = nValue;
             if (sName.CompareTo("SyncPending") == 0) SyncPending = nValue;
+            if (sName.CompareTo("ItemCount") == 0) ItemCount = nValue;
             base.SetInt32Value(sName, nValue);
         }
 
@@ -162,13 +163,14 @@ namespace BelraTro.Models
         }
 
         /// <summary>
-        /// Covers only the "int" fields TxnNumber, SyncPending and IsDeleted.
+        /// Covers only the "int" fields TxnNumber, SyncPending, IsDeleted and ItemCount.
         /// </summary>
         public override int GetInt32Value(string sName)
         {
             if (sName.CompareTo("TxnNumber") == 0) return TxnNumber;
             if (sName.CompareTo("SyncPending") == 0) return SyncPending;
             if (sName.CompareTo("IsDeleted") == 0) return IsDeleted;
+            if (sName.CompareTo("ItemCount") == 0) return (int)ItemCount;
             return base.GetInt32Value(sName);
         }
         public override double GetDoubleValue(string sName)
