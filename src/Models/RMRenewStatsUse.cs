@@ -233,8 +233,8 @@ namespace BelraTro.Models
 		}
 		
 		/// <summary>
-		/// When a matching entry exists, GetStatusFromName returns its status rather than its
-		/// index, and that status is then passed to GetId as a position.
+		/// When a matching entry exists, its position is found by name and its id is passed on
+		/// to SetRenewStatsUpdated.
 		/// </summary>
 		public void AddRenewStatNow(string sName, string sTimestamp, int nStatus)
 		{			
@@ -243,7 +243,7 @@ namespace BelraTro.Models
 			
 			if(nRows > 0)
 			{
-				idIndex = GetStatusFromName(sName);
+				idIndex = GetIndexFromName(sName);
 			}
 			
 			if(idIndex != -1)
@@ -336,6 +336,26 @@ namespace BelraTro.Models
 			}
 			return -1;
 		}		
+
+		private int GetIndexFromName(string sName)
+		{
+			string sGUID = "";
+			string sLoginName = Radius360XGlobal.GetLoginUserName();
+			if(sLoginName != null && sLoginName.Length > 0)
+			{
+				List<UserProgram> users = (List<UserProgram>)MainLib.ProgramDB.GetItemsFromIdOfField("loginusername", sLoginName);
+				if(users != null && users.Count > 0)
+					sGUID = users[0].ID;
+			}
+			for(int i = 0;i < m_vStats.Count;++i)
+			{
+				if(m_vStats[i].sName != null && 
+					m_vStats[i].sName.Equals(sName) &&
+					m_vStats[i].sProgramId.Equals(sGUID))
+					return i;
+			}
+			return -1;
+		}
 
 		public string GetGUIDFromName(string sName, string sProgramId)
 		{
