@@ -99,8 +99,8 @@ namespace BelraTro.Models
             AddField("lConfirmationDate", "long");
             AddField("SubmittedShipDate", "string");
             AddField("lSubmittedShipDate", "long");
-            // SubmittedShipMethodId is registered as a string field, but the string getter and
-            // setter below do not list it, so reads and writes by name go to the base class.
+            // SubmittedShipMethodId is registered as a string field and is handled by the string
+            // getter and setter below.
             AddField("SubmittedShipMethodId", "string");
             AddField("Identifier", "string");
             AddField("SyncPending", "int");
@@ -294,6 +294,12 @@ namespace BelraTro.Models
 
                 if (sName.CompareTo("ConfirmationDate") == 0)
                     ConfirmationDate = sValue;
+
+                if (sName.CompareTo("SubmittedShipDate") == 0)
+                    SubmittedShipDate = sValue;
+
+                if (sName.CompareTo("SubmittedShipMethodId") == 0)
+                    SubmittedShipMethodId = sValue;
             
 
                 if (sName.CompareTo("Identifier") == 0)
@@ -376,8 +382,8 @@ namespace BelraTro.Models
         }
 
         /// <summary>
-        /// Returns the first matching string field; unmatched names, including SubmittedShipDate
-        /// and SubmittedShipMethodId, fall through to the base class.
+        /// Returns the first matching string field; unmatched names fall through to the base
+        /// class.
         /// </summary>
         public override string GetStringValue(string sName)
         {
@@ -422,6 +428,12 @@ namespace BelraTro.Models
 
                 if (sName.CompareTo("ConfirmationDate") == 0)
                     return ConfirmationDate;
+
+                if (sName.CompareTo("SubmittedShipDate") == 0)
+                    return SubmittedShipDate;
+
+                if (sName.CompareTo("SubmittedShipMethodId") == 0)
+                    return SubmittedShipMethodId;
             
 
                 if (sName.CompareTo("Identifier") == 0)
