@@ -210,6 +210,16 @@ namespace BelraTro.Models
 			{
 				IsFree = nValue;
 			}
+            /// Invoiced
+            if (sName.CompareTo("Invoiced") == 0)
+			{
+				Invoiced = nValue;
+			}
+            /// IsManuallyClosed
+            if (sName.CompareTo("IsManuallyClosed") == 0)
+			{
+				IsManuallyClosed = nValue;
+			}
 
             /// parent class
             base.SetInt32Value(sName, nValue);
@@ -568,6 +578,16 @@ namespace BelraTro.Models
             if (sName.CompareTo("IsFree") == 0)
 			{
 				return IsFree;
+			}
+            /// Invoiced
+            if (sName.CompareTo("Invoiced") == 0)
+			{
+				return Invoiced;
+			}
+            /// IsManuallyClosed
+            if (sName.CompareTo("IsManuallyClosed") == 0)
+			{
+				return IsManuallyClosed;
 			}
 
             /// parent class
