@@ -64,6 +64,7 @@ namespace BelraTro
                         {
                             var lstSalesRapMapSite = lstSalesRapMap.Select(x => x.InventorySiteId).ToList();
                             var checkData = lstInventoryWarehouses.Where(x => lstSalesRapMapSite.Contains(x.InventorySiteId));
+                            lstInventoryWarehouses = new ObservableCollection<InventorySiteMod>(checkData);
                         }
                     }
 
