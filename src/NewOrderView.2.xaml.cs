@@ -44,7 +44,7 @@ namespace BelraTro
                         var loginWithSuccess = HttpService.CheckProgramIdFromUserManagment(true).Result;
                         //Item ,PriceLevel ,PriceLevelPerItem ,ItemSite mapping tables
                         if (loginWithSuccess)
-                            UpdateDataCommon.SyncTables(new GenericItem[] { new Item(), new PriceLevel(), new PriceLevelPerItem(), new ItemSite() }, false).Wait(5000);
+                            await UpdateDataCommon.SyncTables(new GenericItem[] { new Item(), new PriceLevel(), new PriceLevelPerItem(), new ItemSite() }, false);
 
                         vm.IsActivityInProgres = false;
                         // LoadData runs on a worker thread, so the busy flag is already cleared
