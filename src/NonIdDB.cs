@@ -260,46 +260,55 @@ namespace BelraTro
                 {
                     database.BeginTransaction();
 
-                    for (i = 0; i < iTotal; i++)
+                    try
                     {
-                        List<object> liParams = new List<object>();
-
-                        if (i % nBuffer == 0 && i > 0)
+                        for (i = 0; i < iTotal; i++)
                         {
-                            database.Commit();
-                            database.BeginTransaction();
-                        }
+                            List<object> liParams = new List<object>();
 
-                        // If an item has more or fewer fields than tDummy, the parameter count
-                        // will not match the placeholders.
-                        iTotalFields = items[i].m_vsFields.Count;
-
-                        for (ii = 0; ii < iTotalFields; ii++)
-                        {
-                            // We are putting the primary key at the end of the char[]
-                              if (items[i].m_vsFields[ii].sFieldName.CompareTo(sPrimaryKey) == 0)
+                            if (i % nBuffer == 0 && i > 0)
                             {
-                                nPrimaryKeyIndex = ii;
+                                database.Commit();
+                                database.BeginTransaction();
                             }
-                            else
+
+                            // If an item has more or fewer fields than tDummy, the parameter count
+                            // will not match the placeholders.
+                            iTotalFields = items[i].m_vsFields.Count;
+
+                            for (ii = 0; ii < iTotalFields; ii++)
                             {
-                                liParams.Add(getItemFieldValue(ii, items[i]));
+                                // We are putting the primary key at the end of the char[]
+                                  if (items[i].m_vsFields[ii].sFieldName.CompareTo(sPrimaryKey) == 0)
+                                {
+                                    nPrimaryKeyIndex = ii;
+                                }
+                                else
+                                {
+                                    liParams.Add(getItemFieldValue(ii, items[i]));
+                                }
                             }
+
+                            // nPrimaryKeyIndex is never reset between items, so an item without the
+                            // key field gets the previous item's index.
+                            if (nPrimaryKeyIndex != -1)
+                            {
+                                liParams.Add(getItemFieldValue(nPrimaryKeyIndex, items[i]));
+                            }
+
+                            // A thrown exception here rolls back the open transaction and closes
+                            // the connection.
+                            database.CreateCommand(sSqlCommand, liParams.ToArray()).ExecuteNonQuery();
                         }
 
-                        // nPrimaryKeyIndex is never reset between items, so an item without the
-                        // key field gets the previous item's index.
-                        if (nPrimaryKeyIndex != -1)
-                        {
-                            liParams.Add(getItemFieldValue(nPrimaryKeyIndex, items[i]));
-                        }
-
-                        // A thrown exception here leaves the transaction open and the connection
-                        // unclosed.
-                        database.CreateCommand(sSqlCommand, liParams.ToArray()).ExecuteNonQuery();
+                        database.Commit();
                     }
-
-                    database.Commit();
+                    catch
+                    {
+                        database.Rollback();
+                        internalClose();
+                        throw;
+                    }
 
                     internalClose();
                 }
@@ -388,30 +397,39 @@ namespace BelraTro
 
                     database.BeginTransaction();
 
-                    for (i = 0; i < iTotal; i++)
+                    try
                     {
-                        List<object> liParams = new List<object>();
-
-                        if (i % nBuffer == 0 && i > 0)
+                        for (i = 0; i < iTotal; i++)
                         {
-                            database.Commit();
-                            database.BeginTransaction();
+                            List<object> liParams = new List<object>();
+
+                            if (i % nBuffer == 0 && i > 0)
+                            {
+                                database.Commit();
+                                database.BeginTransaction();
+                            }
+
+                            // The parameters follow each item's own field order, which must match the
+                            // column order taken from tDummy.
+                            n = items[i].m_vsFields.Count;
+                            ii = 0;
+
+                            for (ii = 0; ii < n; ii++)
+                            {
+                                liParams.Add(getItemFieldValue(ii, items[i]));
+                            }
+
+                            database.CreateCommand(sSqlCommand, liParams.ToArray()).ExecuteNonQuery();
                         }
 
-                        // The parameters follow each item's own field order, which must match the
-                        // column order taken from tDummy.
-                        n = items[i].m_vsFields.Count;
-                        ii = 0;
-
-                        for (ii = 0; ii < n; ii++)
-                        {
-                            liParams.Add(getItemFieldValue(ii, items[i]));
-                        }
-
-                        database.CreateCommand(sSqlCommand, liParams.ToArray()).ExecuteNonQuery();
+                        database.Commit();
                     }
-
-                    database.Commit();
+                    catch
+                    {
+                        database.Rollback();
+                        internalClose();
+                        throw;
+                    }
 
                     internalClose();
                 }
