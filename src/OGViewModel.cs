@@ -727,6 +727,13 @@ namespace BelraTro
                                     });
                                 }
                             }
+                            else
+                            {
+                                IsActivityInProgres = false;
+                                Application.Current.Dispatcher.Dispatch(async () => {
+                                    await Application.Current.MainPage.DisplayAlert("Alert!", "Something went wrong.", "Ok");
+                                });
+                            }
                         }
                     }
                     else
@@ -739,7 +746,7 @@ namespace BelraTro
             {
                 await DisplayAlert.ShowAlertAsync("Alert!", "Something went wrong.", "Ok");
                 resultYesNo = false;
-                IsActivityInProgres = true;
+                IsActivityInProgres = false;
                 await Task.Delay(5);
                 AppErrorLogs(ex, "OGViewModel", MethodInfo.GetCurrentMethod().Name, "");
             }
