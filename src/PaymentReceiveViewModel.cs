@@ -219,8 +219,8 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
                 return false;
             }
 
-            // Saved before DueAmount and PaymentAmount are recomputed, so the stored TotalAmount
-            // is parsed from the amount text as it was shown.
+            // Saved before DueAmount and PaymentAmount are recomputed. The stored TotalAmount
+            // keeps the payment's own amount.
             SaveUpdateAdjustAmount();
             DueAmount = Math.Round(DueAmount - payment, Radius360XGlobal.roundUpDigit);
             // The amount box is prefilled with what remains due, in the same "N" format.
@@ -252,7 +252,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
                 RPItem.SyncPending = 0;
                 RPItem.CustomerId = DeliveredOrder.CustomerId;
                 RPItem.SalesOrderId = DeliveredOrder.SalesOrderId;
-                double.TryParse(PaymentAmount, out double totalPymnt);
+                double totalPymnt = AdjPayment.Amount;
                 RPItem.TotalAmount = totalPymnt;
                 RPItem.TimeCreated = Radius360XGlobal.FormulateDate();
                 RPItem.TimeModified = Radius360XGlobal.FormulateDate();
@@ -383,7 +383,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
                 // adjustments are subtracted.
                 PaymentAmount = Math.Round(DeliveredOrder.Amount, Radius360XGlobal.roundUpDigit).ToString();
                 double.TryParse(PaymentAmount, out double amount);
-                DueAmount = amount - list.Sum(x => x.Amount + x.AdjustAmount);
+                DueAmount = Math.Round(amount - list.Sum(x => x.Amount + x.AdjustAmount), Radius360XGlobal.roundUpDigit);
                 PaymentAmount = string.Format("{0:N" + Radius360XGlobal.roundUpDigit.ToString() + "}", Math.Round(DueAmount, Radius360XGlobal.roundUpDigit));
                 TotalAmount = DeliveredOrder.Amount;
             }
@@ -507,7 +507,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
                 SrNumber = list.Count + 1;
                 PaymentAmount = Math.Round(DeliveredOrder.Amount, Radius360XGlobal.roundUpDigit).ToString();
                 double.TryParse(PaymentAmount, out double amount);
-                DueAmount = amount - list.Sum(x => x.Amount + x.AdjustAmount);
+                DueAmount = Math.Round(amount - list.Sum(x => x.Amount + x.AdjustAmount), Radius360XGlobal.roundUpDigit);
                 PaymentAmount = string.Format("{0:N" + Radius360XGlobal.roundUpDigit.ToString() + "}", Math.Round(DueAmount, Radius360XGlobal.roundUpDigit));
                 TotalAmount = DeliveredOrder.Amount;
             }
@@ -567,7 +567,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
                 // adjustment cleared.
                 if (string.IsNullOrEmpty(mod.AdjustNote) && mod.AdjustAmount >= 0)
                 {
-                    DueAmount = DueAmount + (mod.Amount + mod.AdjustAmount);
+                    DueAmount = Math.Round(DueAmount + (mod.Amount + mod.AdjustAmount), Radius360XGlobal.roundUpDigit);
                     PaymentAmount = string.Format("{0:N" + Radius360XGlobal.roundUpDigit.ToString() + "}", Math.Round(DueAmount, Radius360XGlobal.roundUpDigit));
                     PaymentList.Remove(mod);
                     objRadius360XQuery.DeleteReceivePayments(DeliveredOrder.SalesOrderId, mod.ReceivePaymentId);
@@ -584,7 +584,7 @@ public partial class PaymentReceiveViewModel : BBaseViewModel
                     // The row in mod was captured before SaveUpdateAdjustAmount reloads the grid,
                     // so the next step adds back the AdjustAmount it held before being cleared.
                     SaveUpdateAdjustAmount();
-                    DueAmount = DueAmount + mod.AdjustAmount;
+                    DueAmount = Math.Round(DueAmount + mod.AdjustAmount, Radius360XGlobal.roundUpDigit);
                     PaymentAmount = string.Format("{0:N" + Radius360XGlobal.roundUpDigit.ToString() + "}", Math.Round(DueAmount, Radius360XGlobal.roundUpDigit));
                 }
 
