@@ -85,6 +85,7 @@ public partial class AddItemsPopUp : Popup
             this.appliedFilterView.AfterApplyViewClearAllClicked -= AfterApplyClearAll;
         }
 
+        DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
         dynamicGrid = null; vm.Dispose();
         vm = null;
         this.itemDataGrid.Commands.Clear();
@@ -374,6 +375,8 @@ public partial class AddItemsPopUp : Popup
             // exceptions thrown inside the lambda.
             MainThread.BeginInvokeOnMainThread(async () =>
             {
+              try
+              {
                 // IsValidQuantity works as a one-shot veto: when set, this tap is consumed and the
                 // flag is cleared, so the next tap proceeds.
                 if (vm.IsValidQuantity)
@@ -424,6 +427,12 @@ public partial class AddItemsPopUp : Popup
                     // order, as opposed to "OnlyClose" or "CloseOnResize".
                     this.Close("Added");
                 }
+              }
+              catch (Exception ex)
+              {
+                  if (vm != null) vm.IsActivityInProgres = false;
+                  BaseViewModel.AppErrorLogs(ex, nameof(AddItemsPopUp), nameof(Add_Clicked), "");
+              }
             });
         }
         catch (Exception ex)
