@@ -86,6 +86,7 @@ public partial class AddItemsfromPriceListPopup : Popup
 
 
 
+        DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
         Opened -= OnOpened;
         Closed -= OnClosed;
         dynamicGrid = null;
