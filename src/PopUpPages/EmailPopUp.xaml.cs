@@ -102,6 +102,11 @@ public partial class EmailPopUp : Popup
                     }
                     Generics.EmailDetail emailDetail = new Generics.EmailDetail();
                     emailDetail.Body = FormulateOrderGuideMessage();
+                    if (string.IsNullOrEmpty(emailDetail.Body))
+                    {
+                        await DisplayAlert.ShowAlertAsync("Alert!", "Unable to create the order guide link.", "Ok", "");
+                        return;
+                    }
                     emailDetail.Subject = "Order Guide from Radius360X-" + companyName;
                     if (!string.IsNullOrEmpty(emailEntry.Text))
                     {
@@ -156,6 +161,7 @@ public partial class EmailPopUp : Popup
         }
         catch (Exception ex)
         {
+            message = string.Empty;
             BaseViewModel.AppErrorLogs(ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
         }
         return message;
