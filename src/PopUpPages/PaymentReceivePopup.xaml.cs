@@ -19,11 +19,11 @@ public partial class PaymentReceivePopup : Popup
     {
         Close();
     }
-    private void Button_Clicked(object sender, EventArgs e)
+    private async void Button_Clicked(object sender, EventArgs e)
     {
-        // Wait(100) blocks the UI thread up to 100 ms; the popup closes only if AdjustApply
-        // finishes in that time, otherwise it stays open while the task keeps running.
-        if (vm.AdjustApply().Wait(100))
+        // AdjustApply is awaited without blocking the UI thread; the popup closes only when it
+        // returns true, so it stays open after a validation alert.
+        if (await vm.AdjustApply())
         {
             Close();
         }
