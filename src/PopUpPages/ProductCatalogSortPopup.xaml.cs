@@ -11,6 +11,7 @@ public partial class ProductCatalogSortPopup : Popup
         BindingContext = vm = new ProductCatalogPopupViewModel();
         PopupSize();
         DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
+        Closed += (s, e) => DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
     }
 
     private void Current_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
