@@ -13,6 +13,7 @@ public partial class ProductCustomFieldPopup : Popup
         InitializeComponent();
         PopupSize();
         DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
+        Closed += (s, e) => DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
     }
     private void Current_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
     {
