@@ -196,7 +196,7 @@ public partial class SyncFrequencyPopup : Popup
                     localUser.UpdateFrequency = vm.FrequencyText;
                     MainDefinitions.UserDB.SaveItem(localUser);
 
-                    SendUserOnServer();
+                    await Task.Run(() => SendUserOnServer());
                     // The timer is reset and then restarted so the new interval takes effect right
                     // away, not after the old one elapses.
                     App.ResetTimer();
@@ -218,7 +218,7 @@ public partial class SyncFrequencyPopup : Popup
                     localUser.UpdateFrequency = "Use Update Button";
                     MainDefinitions.UserDB.SaveItem(localUser);
 
-                    SendUserOnServer();
+                    await Task.Run(() => SendUserOnServer());
                     App.ResetTimer();
                     App.FrequencyTimer();
                 }
@@ -293,7 +293,7 @@ public partial class SyncFrequencyPopup : Popup
             {
                 if (result == "Duplicate Device")
                 {
-                    Shell.Current.DisplayAlert("", result, "Ok");
+                    MainThread.BeginInvokeOnMainThread(() => Shell.Current.DisplayAlert("", result, "Ok"));
                 }
                 else if (!string.IsNullOrEmpty(result))
                 {
