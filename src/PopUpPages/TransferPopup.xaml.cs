@@ -113,7 +113,7 @@ public partial class TransferPopup : Popup
     {
         public LMTransferPopup()
         {
-            this.Id = DataGridCommandId.LoadMoreItems;
+            this.Id = DataGridCommandId.LoadMoreData;
         }
         public override bool CanExecute(object parameter)
         {
