@@ -26,7 +26,7 @@ namespace BelraTro
                 if (string.IsNullOrEmpty(receivePaymentId))
                 { list = ReceivePaymentDB.GetItemsFromIdOfField(nameof(ReceivePayment.SalesOrderId), salesOrderId); }
                 else
-                { list = ReceivePaymentDB.GetItemsFromIdOfField(nameof(ReceivePayment.ID), receivePaymentId); }
+                { list = ReceivePaymentDB.GetItemsFromIdOfField(nameof(ReceivePayment.ID), receivePaymentId)?.Where(x => x.SalesOrderId == salesOrderId); }
 
                 // When no payment matches, nothing is deleted in either table.
                 if (list != null && list.Count() > 0)
@@ -259,7 +259,7 @@ namespace BelraTro
             sBuilder.Append(field1.ToString("D"));
             sBuilder.Append(")");
             sBuilder.Append(" Order By ");
-            sBuilder.Append("strftime('%m-%d-%Y %H:%M:%S',  ");
+            sBuilder.Append("strftime('%Y-%m-%d %H:%M:%S',  ");
             sBuilder.Append(SalesOrderSupTblDB.m_sTableName);
             sBuilder.Append(".TimeModified) Desc ");
             // LIMIT must come before OFFSET in this SQL form.
@@ -412,7 +412,7 @@ namespace BelraTro
                 stringBuilder.Append("%' ) ");
             }
             stringBuilder.Append(" Order By ");
-            stringBuilder.Append("strftime('%m-%d-%Y %H:%M:%S',  ");
+            stringBuilder.Append("strftime('%Y-%m-%d %H:%M:%S',  ");
             stringBuilder.Append(SalesOrderSupTblDB.m_sTableName);
             stringBuilder.Append(".TimeModified) Desc ");
             stringBuilder.Append(" LIMIT ");
