@@ -19,7 +19,8 @@ public class ProductDetailsViewModel : BaseViewModel
     bool isVisibleSortup = true, isVisibleSortdown;
     public ProductDetailsViewModel()
     {
-
+        SmalltoLargeCommand = new Command<RadDataGrid>(SmalltoLargeExecute);
+        LargetoSmallCommand = new Command<RadDataGrid>(LargetoSmallExecute);
     }
     void ItemCount()
     {
