@@ -478,7 +478,7 @@ public partial class Radius360Query : DynamicGrid
             // The ratio is written straight into the SQL text. With the default of 0, every
             // queried CustomPrice and PriceLavelPrice prints as zero, and only ActualRate keeps
             // the stored price.
-            std.Append($".CustomPrice * {unitOfMeasureRatio}) ");
+            std.Append($".CustomPrice * {unitOfMeasureRatio.ToString(System.Globalization.CultureInfo.InvariantCulture)}) ");
             std.Append(") ");
             std.Append(" As CustomPrice, ");
             std.Append("(");
@@ -487,7 +487,7 @@ public partial class Radius360Query : DynamicGrid
             std.Append($" Printf('%.{Radius360XGlobal.itemRateRoundUpDigit}f', ");
             std.Append(" ( ");
             std.Append(MainLib.PriceLevelPerItemDB.m_sTableName);
-            std.Append($".CustomPrice * {unitOfMeasureRatio}) ");
+            std.Append($".CustomPrice * {unitOfMeasureRatio.ToString(System.Globalization.CultureInfo.InvariantCulture)}) ");
             std.Append(")) ");
             std.Append(" As PriceLavelPrice, ");
             std.Append(MainLib.PriceLevelPerItemDB.m_sTableName);
@@ -580,7 +580,7 @@ public partial class Radius360Query : DynamicGrid
             // with itemCount 3 gives 4.
             std.Append("( CAST( ");
             std.Append(MainDefinitions.PriceLevelDB.m_sTableName);
-            std.Append($".Name As REAL)/{itemCount}) As Name, ");
+            std.Append($".Name As REAL)/{itemCount.ToString(System.Globalization.CultureInfo.InvariantCulture)}) As Name, ");
             std.Append(MainLib.PriceLevelPerItemDB.m_sTableName);
             std.Append(".CustomPrice, ");
             std.Append("(");
@@ -619,7 +619,7 @@ public partial class Radius360Query : DynamicGrid
             std.Append(MainDefinitions.PriceLevelDB.m_sTableName);
             // Only the breaks the family total has reached are kept. A Name that does not read as
             // a number casts to 0, so that level always passes this filter.
-            std.Append($".Name As REAL)/{itemCount}) <= {totalFamilyQty} ");
+            std.Append($".Name As REAL)/{itemCount.ToString(System.Globalization.CultureInfo.InvariantCulture)}) <= {totalFamilyQty.ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
             // Sorting by threshold, highest first, puts the largest break the family qualifies for
             // at the head of the list.
             std.Append(" Order By  ");
