@@ -348,11 +348,11 @@ namespace BelraTro
                     // the lookup then narrows by the current sales rep instead.
                     if (!string.IsNullOrEmpty(allocation.CustomerId) && !allocation.CustomerId.Contains(LQGuids.GUID_EMPTY))
                     {
-                        allocation = GetAllocation(DateTime.UtcNow.Date, DateTime.UtcNow.Date, customerId);
+                        allocation = GetAllocation(DateTime.UtcNow.Date, DateTime.UtcNow.Date, itemId, customerId);
                     }
                     else
                     {
-                        allocation = GetAllocation(DateTime.UtcNow.Date, DateTime.UtcNow.Date, customerId, GetSalesRep()?.ID);
+                        allocation = GetAllocation(DateTime.UtcNow.Date, DateTime.UtcNow.Date, itemId, LQConstants.STR_EMPTY, GetSalesRep()?.ID);
                     }
                 }
 
@@ -447,7 +447,7 @@ namespace BelraTro
 
                         if (allocatedQty >= availableQtyAfterRes)
                         {
-                            allocatedQty = availableQtyAfterRes;
+                            allocatedQty = LQConstants.FLOAT_ZERO;
                         }
                         else
                         {
