@@ -60,23 +60,22 @@ namespace BelraTro
                 {
                     Qry.Append("(");
                     Qry.Append(CustomerPriceListDB.m_sTableName);
-                    // The ratio is interpolated with the current culture's number format. With the
-                    // default ratio of 1 the text is plain "1". A fractional ratio under a culture
-                    // that writes a decimal comma would break the SQL arithmetic.
-                    Qry.Append($".CustomerLastSoldPrice * {unitOfMeasureRatio})) ");
+                    // The ratio is written with the invariant number format, so it always uses a
+                    // decimal point. With the default ratio of 1 the text is plain "1".
+                    Qry.Append($".CustomerLastSoldPrice * {unitOfMeasureRatio.ToString(System.Globalization.CultureInfo.InvariantCulture)})) ");
                 }
                 else
                 {
                     Qry.Append("(");
                     Qry.Append(CustomerPriceListDB.m_sTableName);
-                    Qry.Append($".CustomerLastSoldPrice * {unitOfMeasureRatio})) ");
+                    Qry.Append($".CustomerLastSoldPrice * {unitOfMeasureRatio.ToString(System.Globalization.CultureInfo.InvariantCulture)})) ");
                 }
                 Qry.Append(") As PriceLevelPrice, ");
                 Qry.Append(" ( ");
                 Qry.Append(CustomerPriceListDB.m_sTableName);
                 // This is the raw scaled number, kept separate from the formatted label so callers
                 // can compute with it. With a price of 2.5 and a ratio of 12, the value is 30.
-                Qry.Append($".CustomerLastSoldPrice * {unitOfMeasureRatio}  ");
+                Qry.Append($".CustomerLastSoldPrice * {unitOfMeasureRatio.ToString(System.Globalization.CultureInfo.InvariantCulture)}  ");
                 Qry.Append(") As CustomerLastSoldPrice ");
                 Qry.Append(" FROM ");
                 Qry.Append(CustomerPriceListDB.m_sTableName);
@@ -176,9 +175,8 @@ namespace BelraTro
                     Qry.Append($".UnitOfMeasureId='{EscapeSqlLiteral(unitOfMeasureId)}' ");
                 }
                 Qry.Append(" Order By ");
-                // strftime orders by month first, so the sort follows the formatted text and not
-                // the actual timestamp. Rows from different years can come out of true time order.
-                Qry.Append("strftime('%m-%d-%Y %H:%M:%S',  ");
+                // strftime orders by year first, so the formatted text sorts in true time order.
+                Qry.Append("strftime('%Y-%m-%d %H:%M:%S',  ");
                 Qry.Append(CustomerPriceListDB.m_sTableName);
                 Qry.Append(".TimeModified) Desc ");
                 Qry.Append(";");
