@@ -247,9 +247,9 @@ public partial class Radius360Query : DynamicGrid
                     // every active line of the order is updated but is not flagged for sync.
                     query.Append("SyncPending = " + 1 + ", ");
                 }
-                query.Append($"LoadingQty = {quantity}, ");
-                query.Append($"DeliveredRate = {baseRate}, ");
-                query.Append($"LoadingRate = {baseRate}, ");
+                query.Append(FormattableString.Invariant($"LoadingQty = {quantity}, "));
+                query.Append(FormattableString.Invariant($"DeliveredRate = {baseRate}, "));
+                query.Append(FormattableString.Invariant($"LoadingRate = {baseRate}, "));
                 // The status update runs first, as its own statement. It is not undone if the line
                 // update below fails, because each call catches and logs its own exceptions.
                 UpdateSalesOrderSupStatus(salesOrderSupId, viewName);
@@ -260,7 +260,7 @@ public partial class Radius360Query : DynamicGrid
                 {
                     query.Append("SyncPending = " + 1 + ", ");
                 }
-                query.Append($"DeliveredQty = {quantity}, ");
+                query.Append(FormattableString.Invariant($"DeliveredQty = {quantity}, "));
                 // A payment entry clears the delivery notes on the line.
                 if (viewName == nameof(PaymentReceiveViewModel))
                 {
@@ -392,15 +392,15 @@ public partial class Radius360Query : DynamicGrid
                 query.Append(" Set ");
                 if (!string.IsNullOrEmpty(viewName) && viewName == nameof(TruckLoadingDetailsViewModel))
                 {
-                    query.Append($"LoadedTotalQuantity = {totalQty}, ");
+                    query.Append(FormattableString.Invariant($"LoadedTotalQuantity = {totalQty}, "));
                     // The amount is rounded to the configured digit count before it is stored. The
                     // quantity is stored unrounded.
-                    query.Append($"LoadedTotalAmount = {Math.Round(totalPrice, Radius360XGlobal.GetTotalRoundUpDigit())}, ");
+                    query.Append(FormattableString.Invariant($"LoadedTotalAmount = {Math.Round(totalPrice, Radius360XGlobal.GetTotalRoundUpDigit())}, "));
                 }
                 else
                 {
-                    query.Append($"DeliveredTotalQuantity = {totalQty}, ");
-                    query.Append($"DeliveredTotalAmount = {Math.Round(totalPrice, Radius360XGlobal.GetTotalRoundUpDigit())}, ");
+                    query.Append(FormattableString.Invariant($"DeliveredTotalQuantity = {totalQty}, "));
+                    query.Append(FormattableString.Invariant($"DeliveredTotalAmount = {Math.Round(totalPrice, Radius360XGlobal.GetTotalRoundUpDigit())}, "));
                 }
                 query.Append($"TimeModified = '{dateTime}', ");
                 query.Append($"ITimeModified = '{LQDate.GetInt64TicksFromDateTime(dateTime)}' ");
@@ -436,7 +436,7 @@ public partial class Radius360Query : DynamicGrid
             {
                 query.Append("SyncPending = " + 1 + ", ");
             }
-            query.Append($"DeliveredRate = {price}, ");
+            query.Append(FormattableString.Invariant($"DeliveredRate = {price}, "));
             UpdateSalesOrderSupStatus(salesOrderSupId, viewName);
             query.Append($"TimeModified = '{dateTime}', ");
             query.Append($"ITimeModified = '{LQDate.GetInt64TicksFromDateTime(dateTime)}' ");
@@ -473,7 +473,7 @@ public partial class Radius360Query : DynamicGrid
             // status is not updated. Only the modified times change.
             if (!string.IsNullOrEmpty(viewName))
             {
-                query.Append($"DeliveredRate = {rate}, ");
+                query.Append(FormattableString.Invariant($"DeliveredRate = {rate}, "));
                 query.Append($"PriceLevelId = '{SqlText(priceLevelId)}', ");
                 UpdateSalesOrderSupStatus(salesOrderSupId, viewName);
             }
