@@ -334,6 +334,8 @@ namespace BelraTro
             query.Append(UnitOfMeasureRelatedUnitDB.m_sTableName); query.Append(" tur ON ");
             query.Append("tur.ID=");query.Append(SOLineItemSupTblDB.m_sTableName);query.Append(".UnitOfMeasureId ");
             query.Append(" Where ");
+            query.Append(IsDeleted0Col(" ", SOLineItemSupTblDB.m_sTableName));
+            query.Append(" And ");
             // The same supplementary order filter also sits in the join condition; both must agree
             // on the ID.
             query.Append(SOLineItemSupTblDB.m_sTableName);query.Append($".SalesOrderSupId = '{EscapeSqlText(salesOrderSupId)}' "); 
