@@ -445,7 +445,7 @@ namespace BelraTro
             lStrQry.Append(UnitOfMeasureDB.m_sTableName);
             lStrQry.Append(".ID = ");
             lStrQry.Append(SOLineItemSupTblDB.m_sTableName);
-            lStrQry.Append(".UnitOfMeasureId ");
+            lStrQry.Append(".DeliveryUnitOfMeasureId ");
 
             // As in GetPreInvoicesItem, the order filter rides on the inner PriceLevel join. Rows
             // without a matching price level are excluded.
