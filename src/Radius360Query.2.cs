@@ -35,10 +35,10 @@ public partial class Radius360Query : DynamicGrid
             // and Total 216.5.
             sb.Append("((");
             sb.Append(MainDefinitions.InvoiceLineItemDB.m_sTableName);
-            sb.Append($".Amount)*({taxPercent / 100})) As TaxAmount, ");
+            sb.Append($".Amount)*({(taxPercent / 100).ToString(CultureInfo.InvariantCulture)})) As TaxAmount, ");
             sb.Append("((");
             sb.Append(MainDefinitions.InvoiceLineItemDB.m_sTableName);
-            sb.Append($".Amount)*({taxPercent / 100})+ ");
+            sb.Append($".Amount)*({(taxPercent / 100).ToString(CultureInfo.InvariantCulture)})+ ");
             sb.Append(MainDefinitions.InvoiceLineItemDB.m_sTableName);
             sb.Append(".Amount) As Total, ");
         }
@@ -124,7 +124,7 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".OrderRate ");
             sb.Append(" ) ");
-            sb.Append($" * {taxPercent})/{100}) ");
+            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/{100}) ");
             sb.Append(" As TaxAmount, ");
 
             sb.Append("(");
@@ -136,7 +136,7 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".OrderRate ");
             sb.Append(" ) ");
-            sb.Append($" * {taxPercent})/{100}) ");
+            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/{100}) ");
             sb.Append(" + ");
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".LoadingQty ");
@@ -160,11 +160,11 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".DeliveredRate ");
             sb.Append(" ) ");
-            sb.Append($" * {taxPercent})/{100}) ");
+            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/{100}) ");
             sb.Append(" As TaxAmount, ");
             sb.Append("((");
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
-            sb.Append($".Amount)*({taxPercent / 100})+ ");
+            sb.Append($".Amount)*({(taxPercent / 100).ToString(CultureInfo.InvariantCulture)})+ ");
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".Amount) As Total, ");
         }
