@@ -118,7 +118,9 @@ namespace BelraTro
                     stringBuilder.Append(".ReserveQty ");
                     stringBuilder.Append("-");
                     stringBuilder.Append(ItemSiteDB.m_sTableName);
-                    stringBuilder.Append(".QuantityOnSalesOrders) AS AvailableQty, ");
+                    stringBuilder.Append(".QuantityOnSalesOrders) / Count(DISTINCT ");
+                    stringBuilder.Append(PriceLevelPerItemDB.m_sTableName);
+                    stringBuilder.Append(".ID) AS AvailableQty, ");
                 }
                 stringBuilder.Append("'Procuct Info' As ProductInfo, ");
                 stringBuilder.Append(ItemDB.m_sTableName);
@@ -709,10 +711,10 @@ namespace BelraTro
             {
                 sqlStringBuilder.Append(" And (");
                 sqlStringBuilder.Append(PriceLevelPerItemDB.m_sTableName);
-                sqlStringBuilder.Append($".CustomPrice >= {minPrice}");
+                sqlStringBuilder.Append($".CustomPrice >= {minPrice.ToString(CultureInfo.InvariantCulture)}");
                 sqlStringBuilder.Append(" And ");
                 sqlStringBuilder.Append(PriceLevelPerItemDB.m_sTableName);
-                sqlStringBuilder.Append($".CustomPrice <= {maxPrice}) ");
+                sqlStringBuilder.Append($".CustomPrice <= {maxPrice.ToString(CultureInfo.InvariantCulture)}) ");
             }
 
             if (!string.IsNullOrEmpty(tempInventory))
