@@ -320,7 +320,7 @@ namespace BelraTro
    #endregion
    List<OrderTotal> salesOrder = SalesOrderDB.ExecuteCommand<OrderTotal>(sbQuery.ToString());
    OrderTotal obj;
-   // When no row comes back, obj stays null and its Total is read below.
+   // When no row comes back, obj stays null and the total reads as 0.
    if (salesOrder == null)
      {
         obj = null;
@@ -331,7 +331,7 @@ namespace BelraTro
         obj = salesOrder.FirstOrDefault();
        
      }
-   return obj.Total;
+   return obj?.Total ?? 0;
   }
   #endregion
   #region Sales Order Information for Invoice
