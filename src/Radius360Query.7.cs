@@ -465,9 +465,14 @@ namespace BelraTro
                 query.Append(PriceLevelPerItemDB.m_sTableName);
                 query.Append(" On ");
                 query.Append(PriceLevelPerItemDB.m_sTableName);
-                query.Append(".ID= ");
+                query.Append(".PriceLevelId= ");
                 query.Append(SalesOrderLineItemDB.m_sTableName);
                 query.Append(".PriceLevelId");
+                query.Append(" And ");
+                query.Append(PriceLevelPerItemDB.m_sTableName);
+                query.Append(".ItemId= ");
+                query.Append(SalesOrderLineItemDB.m_sTableName);
+                query.Append(".ItemId");
 
                 obj = SalesOrderDB.ExecuteCommand<NewOrderGridProperty>(query.ToString());
             }
