@@ -256,10 +256,10 @@ namespace BelraTro
                 commandText.Append("SELECT ");
                 commandText.Append(MainDefinitions.CustomerDB.m_sTableName);
                 commandText.Append(".Id As Id, ");
-                commandText.Append(" Max(");
-                // LastOrder is the Max of the order dates after they are formatted as
+                commandText.Append(" strftime('%m-%d-%Y %H:%M:%S', ");
+                // LastOrder is the Max of the order dates, formatted afterwards as
                 // month-day-year time text. It is null for a customer with no matching orders.
-                commandText.Append("strftime('%m-%d-%Y %H:%M:%S',  ");
+                commandText.Append("Max(  ");
                 commandText.Append(MainLib.SalesOrderDB.m_sTableName);
                 commandText.Append(".Date)) As LastOrder,  ");
                 commandText.Append(MainDefinitions.CustomerDB.m_sTableName);
