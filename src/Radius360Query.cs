@@ -351,11 +351,10 @@ namespace BelraTro
 
                 // sortBy 2 and 3 order by available quantity (on hand minus reserved minus on
                 // sales orders), ascending and descending. Every other value orders by name. In
-                // the summed case the expression uses values from one warehouse row of each group,
-                // not the summed totals.
+                // the summed case the expression is summed over all warehouse rows of each group.
                 if (sortBy == 2)
                 {
-                    sb.Append("(");
+                    sb.Append(string.IsNullOrEmpty(site_id) ? "Sum(" : "(");
                     sb.Append(ItemSiteDB.m_sTableName);
                     sb.Append(".QuantityOnHand - ");
                     sb.Append(ItemSiteDB.m_sTableName);
@@ -365,7 +364,7 @@ namespace BelraTro
                 }
                 else if (sortBy == 3)
                 {
-                    sb.Append("(");
+                    sb.Append(string.IsNullOrEmpty(site_id) ? "Sum(" : "(");
                     sb.Append(ItemSiteDB.m_sTableName);
                     sb.Append(".QuantityOnHand - ");
                     sb.Append(ItemSiteDB.m_sTableName);
