@@ -94,6 +94,8 @@ namespace BelraTro
                 // dispatcher.
                 Application.Current.Dispatcher.Dispatch(async () =>
                 {
+                    try
+                    {
                     var griP = e.AddedItems?.FirstOrDefault() as StopsGridProperty;
                     if (griP != null)
                     {
@@ -130,6 +132,12 @@ namespace BelraTro
                     // Also reached when the selection adds no stop item. The early returns leave
                     // the flag as it was.
                     IsActivityInProgres = false;
+                    }
+                    catch (Exception ex)
+                    {
+                        IsActivityInProgres = false;
+                        BaseViewModel.AppErrorLogs(ex, nameof(StopsView), nameof(ItemDataGrid_SelectionChanged), "");
+                    }
                 });
             }
 
