@@ -9,6 +9,7 @@ namespace BelraTro;
 public partial class TruckLoadingDetailsView : MasterContentPage
 {
     private TruckLoadingDetailsViewModel vm;
+    Models.TruckLoadingGridProperty todayOrder;
     DynamicGrid dynamicGrid;
     uint duration = 100;
     double lastPanY;
@@ -216,6 +217,13 @@ public partial class TruckLoadingDetailsView : MasterContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
+        if (vm == null)
+        {
+            dynamicGrid = new DynamicGrid();
+            BindingContext = vm = new TruckLoadingDetailsViewModel();
+            vm.IsVisibleBackdrop = false;
+            vm.TodayOrder = todayOrder;
+        }
         // Each appearance adds a fresh command instance; the flag on the view model keeps repeat
         // instances from attaching extra tap handlers.
         itemDataGrid.Commands.Add(new LMTodaysOrderForDeliveryDetails());
@@ -229,6 +237,7 @@ public partial class TruckLoadingDetailsView : MasterContentPage
         if (!isSettingClicked)
         {
             //Not set to null, as settings permission causing rebuilt of view
+            todayOrder = vm?.TodayOrder;
             dynamicGrid = null;
             vm = null;
             itemDataGrid.Commands.Clear();
