@@ -87,6 +87,8 @@ public partial class TruckLoadingView : CustomControls.MasterContentPage
             // the selection event itself has returned.
             Application.Current.Dispatcher.Dispatch(async () =>
             {
+              try
+              {
                 var rowdata = e.AddedItems?.FirstOrDefault();
                 if (rowdata is TruckLoadingGridProperty objTLP)
                 {
@@ -122,6 +124,12 @@ public partial class TruckLoadingView : CustomControls.MasterContentPage
                 // Also runs when the added item is not an order row, such as when AddedItems is
                 // null or empty.
                 IsActivityInProgres = false;
+              }
+              catch (Exception ex)
+              {
+                IsActivityInProgres = false;
+                BaseViewModel.AppErrorLogs(ex, nameof(TruckLoadingView), nameof(ItemDataGrid_SelectionChanged), "");
+              }
             });
         }
         catch (Exception ex)
