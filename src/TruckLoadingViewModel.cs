@@ -741,14 +741,14 @@ namespace BelraTro
                                                 sRequestUri = "/API/LoaderDriverMap/ReleaseDriver";
                                                 using (HttpContent content_requested = new StringContent(data, Encoding.UTF8, "application/json"))
                                                 {
-                                                    using (HttpResponseMessage response = await client.PostAsync(sRequestUri, content_requested).ConfigureAwait(false))
+                                                    using (HttpResponseMessage response = await client.PostAsync(sRequestUri, content_requested))
                                                     {
                                                         if (response != null)
                                                         {
                                                             using (HttpContent content = response.Content)
                                                             {
 
-                                                                string result = await content.ReadAsStringAsync().ConfigureAwait(false);
+                                                                string result = await content.ReadAsStringAsync();
                                                                 // Only a 200 response marks the local map deleted
                                                                 // and clears the driver, token and mapped driver id.
                                                                 if (response.StatusCode == HttpStatusCode.OK)
@@ -884,13 +884,13 @@ namespace BelraTro
                                     sRequestUri = "/API/LoaderDriverMap";
                                     using (HttpContent content_requested = new StringContent(data, Encoding.UTF8, "application/json"))
                                     {
-                                        using (HttpResponseMessage response = await client.PostAsync(sRequestUri, content_requested).ConfigureAwait(false))
+                                        using (HttpResponseMessage response = await client.PostAsync(sRequestUri, content_requested))
                                         {
                                             if (response != null)
                                             {
                                                 using (HttpContent content = response.Content)
                                                 {
-                                                    string result = await content.ReadAsStringAsync().ConfigureAwait(false);
+                                                    string result = await content.ReadAsStringAsync();
                                                     // 201 Created means this loader now owns the driver.
                                                     // The new token is kept, the lock is lifted, and
                                                     // every loading table is pulled for that driver
