@@ -39,6 +39,7 @@ namespace BelraTro.ViewModels
             // nothing is bound yet while the constructor runs. Its 300 matches the maximized
             // height.
             compactBillHeight = 300;
+            minimizeCompactBill = true;
         }
 
         public double CompactBillHeight
