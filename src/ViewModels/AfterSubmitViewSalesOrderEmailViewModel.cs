@@ -283,9 +283,8 @@ namespace BelraTro.ViewModels
                 else
                 {
                     UnsentSalesOrderLocal = objRadius360XQuery.GetSalesOrderForInvoice(Customer.Id, null, 0);
-                    // A pending lookup that returns no order makes this line throw, because
-                    // PONumber is read before the null check below.
-                    PONo = UnsentSalesOrderLocal.PONumber;
+                    // A pending lookup that returns no order leaves PONo null.
+                    PONo = UnsentSalesOrderLocal?.PONumber;
                 }
                 if (UnsentSalesOrderLocal != null)
                 {
@@ -523,8 +522,8 @@ namespace BelraTro.ViewModels
             TotalQuantity = 0.00;
             TotalBOQuantity = 0.00;
             // OrderItems is only assigned when UnsentSalesOrderLocal was found, so a null order or
-            // customer reaches this loop with OrderItems null.
-            foreach (SalesOrderInvoice unsentSalesOrderItemLocal in OrderItems)
+            // customer reaches this loop with OrderItems null, which is treated as no items.
+            foreach (SalesOrderInvoice unsentSalesOrderItemLocal in OrderItems ?? new ObservableCollection<SalesOrderInvoice>())
             {
                 var uom = objRadius360XQuery.GetUnitOfMeasureByItemId(unsentSalesOrderItemLocal.ItemId, unsentSalesOrderItemLocal.UnitOfMeasureId);
                 if (uom.Any())
@@ -759,7 +758,7 @@ namespace BelraTro.ViewModels
                 sb.AppendLine("</td>");
                 sb.AppendLine("<td colspan=\"3\">");
                 sb.AppendLine("<p style = \"text-align:right;\">");
-                sb.AppendLine(Math.Round(UnsentSalesOrderLocal.TotalAmount, 2).ToString("C2"));
+                sb.AppendLine(Math.Round(UnsentSalesOrderLocal?.TotalAmount ?? 0, 2).ToString("C2"));
                 sb.AppendLine("</p>");
                 sb.AppendLine("</td>");
             }
@@ -780,7 +779,7 @@ namespace BelraTro.ViewModels
                 sb.AppendLine("</td>");
                 sb.AppendLine("<td colspan=\"2\">");
                 sb.AppendLine("<p style = \"text-align:right;\">");
-                sb.AppendLine(Math.Round(UnsentSalesOrderLocal.TotalAmount, 2).ToString("C2"));
+                sb.AppendLine(Math.Round(UnsentSalesOrderLocal?.TotalAmount ?? 0, 2).ToString("C2"));
                 sb.AppendLine("</p>");
                 sb.AppendLine("</td>");
             }
