@@ -869,7 +869,7 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
     /// <summary>
     /// If every role is SFA, the result is SFA. When there are several roles, an SFA role wins, so
     /// the result is SFA. A single non-SFA role selects its own mode. When there are several roles
-    /// and none is SFA, uRole is null and SFA is returned without setting App.SelectedApp.
+    /// and none is SFA, the first role selects its own mode.
     /// </summary>
     private AppType GetRoleBaseApp(List<UserRole> uRoles)
     {
@@ -881,7 +881,7 @@ public partial class HamburgerMenuViewModel : BBaseViewModel
                 UserRole uRole = null;
                 if (uRoles.Count > 1)
                 {
-                    uRole = uRoles?.Where(x => x.AppId == (int)AppType.SFA)?.FirstOrDefault();
+                    uRole = uRoles?.Where(x => x.AppId == (int)AppType.SFA)?.FirstOrDefault() ?? uRoles?.FirstOrDefault();
                 }
                 else
                 {
