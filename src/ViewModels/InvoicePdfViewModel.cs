@@ -470,13 +470,14 @@ internal partial class InvoicePdfViewModel : BBaseViewModel
                         block.Measure();
                         FixedContentEditor contentEditor = new FixedContentEditor(page);
                         // The stamp is drawn on every page at (350, 600), turned 45 degrees,
-                        // whatever Invoice.Balance is.
+                        // only when no balance is outstanding.
                         block.GraphicProperties.FillColor = new RgbColor(152, 224, 173);
                         block.TextProperties.FontSize = 70;
                         block.InsertText("PAID");
                         contentEditor.Position.Translate((350), 600);
                         contentEditor.Position.Rotate(-45);
-                        contentEditor.DrawBlock(block);
+                        if (Invoice.Balance <= 0)
+                            contentEditor.DrawBlock(block);
 
                         block = new Block();
                         block.GraphicProperties.FillColor = new RgbColor(194, 195, 201);
@@ -1426,8 +1427,10 @@ internal partial class InvoicePdfViewModel : BBaseViewModel
         block1.HorizontalAlignment = horizontalAlignment;
 
 
-        // This needs Distributor to be non-null. DataParameterCalled leaves it null when no stats
-        // row matches the logged-in user.
+        // The cell stays empty when DataParameterCalled found no stats row for the logged-in
+        // user.
+        if (Distributor == null)
+            return;
         block1.InsertText(fontFamily, FontStyles.Normal, FontWeights.Bold, Distributor.name);
         block1.InsertLineBreak();
 
