@@ -20,7 +20,8 @@ public partial class RouteViewModel : BBaseViewModel
     {
       string midPoints = string.Empty;
       string UserId = Radius360XGlobal.GetLoginUserGUID();
-      UserId = "00000000-0000-0000-0000-000000000000";
+      if (string.IsNullOrEmpty(UserId))
+        UserId = "00000000-0000-0000-0000-000000000000";
 
 
 			// Values are joined unencoded, so none may contain '&', '#' or spaces.
