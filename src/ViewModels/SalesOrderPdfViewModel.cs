@@ -479,7 +479,9 @@ namespace BelraTro.ViewModels
                                         TotalTaxRate = TotalTaxRate + Math.Round(taxItems.Rate, Radius360XGlobal.roundUpDigit);
                                         TotalTaxAmount = TotalTaxAmount + Math.Round(taxItems.Amount, Radius360XGlobal.roundUpDigit);
 
-                                        table = await GetSalesOrderItemTable(taxItems, table);
+                                        table = IsEnableFamilyAutomataion
+                                            ? await GetSalesOrderItemTableWithCaseNBottle(taxItems, table)
+                                            : await GetSalesOrderItemTable(taxItems, table);
                                     }
                                 }
                             }
@@ -723,7 +725,8 @@ namespace BelraTro.ViewModels
 
                 rateWidth = GetPreferredWidth("rate");
                 var cell5 = row.Cells.AddTableCell();
-                PopulateHeaderValueCell(cell5, thickness1, rateWidth, sOrderItem.Rate.ToString("C" + Radius360XGlobal.roundUpDigit), fontFamily, 0,
+                var rateTxt = isTaxableItem ? sOrderItem.Rate.ToString("C" + Radius360XGlobal.roundUpDigit) : sOrderItem.Rate.ToString() + "%";
+                PopulateHeaderValueCell(cell5, thickness1, rateWidth, rateTxt, fontFamily, 0,
                     horizontalCenterHorizontalAlignment);
 
                 sRateWidth = GetPreferredWidth("srate");
@@ -882,7 +885,7 @@ namespace BelraTro.ViewModels
         }
         /// <summary>
         /// Three lines: the name in bold, the street, then city, state, zip and country joined with
-        /// ", ". The name tolerates a null Distributor, but the following lines do not.
+        /// ", ". Every line tolerates a null Distributor.
         /// </summary>
         private void PopulateCompanyAddressCell(TableCell cell, Telerik.Documents.Primitives.Thickness thickness,
                                               int colspan, Telerik.Documents.Core.Fonts.FontFamily fontFamily, HorizontalAlignment horizontalAlignment = HorizontalAlignment.Left)
@@ -900,14 +903,14 @@ namespace BelraTro.ViewModels
             blockValue.InsertLineBreak();
 
             blockValue.InsertText(fontFamily, Telerik.Documents.Core.Fonts.FontStyles.Normal, Telerik.Documents.Core.Fonts.FontWeights.Normal,
-            Distributor.street_address);
+            Distributor?.street_address);
             blockValue.InsertLineBreak();
 
             var address2 = "";
-            address2 = address2 + (string.IsNullOrEmpty(Distributor.city) ? "" : Distributor.city);
-            address2 = address2 + (string.IsNullOrEmpty(Distributor.state) ? "" : ", " + Distributor.state);
-            address2 = address2 + (string.IsNullOrEmpty(Distributor.zip) ? "" : ", " + Distributor.zip);
-            address2 = address2 + (string.IsNullOrEmpty(Distributor.country) ? "" : ", " + Distributor.country);
+            address2 = address2 + (string.IsNullOrEmpty(Distributor?.city) ? "" : Distributor.city);
+            address2 = address2 + (string.IsNullOrEmpty(Distributor?.state) ? "" : ", " + Distributor.state);
+            address2 = address2 + (string.IsNullOrEmpty(Distributor?.zip) ? "" : ", " + Distributor.zip);
+            address2 = address2 + (string.IsNullOrEmpty(Distributor?.country) ? "" : ", " + Distributor.country);
 
 
             blockValue.InsertText(fontFamily, Telerik.Documents.Core.Fonts.FontStyles.Normal, Telerik.Documents.Core.Fonts.FontWeights.Normal,
