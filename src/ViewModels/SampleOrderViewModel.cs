@@ -12,6 +12,11 @@ namespace BelraTro.ViewModels
             ReloadContent();
         }
 
+        private static string Enc(string value)
+        {
+            return string.IsNullOrEmpty(value) ? value : System.Uri.EscapeDataString(value);
+        }
+
         public void ReloadContent()
         {
             try
@@ -19,16 +24,16 @@ namespace BelraTro.ViewModels
                 System.Text.StringBuilder URL = new System.Text.StringBuilder();
 
                 URL.Append("https://sms.portal.example/Home/IndexWithoutlogin?Display_Name=");
-                URL.Append(!string.IsNullOrEmpty(Radius360XGlobal.Get_Display_Name()) ? Radius360XGlobal.Get_Display_Name() : "DEMO");
+                URL.Append(Enc(!string.IsNullOrEmpty(Radius360XGlobal.Get_Display_Name()) ? Radius360XGlobal.Get_Display_Name() : "DEMO"));
 
                 URL.Append("&Email=");
-                URL.Append(Radius360XGlobal.Get_Email());
+                URL.Append(Enc(Radius360XGlobal.Get_Email()));
 
                 URL.Append("&UserName=");
-                URL.Append(!string.IsNullOrWhiteSpace(Radius360XGlobal.Get_UserName()) ? Radius360XGlobal.Get_UserName() : "DEMO");
+                URL.Append(Enc(!string.IsNullOrWhiteSpace(Radius360XGlobal.Get_UserName()) ? Radius360XGlobal.Get_UserName() : "DEMO"));
 
                 URL.Append("&Company_Name=");
-                URL.Append(!string.IsNullOrWhiteSpace(Radius360XGlobal.Get_Company_Name()) ? Radius360XGlobal.Get_Company_Name() : "Demo Client Wine");
+                URL.Append(Enc(!string.IsNullOrWhiteSpace(Radius360XGlobal.Get_Company_Name()) ? Radius360XGlobal.Get_Company_Name() : "Demo Client Wine"));
 
                 URL.Append("&Role=");
                 URL.Append(!string.IsNullOrWhiteSpace(Radius360XGlobal.um_Role) ? Radius360XGlobal.um_Role : "Client");
