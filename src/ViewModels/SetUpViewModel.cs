@@ -181,6 +181,7 @@ public partial class SetUpViewModel : BBaseViewModel
         catch (Exception e)
         {
             AppErrorLogs(e, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
+            IsActivityInProgres = false;
         }
     }
     [RelayCommand]
@@ -429,6 +430,8 @@ public partial class SetUpViewModel : BBaseViewModel
                 // method's try. The lambda clears both busy flags itself at its end.
                 Application.Current.Dispatcher.Dispatch(async () =>
                 {
+                    try
+                    {
                     if (!await Shell.Current.DisplayAlert("Alert",
                         "Note: Upload images is a long process and need following checks-\r\n1. Device may get off if the battery is low.\r\n2. Set device Auto lock to never.\r\n3. Do not lock or turn off your device.",
                         "Ok", "Cancel"))
@@ -531,8 +534,16 @@ public partial class SetUpViewModel : BBaseViewModel
                             }
                         });
                     }
-                    IsActivityInProgres = false;
-                    IsLoadingMoreItems = false;
+                    }
+                    catch (Exception ex)
+                    {
+                        AppErrorLogs(ex, "SetUpViewModel", "UploadProductImages");
+                    }
+                    finally
+                    {
+                        IsActivityInProgres = false;
+                        IsLoadingMoreItems = false;
+                    }
                     await Task.Delay(10);
                     App.ResetTimer(null);
                 });
@@ -650,6 +661,7 @@ public partial class SetUpViewModel : BBaseViewModel
             if (optionStepQty == null || string.IsNullOrEmpty(optionStepQty.ID))
             {
                 optionStepQty = new ClientOption();
+                optionStepQty.OptionEnum = ClientOptionEnum.STEP_QTY.ToString();
             }
             optionStepQty.Message = StepQty.ToString();
             optionStepQty.SyncPending = 1;
@@ -1034,7 +1046,7 @@ public partial class SetUpViewModel : BBaseViewModel
             // The restored user row gets the current session's password and aux password before it
             // is saved. The login names and role flags are then taken from that row.
             User? uitem = GetUserByName(Radius360XGlobal.GetLoginUserName());
-            if (uitem != null)
+            if (uitem != null && !string.IsNullOrEmpty(uitem.ID))
             {
                 uitem.AuxPassword = Radius360XGlobal.GetLoginUserAuxPassword();
                 uitem.Password = Radius360XGlobal.GetLoginUserPassword();
@@ -1277,6 +1289,7 @@ public partial class SetUpViewModel : BBaseViewModel
         finally
         {
             IsActivityInProgres = false;
+            IsLoadingMoreItems = false;
         }
     }
 }
