@@ -225,7 +225,7 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
 
 
         // Connection is checked again because it may have dropped during the confirmation dialog.
-        // When it has, IsUpdateStart and the busy indicator set above stay on.
+        // When it has, IsUpdateStart and the busy indicator set above are cleared again.
         if (Radius360XGlobal.IsConnection())
         {
             bool IsGreater = false;
@@ -258,10 +258,9 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
                             PutOperationResponse = await HttpService.UpdateToServer(fieldValue);
                         }
 
-                        // A model with IsPut defined but false never uploads, so
-                        // PutOperationResponse stays "" and the download is skipped; only models
-                        // without IsPut download without uploading.
-                        if (PutOperationResponse.Equals("done"))
+                        // A model with IsPut defined but false does not upload and goes straight
+                        // to the download; one that uploads downloads only after a "done" reply.
+                        if (!(bool)IsPut.GetValue(modelInstance) || PutOperationResponse.Equals("done"))
                         {
                             IsGreater = true;
                         }
@@ -277,8 +276,7 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
                     if (IsGreater)
                     {
                         // IsGreater and PutOperationResponse are cleared here and then carried
-                        // from one child to the next, so a child whose IsPut is false reuses the
-                        // previous child's upload result.
+                        // from one child to the next.
                         IsGreater = false;
                         PutOperationResponse = "";
                         // Children must hold a List<Type> of model types; each one is instantiated
@@ -309,7 +307,7 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
                                         PutOperationResponse = await HttpService.UpdateToServer(childValue);
                                     }
 
-                                    if (PutOperationResponse.Equals("done"))
+                                    if (!(bool)childIsPut.GetValue(childInstance) || PutOperationResponse.Equals("done"))
                                     {
                                         IsGreater = true;
                                     }
@@ -352,7 +350,7 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
                         PutOperationResponse = await HttpService.UpdateToServer(parentValue);
                     }
 
-                    if (PutOperationResponse.Equals("done"))
+                    if (!(bool)IsPutParent.GetValue(parentModelInstance) || PutOperationResponse.Equals("done"))
                     {
                         IsGreater = true;
                     }
@@ -382,7 +380,7 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
                             PutOperationResponse = await HttpService.UpdateToServer(fieldValue);
                         }
 
-                        if (PutOperationResponse.Equals("done"))
+                        if (!(bool)IsPut.GetValue(modelInstance) || PutOperationResponse.Equals("done"))
                         {
                             IsGreater = true;
                         }
@@ -418,10 +416,14 @@ public partial class TableSyncStatusViewModel : BBaseViewModel
         }
         else if(Radius360XGlobal.IsDemoUser)
         {
+            IsActivityInProgres = false;
+            Radius360XGlobal.IsUpdateStart = false;
             Radius360XGlobal.ShowToast("Not Allow with demo user");
         }
         else
         {
+            IsActivityInProgres = false;
+            Radius360XGlobal.IsUpdateStart = false;
             Radius360XGlobal.ShowToast("Please connect to the internet to perform this operation.");
         }
     }
