@@ -65,9 +65,9 @@ namespace BelraTro.ViewModels
 
                 if (currentCount > 0)
                 {
-                    // The offset skips the batches already fetched; with batchCount 20, the third
-                    // call (currentCount 2) reads from row 40.
-                    loadCount = (currentCount) * batchCount;
+                    // The offset skips the rows already fetched and still present; with batchCount
+                    // 20, after two full batches it reads from row 40.
+                    loadCount = loadedItemCount;
                 }
                 itemList = objRadius360XQuery.GetUnsentOrderItem(loadCount, batchCount, false);
                
@@ -122,6 +122,7 @@ namespace BelraTro.ViewModels
                     // are deleted from local storage.
                     UnsentOrderList.Remove(mod);
                     objRadius360XQuery.DeleteSOAndSOItems(mod.Id);
+                    loadedItemCount--;
                 }
             }
         }
