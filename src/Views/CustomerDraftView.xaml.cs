@@ -7,12 +7,13 @@ namespace BelraTro.Views;
     public partial class CustomerDraftView : MasterContentPage
     {
         private CustomerAccountViewModel vm;
-        DynamicGrid dynamicGrid;
+        DynamicGrid dynamicGrid = new DynamicGrid();
 
         public CustomerDraftView()
         {
             InitializeComponent();
             this.BindingContext = vm = new CustomerAccountViewModel();
+            vm.SetDynamicProperty("DraftCustomer", "DraftCustomerGrid");
         }
         public void DataGridInit()
         {
@@ -32,8 +33,9 @@ namespace BelraTro.Views;
             try
             {
                 vm.IsCustomerDraftView = true;
-                // A new grid helper is created on every appearance, before OnParentSet's deferred
-                // DataGridInit uses it.
+                // A new grid helper is created on every appearance; the field and the draft
+                // columns are also set up front so OnParentSet's deferred DataGridInit works
+                // before the first appearance.
                 dynamicGrid = new DynamicGrid();
                 vm.IsVisibleAddCustomer = Radius360XGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_ADD_CUSTOMER);
                 vm.SetDynamicProperty("DraftCustomer", "DraftCustomerGrid");
