@@ -79,9 +79,9 @@ public partial class CustomerNotesView : MasterContentPage
         }
         else if (e.StatusType == GestureStatus.Completed)
         {
-            // The panel only reopens when the last Running TotalY is exactly 110; any other drag
-            // distance, including small ones, closes it.
-            if (lastPanY == 110)
+            // The panel reopens when the last Running TotalY is below 110; a longer downward drag
+            // closes it.
+            if (lastPanY < 110)
             {
                 await OpenToolbar();
             }
