@@ -146,6 +146,8 @@ public partial class UpdateView : MasterContentPage
 	protected override void OnAppearing()
 	{
         base.OnAppearing();
+        if (BindingContext == null && passedVM != null)
+            BindingContext = passedVM;
     }
 
     protected override void OnDisappearing() 
@@ -230,7 +232,7 @@ public partial class UpdateView : MasterContentPage
             // finished.
             Application.Current.Dispatcher.Dispatch(async () =>
             {
-                await CommunityToolkit.Maui.Views.PopupExtensions.ShowPopupAsync(shell, new BelraTro.PopUpPages.CustomerShippingAddressPopup(PassedVM.Customer.ID ?? PassedVM.Customer.ParentId, sItem));
+                await CommunityToolkit.Maui.Views.PopupExtensions.ShowPopupAsync(shell, new BelraTro.PopUpPages.CustomerShippingAddressPopup(string.IsNullOrEmpty(PassedVM.Customer.ParentId) ? PassedVM.Customer.ID : PassedVM.Customer.ParentId, sItem));
             });
         }
     }
