@@ -189,7 +189,7 @@ namespace BelraTro
                 }
                 else if (e.StatusType == GestureStatus.Completed)
                 {
-                    if (lastPanY == 110)
+                    if (lastPanY < 110)
                     {
                         await OpenToolbar();
                     }

@@ -116,9 +116,9 @@ public partial class TruckLoadingDetailsView : MasterContentPage
                     break;
 
                 case GestureStatus.Completed:
-                    // The panel opens only when the last offset is exactly 110; any other drag end
+                    // The panel opens when the last offset is below 110; a longer downward drag
                     // closes it.
-                    if (lastPanY == 110)
+                    if (lastPanY < 110)
                     {
                         await OpenToolbar();
                     }

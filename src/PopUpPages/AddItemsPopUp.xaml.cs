@@ -311,9 +311,8 @@ public partial class AddItemsPopUp : Popup
         }
         else if (e.StatusType == GestureStatus.Completed)
         {
-            // This is an exact equality test on a double, so nearly every release falls through to
-            // CloseToolbar.
-            if (lastPanY == 110)
+            // A drag that ended below 110 reopens the toolbar; a longer downward drag closes it.
+            if (lastPanY < 110)
                 await OpenToolbar();
             else
                 await CloseToolbar();

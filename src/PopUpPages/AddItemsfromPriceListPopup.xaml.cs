@@ -420,9 +420,9 @@ public partial class AddItemsfromPriceListPopup : Popup
         }
         else if (e.StatusType == GestureStatus.Completed)
         {
-            // On release the toolbar reopens only when the last recorded TotalY equals exactly
-            // 110. Any other value closes it.
-            if (lastPanY == 110)
+            // On release the toolbar reopens when the last recorded TotalY is below 110; a
+            // longer downward drag closes it.
+            if (lastPanY < 110)
                 await OpenToolbar();
             else
                 await CloseToolbar();

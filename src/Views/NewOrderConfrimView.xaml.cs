@@ -329,9 +329,8 @@ public partial class NewOrderConfrimView : MasterContentPage
 			}
 			if (e.StatusType == GestureStatus.Completed)
 			{
-				// The panel reopens only when the drag ended at exactly 110; any other offset
-				// closes it.
-				if (lastPanY == 110)
+				// A drag that ended below 110 reopens the panel; a longer downward drag closes it.
+				if (lastPanY < 110)
 				{
 					await OpenToolbar();
 				}
