@@ -1424,6 +1424,7 @@ namespace BelraTro
             // An item matched by several chips or returned twice is shown once, keyed by ItemId.
             foreach (var item in filteredItemList.DistinctBy(item => item.ItemId))
             {
+                SetSalesOrderItemInfo(item);
                 AddItemList.Add(item);
             }
 
@@ -1465,7 +1466,7 @@ namespace BelraTro
         {
             // The result is taken from the currently loaded rows before AddItemList is cleared, so
             // only those rows are searched.
-            var result = objRadius360XQuery.FilterDataBySearchText(sText, GridFilter.FilterColumnId, AddItemList);
+            var result = objRadius360XQuery.FilterDataBySearchText(sText, GridFilter?.FilterColumnId, AddItemList);
 
             if (AddItemList != null)
             {
