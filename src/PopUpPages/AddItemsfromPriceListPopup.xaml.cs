@@ -308,6 +308,8 @@ public partial class AddItemsfromPriceListPopup : Popup
             }
             Microsoft.Maui.Controls.Application.Current.Dispatcher.Dispatch(async () =>
             {
+              try
+              {
                 // When IsValidQuantity is set, this click only clears the flag and adds nothing.
                 // The user must press Add again.
                 if (vm.IsValidQuantity)
@@ -352,15 +354,19 @@ public partial class AddItemsfromPriceListPopup : Popup
                         // runs on the UI thread.
                         await Task.Delay(300);
                         // Items go into the customer's unsent order for the selected inventory
-                        // site. That site must be set, or vm.InventorySite.ID throws, and the
-                        // exception is logged at the outer catch only if it happens before the
-                        // dispatch.
+                        // site.
                         vm.objRadius360XQuery.SaveDataToUnsent(selectedItem.ToList(), vm.CustomerId, vm.SalesRepCustomerRelationId, vm.IsOrderGuide, vm.PriceLavelId, vm.InventorySite.ID, vm.InventorySite.Name, isConfirm, vm.OrdType);
                         vm.IsActivityInProgres = false;
                         // The "Added" result tells the caller that the unsent order changed.
                         Close("Added");
                     }
                 }
+              }
+              catch (Exception ex)
+              {
+                  if (vm != null) vm.IsActivityInProgres = false;
+                  BaseViewModel.AppErrorLogs(ex, nameof(AddItemsfromPriceListPopup), nameof(Add_Clicked), "");
+              }
             });
 
         }
