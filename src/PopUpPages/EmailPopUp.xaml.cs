@@ -34,6 +34,7 @@ public partial class EmailPopUp : Popup
         vm.EmailList = SendToEmailList;
         vm.SetItemSource();
         DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
+        Closed += (s, e) => DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
     }
 
     private void Current_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)

@@ -29,7 +29,7 @@ public partial class SyncFrequencyPopup : Popup
 
     protected void OnClosed(object sender, PopupClosedEventArgs args)
     {
-
+        Microsoft.Maui.Devices.DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
         Opened -= OnOpened;
         Closed -= OnClosed;
     }
