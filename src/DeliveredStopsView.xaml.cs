@@ -128,6 +128,8 @@ public partial class DeliveredStopsView :  CustomControls.MasterContentPage
         {
             _ = Application.Current.Dispatcher.Dispatch(async () =>
             {
+                try
+                {
                 // Only the first newly selected row is used. A selection event that adds no
                 // StopsGridProperty, such as a deselection, does nothing.
                 if (e.AddedItems?.FirstOrDefault() is StopsGridProperty griP)
@@ -154,6 +156,12 @@ public partial class DeliveredStopsView :  CustomControls.MasterContentPage
                     }
 
                     IsActivityInProgres = false;
+                }
+                }
+                catch (Exception ex)
+                {
+                    IsActivityInProgres = false;
+                    BaseViewModel.AppErrorLogs(ex, nameof(DeliveredStopsView), nameof(ItemDataGrid_SelectionChanged), "");
                 }
             });
 
