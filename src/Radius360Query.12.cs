@@ -230,9 +230,9 @@ namespace BelraTro
             sb.Append($".SalesRepId = '{GetSalesRep()?.ID?.Replace("'", "''")}' ");
 
             sb.Append(" Order By ");
-            // Rows are sorted newest first by modified time, formatted as month-day-year with the
-            // time.
-            sb.Append("strftime('%m-%d-%Y %H:%M:%S',  "); //02-16-2019  16:38:44
+            // Rows are sorted newest first by modified time, formatted year first so the text
+            // sorts in true time order.
+            sb.Append("strftime('%Y-%m-%d %H:%M:%S',  ");
             sb.Append(MainLib.CustomerPriceListDB.m_sTableName);
             sb.Append(".TimeModified) Desc ");
             sb.Append(";");

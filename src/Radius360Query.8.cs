@@ -613,9 +613,9 @@ namespace BelraTro
                 select.Append(".BackOrderQty > 0) ");
 
                 select.Append(" Order By ");
-                // The ordering key is the formatted month-day-year text, so rows sort by that
-                // string. Item name and the free flag then break ties.
-                select.Append("strftime('%m-%d-%Y %H:%M:%S',  ");
+                // The ordering key is the modified time formatted year first, so rows sort in true
+                // time order. Item name and the free flag then break ties.
+                select.Append("strftime('%Y-%m-%d %H:%M:%S',  ");
                 select.Append(SalesOrderLineItemDB.m_sTableName);
                 select.Append(".TimeModified) , ");
 
