@@ -575,11 +575,11 @@ namespace BelraTro.Models
 							if (FamilyAutomationEnabled)
 							{
 								// Loose units (SQty) roll up into whole cases once they reach
-								// ItemCount. Example: ItemCount 12, SQty 30 adds 2.5 to Quantity
-								// and leaves SQty at 6, because this path does not round.
-								if (mod.SQty >= mod.ItemCount)
+								// ItemCount. Example: ItemCount 12, SQty 30 adds 2 whole cases to
+								// Quantity and leaves SQty at 6.
+								if (mod.ItemCount > 0 && mod.SQty >= mod.ItemCount)
 								{
-									mod.Quantity += mod.SQty / mod.ItemCount;
+									mod.Quantity += Math.Floor(mod.SQty / mod.ItemCount);
 									mod.SQty %= mod.ItemCount;
 								}
 								// Only lines sharing both the family code and the item id count
@@ -657,11 +657,11 @@ namespace BelraTro.Models
 		{
 			if (FamilyAutomationEnabled)
 			{
-				// Same roll-up as in Entry_Unfocused, but rounded. Example: ItemCount 12, Quantity
-				// 1, SQty 30 gives Quantity Math.Round(3.5) = 4 (banker's rounding) and SQty 6.
-				if (mod.SQty >= mod.ItemCount)
+				// Same roll-up as in Entry_Unfocused. Example: ItemCount 12, Quantity 1, SQty 30
+				// gives Quantity 3 and SQty 6.
+				if (mod.ItemCount > 0 && mod.SQty >= mod.ItemCount)
 				{
-					mod.Quantity = Math.Round(mod.Quantity + mod.SQty / mod.ItemCount);
+					mod.Quantity = Math.Round(mod.Quantity + Math.Floor(mod.SQty / mod.ItemCount));
 					mod.SQty = Math.Round(mod.SQty % mod.ItemCount);
 				}
 				var familyListData = SalesOrderList.Where(x => x.FamilyCode == mod.FamilyCode).ToObservableCollection();

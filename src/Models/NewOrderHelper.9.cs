@@ -385,9 +385,9 @@ namespace BelraTro.Models
                             // Loose singles roll over into packs once they reach ItemCount. For
                             // example, with ItemCount 12, SQty going from 11 to 12 adds one pack
                             // and leaves SQty at 0.
-                            if (mod.SQty >= mod.ItemCount)
+                            if (mod.ItemCount > 0 && mod.SQty >= mod.ItemCount)
                             {
-                                mod.Quantity = Math.Round(mod.Quantity + (mod.SQty / mod.ItemCount));
+                                mod.Quantity = Math.Round(mod.Quantity + Math.Floor(mod.SQty / mod.ItemCount));
                                 mod.SQty = Math.Round(mod.SQty % mod.ItemCount); // Retain remaining fractional value
                             }
                         }
