@@ -86,7 +86,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
             var isCheckZeroPriceEnable = false;
             // Sample orders (type "2") use their own zero-price option; every other type uses the
             // general one.
-            if (OrderType.Id == "2")
+            if (OrderType?.Id == "2")
             {
                 isCheckZeroPriceEnable = Radius360XGlobal.IsAllow(ClientOptionEnum.ALLOW_IS_SAMPLE_ORDER_ZERO_PRICE);
             }
@@ -170,7 +170,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
             }
 
             var response = false;
-            if (OrderType.Id == "2")
+            if (OrderType?.Id == "2")
             {
                 // The sample popup result is cast to bool, so a null result would throw and land
                 // in the catch.

@@ -24,7 +24,7 @@ namespace BelraTro.Models;
                 {
                     // Free lines and order type "2" leave price history unchanged, but stock and
                     // allocation below are still updated for every line.
-                    if (item.IsFree == 0 && this.OrderType.Id != "2")
+                    if (item.IsFree == 0 && this.OrderType?.Id != "2")
                     {
                         #region Update Customer Price List
 
