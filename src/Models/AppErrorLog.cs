@@ -75,6 +75,10 @@ namespace BelraTro.Models
             {
                 MethodName = sValue;
             }
+            if (sName.CompareTo("UserId") == 0)
+            {
+                UserId = sValue;
+            }
             base.SetStringValue(sName, sValue);
         }
 
@@ -111,6 +115,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("MethodName") == 0)
             {
                 return MethodName;
+            }
+            if (sName.CompareTo("UserId") == 0)
+            {
+                return UserId;
             }
             return base.GetStringValue(sName);
         }

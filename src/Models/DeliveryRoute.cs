@@ -46,8 +46,6 @@ namespace BelraTro.Models
             AddField("EndTime", "string");
             AddField("lEndTime", "long");
             AddField("Status", "int");
-            // Identifier is registered as a string, but SetStringValue and GetStringValue have no
-            // branch for it. By-name access to it therefore goes straight to the base class.
             AddField("Identifier", "string");
             AddField("SyncPending", "int");
             AddField("TimeModified", "string");
@@ -134,6 +132,11 @@ namespace BelraTro.Models
                 TimeModified = sValue;
             }
 
+            if (sName.CompareTo("Identifier") == 0)
+            {
+                Identifier = sValue;
+            }
+
             base.SetStringValue(sName, sValue);
         }
 
@@ -162,6 +165,11 @@ namespace BelraTro.Models
             if (sName.CompareTo("TimeModified") == 0)
             {
                 return TimeModified;
+            }
+
+            if (sName.CompareTo("Identifier") == 0)
+            {
+                return Identifier;
             }
 
             return base.GetStringValue(sName);

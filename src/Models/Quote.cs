@@ -49,8 +49,6 @@ namespace BelraTro.Models
             AddField("SalesRepEntity", "string");
             AddField("SalesRepEntityId", "string");
             AddField("SalesRepEntityIdentifier", "string");
-            // SyncPending is registered as a field but has no case in this class's Int32 getter or
-            // setter, so it is read and written only through the base class.
             AddField("SyncPending", "int");
             AddField("TimeModified", "string");
             // TimeCreated is registered and handled as a string, but the constructor never sets
@@ -101,6 +99,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("IsActive") == 0)
             {
                 IsActive = nValue;
+            }
+            if (sName.CompareTo("SyncPending") == 0)
+            {
+                SyncPending = nValue;
             }
             base.SetInt32Value(sName, nValue);
         }
@@ -211,6 +213,10 @@ namespace BelraTro.Models
             if (sName.CompareTo("IsActive") == 0)
             {
                 return IsActive;
+            }
+            if (sName.CompareTo("SyncPending") == 0)
+            {
+                return SyncPending;
             }
             return base.GetInt32Value(sName);
         }
