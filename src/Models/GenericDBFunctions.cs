@@ -311,7 +311,7 @@ namespace BelraTro.Models
                         // Every read in this class follows the same cycle: open lazily, check the
                         // table, read, close. The field is always null again when the method
                         // returns.
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -332,6 +332,10 @@ namespace BelraTro.Models
                                 // A missing table returns null, not an empty list.
                                 internalClose();
                             }
+                        }
+                        finally
+                        {
+                            internalClose();
                         }
                     }
                 }
@@ -452,7 +456,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -460,6 +464,10 @@ namespace BelraTro.Models
                                 itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -509,7 +517,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -517,6 +525,10 @@ namespace BelraTro.Models
                                 itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -570,7 +582,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -579,6 +591,10 @@ namespace BelraTro.Models
                                 itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -632,7 +648,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -641,6 +657,10 @@ namespace BelraTro.Models
                                 itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -745,7 +765,7 @@ namespace BelraTro.Models
                 if (database != null)
                 {
 
-                    using (database)
+                    try
                     {
                         if (TableExists(tableName, database))
                         {
@@ -756,6 +776,10 @@ namespace BelraTro.Models
                         {
                             internalClose();
                         }
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
@@ -783,7 +807,7 @@ namespace BelraTro.Models
                 if (database != null)
                 {
 
-                    using (database)
+                    try
                     {
                         var item = new T();
                         if (TableExists(item.m_sTableName, database))
@@ -795,6 +819,10 @@ namespace BelraTro.Models
                         {
                             internalClose();
                         }
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
@@ -822,7 +850,7 @@ namespace BelraTro.Models
                 if (database != null)
                 {
 
-                    using (database)
+                    try
                     {
                         var compareTo = new T();
 
@@ -838,6 +866,10 @@ namespace BelraTro.Models
                         {
                             internalClose();
                         }
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
@@ -881,7 +913,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -891,6 +923,10 @@ namespace BelraTro.Models
                                 itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -944,7 +980,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -952,6 +988,10 @@ namespace BelraTro.Models
                                 itemsFromDB = database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteQuery<T>();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -1346,7 +1386,7 @@ namespace BelraTro.Models
 
                     if (database != null)
                     {
-                        using (database)
+                        try
                         {
                             item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -1387,6 +1427,10 @@ namespace BelraTro.Models
                                 database.Commit();
                                 internalClose();
                             }
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -1435,7 +1479,7 @@ namespace BelraTro.Models
                 if (database != null)
                 {
 
-                    using (database)
+                    try
                     {
                         var item = new T();
 
@@ -1447,6 +1491,10 @@ namespace BelraTro.Models
 
                         internalClose();
                         return;
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
@@ -1472,7 +1520,7 @@ namespace BelraTro.Models
                 if (database != null)
                 {
 
-                    using (database)
+                    try
                     {
                         var item = new T();
 
@@ -1488,6 +1536,10 @@ namespace BelraTro.Models
                         {
                             internalClose();
                         }
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
@@ -1529,7 +1581,7 @@ namespace BelraTro.Models
                     if (database != null)
                     {
 
-                        using (database)
+                        try
                         {
                             var item = new T();
                             if (TableExists(item.m_sTableName, database))
@@ -1538,6 +1590,10 @@ namespace BelraTro.Models
                                 database.CreateCommand(sSelectSql, new Object[] { 1 }).ExecuteNonQuery();
                             }
 
+                            internalClose();
+                        }
+                        finally
+                        {
                             internalClose();
                         }
                     }
@@ -1571,7 +1627,7 @@ namespace BelraTro.Models
 
                 if (database != null)
                 {
-                    using (database)
+                    try
                     {
                         var item = new T();
                         // Only the table of T is checked, even when the query reads other tables.
@@ -1583,6 +1639,10 @@ namespace BelraTro.Models
 
                         internalClose();
                         return listItem;
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
@@ -1607,7 +1667,7 @@ namespace BelraTro.Models
 
                 if (database != null)
                 {
-                    using (database)
+                    try
                     {
                         var item = new T();
                         if (TableExists(item.m_sTableName, database))
@@ -1619,6 +1679,10 @@ namespace BelraTro.Models
 
                         internalClose();
                         return;
+                    }
+                    finally
+                    {
+                        internalClose();
                     }
                 }
             }
