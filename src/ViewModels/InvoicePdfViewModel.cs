@@ -453,7 +453,9 @@ internal partial class InvoicePdfViewModel : BBaseViewModel
                                     // sales tax total row.
                                     this.TotalTaxRate += Math.Round(customInvoiceItem.Rate, Radius360XGlobal.roundUpDigit);
                                     this.TotalTaxAmount += Math.Round(customInvoiceItem.Amount, Radius360XGlobal.roundUpDigit);
-                                    mainTable = await GetInvoiceItemTable(customInvoiceItem, mainTable);
+                                    mainTable = IsEnableFamilyAutomataion
+                                        ? await GetInvoiceItemTableWithCaseNBottle(customInvoiceItem, mainTable)
+                                        : await GetInvoiceItemTable(customInvoiceItem, mainTable);
                                 }
                             }
                         }
@@ -728,7 +730,8 @@ internal partial class InvoicePdfViewModel : BBaseViewModel
 
             cell = tableRow.Cells.AddTableCell();
             rateWidth = GetPreferredWidth("rate");
-            PopulateHeaderValueCell(cell, thickness, rateWidth, invoiceItem.Rate.ToString("C" + Radius360XGlobal.roundUpDigit), fontFamily, colCount: 0, horizontalAlignment);
+            var rateTxt = isTaxableItem ? invoiceItem.Rate.ToString("C" + Radius360XGlobal.roundUpDigit) : invoiceItem.Rate.ToString() + "%";
+            PopulateHeaderValueCell(cell, thickness, rateWidth, rateTxt, fontFamily, colCount: 0, horizontalAlignment);
 
             cell = tableRow.Cells.AddTableCell();
             sRateWidth = GetPreferredWidth("srate");
