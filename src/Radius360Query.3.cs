@@ -264,7 +264,8 @@ namespace BelraTro
                 }
 
                 stringBuilder.Append(" Order By ");
-                stringBuilder.Append("(");
+                // With every warehouse the order follows the summed quantity, as AvailableQty does.
+                stringBuilder.Append(string.IsNullOrEmpty(tempInventory) ? "Sum(" : "(");
                 stringBuilder.Append(ItemSiteDB.m_sTableName);
                 stringBuilder.Append(".QuantityOnHand ");
                 stringBuilder.Append("-");
@@ -273,6 +274,7 @@ namespace BelraTro
                 stringBuilder.Append("-");
                 stringBuilder.Append(ItemSiteDB.m_sTableName);
                 stringBuilder.Append(".QuantityOnSalesOrders) ");
+                stringBuilder.Append(string.IsNullOrEmpty(tempInventory) ? $"/ Count(DISTINCT {PriceLevelPerItemDB.m_sTableName}.ID) " : "");
 
                 // isSort 2 sorts by available quantity ascending. 1, 0 and any other value sort
                 // descending.
