@@ -50,6 +50,10 @@ public class CustomerJobsTests
         Assert.Contains("Valley Wholesale", screen);
         Assert.DoesNotContain("Harbour Cafe", screen);
         Assert.DoesNotContain("Green Grocer", screen);
+
+        // A search under the filter looks through all its customers, not the last search's.
+        Assert.DoesNotContain("Valley Wholesale", app.Do("type searchBar Deli", "tap Search"));
+        Assert.Contains("Valley Wholesale", app.Do("type searchBar Valley", "tap Search"));
     }
 
     [Fact]

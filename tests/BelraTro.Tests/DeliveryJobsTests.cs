@@ -105,7 +105,8 @@ public class DeliveryJobsTests
         string invoiceId = MainDefinitions.InvoiceDB.GetItems().Single(i => i.SalesOrderId == id).ID;
         var payments = MainLib.ReceivePaymentDB.GetItems().Where(p => p.SalesOrderId == id).ToList();
         Assert.Equal(2, payments.Count);
-        Assert.Contains(payments, p => p.AdjAmount == 5 && p.AdjNote == "damaged can" && p.Memo == "CM-7");
+        // The adjusted payment keeps its own 20 as its total, not the 30.50 then due.
+        Assert.Contains(payments, p => p.AdjAmount == 5 && p.AdjNote == "damaged can" && p.Memo == "CM-7" && p.TotalAmount == 20);
         var applied = MainDefinitions.ReceivePaymentApplyToDB.GetItems().Where(a => payments.Any(p => p.ID == a.ReceivePaymentId)).OrderBy(a => a.Sequence).ToList();
         Assert.Equal(new[] { (1, 20.0, "CHK-1"), (2, 25.5, "") }, applied.Select(a => (a.Sequence, a.Amount, a.RefNumber)));
         Assert.All(applied, a => Assert.Equal(invoiceId, a.AppliedToTxnId));

@@ -227,7 +227,7 @@ public class ProductJobsTests
         app.SignIn("rep", "rep123");
         string url = Url(Open("Route"));
         Assert.StartsWith("https://route.example/multiple_Add_Points_route.html?", url);
-        Assert.Contains("userid=", url);
+        Assert.Contains("&userid=E744CDE1-CEB6-5018-AF15-0ED13D490824&", url, StringComparison.OrdinalIgnoreCase);
     }
 
     // Job 40: the sample-order portal's web view, with the user and the program's server.
