@@ -1,7 +1,7 @@
 namespace BelraTro;
 
 /// <summary>
-/// Left out of the build: the field and constructor that StopsView.2 held, as they stood. They clash
+/// Left out of the build: the field and constructor that StopsView.StopList held, as they stood. They clash
 /// with those of StopsView.xaml.cs, and DataGridPackers is found nowhere.
 /// </summary>
 public partial class StopsView

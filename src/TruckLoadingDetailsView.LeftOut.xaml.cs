@@ -2,7 +2,7 @@ namespace BelraTro;
 
 /// <summary>
 /// Left out of the build: the row-tap command that TruckLoadingDetailsView.xaml.cs held, as it stood. It
-/// clashes with the LMTodaysOrderForDeliveryDetails of TruckLoadingDetailsView.2 and names
+/// clashes with the LMTodaysOrderForDeliveryDetails of TruckLoadingDetailsView.LoadMore and names
 /// ControlCommandBase, IndividualLMHelper and ItemClick, found nowhere.
 /// </summary>
 public partial class TruckLoadingDetailsView

@@ -1,14 +1,14 @@
 namespace BelraTro.Models;
 
 /// <summary>
-/// Left out of the build: code that NewOrderHelper.3, .5 and .9 held, as it stood, each under the
-/// place it stood in. It names SignaturePath, AppSettings, NewOrder065DataObj,
+/// Left out of the build: code that NewOrderHelper.Validation, .PricingAndUpload and .LinePopups
+/// held, as it stood, each under the place it stood in. It names SignaturePath, AppSettings, NewOrder065DataObj,
 /// BelraTro.Services.Radius360XGlobal, AppAlert, lblTradeMessage, GetAddToCostFromQuantity,
 /// IncrementalPricingBreakQty and IsSalesDashBoard, found nowhere.
 /// </summary>
 public partial class NewOrderHelper
 {
-    // NewOrderHelper.3, after SignaturePopup (which now calls AddSignDocument):
+    // NewOrderHelper.Validation, after SignaturePopup (which now calls AddSignDocument):
         private async Task SaveSignature(string b64)
         {
             if (this.SalesOrder != null)
@@ -24,7 +24,7 @@ public partial class NewOrderHelper
             }
            
         }
-    // NewOrderHelper.5, in Button_Clicked, in place of "if (!Radius360XGlobal.IsConnection())":
+    // NewOrderHelper.PricingAndUpload, in Button_Clicked, in place of "if (!Radius360XGlobal.IsConnection())":
             if (AppSettings.IsNetConnected)
             {
                 #region After Order064 or 965 implemented.
@@ -54,7 +54,7 @@ public partial class NewOrderHelper
                 #endregion
             }
             else
-    // NewOrderHelper.9, after ContentPageToShow:
+    // NewOrderHelper.LinePopups, after ContentPageToShow:
         public bool IsValidQuantity { get; set; }
         /// <summary>
         /// The result is decided inside the alert callback. Answering Yes resets the line to a
@@ -102,7 +102,7 @@ public partial class NewOrderHelper
 
             return IsValidQuantity;
         }
-    // NewOrderHelper.9, in IncDecQty, first in "if (sender is View element ...)":
+    // NewOrderHelper.LinePopups, in IncDecQty, first in "if (sender is View element ...)":
                     // On the sales dashboard the order is read-only, so button taps change
                     // nothing.
                     if (Radius360XGlobal.IsSalesDashBoard)

@@ -1,7 +1,7 @@
 namespace BelraTro.ViewModels;
 
 /// <summary>
-/// Left out of the build: a case that HamburgerMenuViewModel.2 held, as it stood. PaymentsView is found
+/// Left out of the build: a case that HamburgerMenuViewModel.Flyout held, as it stood. PaymentsView is found
 /// nowhere.
 /// </summary>
 public partial class HamburgerMenuViewModel
