@@ -123,7 +123,7 @@ namespace BackEnd
 
         static void MapRoutes(WebApplication app)
         {
-            // E: token login. A flat JSON object of strings; a wrong password gets 401.
+            // Token login. A flat JSON object of strings; a wrong password gets 401.
             app.MapPost("/api/Authenticate/login", async ctx =>
             {
                 JsonObject body = await ReadObject(ctx);
@@ -142,7 +142,7 @@ namespace BackEnd
                 await Send(ctx, 200, new JsonObject { ["token"] = token }.ToJsonString());
             });
 
-            // U1: the sign-in service's login (form fields UserName, Password, RequestedProgramId, ...).
+            // The sign-in service's login (form fields UserName, Password, RequestedProgramId, ...).
             app.MapPost("/Auth/WebServices/AuthLogin.asmx/UserLoginNEW", async ctx =>
             {
                 Dictionary<string, string> form = ReadForm(await new StreamReader(ctx.Request.Body).ReadToEndAsync());
@@ -155,11 +155,11 @@ namespace BackEnd
                 await Send(ctx, 200, SignInReply(name, form.GetValueOrDefault("RequestedProgramId", "")).ToJsonString());
             });
 
-            // F: the company record used as the invoice header.
+            // The company record used as the invoice header.
             app.MapGet("/API/ClientDetail/GetClientDetail", Authed((ctx, user) =>
                 Send(ctx, 200, store.Query("ClientDetail", null, null).ToJsonString())));
 
-            // G: rebuild the rep's order guide from the items sold to the rep's customers in the date range.
+            // Rebuild the rep's order guide from the items sold to the rep's customers in the date range.
             app.MapPost("/API/OrderGuideItem/ResetOrderGuide", Authed(async (ctx, user) =>
             {
                 JsonObject body = await ReadObject(ctx);
@@ -168,18 +168,18 @@ namespace BackEnd
                 await Send(ctx, 200, store.ResetOrderGuide(Str(body, "salesRepid"), from, to, user).ToJsonString());
             }));
 
-            // H: map a driver to a loader: 201 when the driver was free, 200 when another loader holds it.
+            // Map a driver to a loader: 201 when the driver was free, 200 when another loader holds it.
             app.MapPost("/API/LoaderDriverMap", Authed(async (ctx, user) =>
             {
                 (bool created, JsonNode row) = store.MapDriver(await ReadObject(ctx), user);
                 await Send(ctx, created ? 201 : 200, row.ToJsonString());
             }));
 
-            // I: release the loader's driver (the map row is marked deleted).
+            // Release the loader's driver (the map row is marked deleted).
             app.MapPost("/API/LoaderDriverMap/ReleaseDriver", Authed(async (ctx, user) =>
                 await Send(ctx, 200, store.ReleaseDriver(await ReadObject(ctx), user).ToJsonString())));
 
-            // A/B: rows changed since If-Modified-Since, or all rows when the header is absent.
+            // Rows changed since If-Modified-Since, or all rows when the header is absent.
             app.MapGet("/API/{table}", Authed((ctx, user) =>
             {
                 string table = (string)ctx.Request.RouteValues["table"];
@@ -190,11 +190,11 @@ namespace BackEnd
                 return Send(ctx, 200, store.Query(table, since, notBy).ToJsonString());
             }));
 
-            // C: full reset.
+            // Every row of the table (full reset).
             app.MapGet("/API/{table}/GetAllItems", Authed((ctx, user) =>
                 Send(ctx, 200, store.Query((string)ctx.Request.RouteValues["table"], null, null).ToJsonString())));
 
-            // D: upsert every row of the body; answer the accepted IDs.
+            // Upsert every row of the body; answer the accepted IDs.
             app.MapPut("/API/{table}/{id}/bulkUpdate", Authed(async (ctx, user) =>
             {
                 JsonNode body = Parse(await new StreamReader(ctx.Request.Body).ReadToEndAsync());
@@ -203,7 +203,7 @@ namespace BackEnd
             }));
         }
 
-        // Data routes need a token from route E; a missing or unknown one gets 401.
+        // Data routes need a token from the token login; a missing or unknown one gets 401.
         static RequestDelegate Authed(Func<HttpContext, string, Task> handler)
         {
             return ctx =>
