@@ -187,7 +187,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                 // The short delay lets the busy indicator render before the synchronous save
                 // blocks.
                 await Task.Delay(100);
-                ButtonClick = 4;
+                ButtonClick = (int)SalesOrderStage.Submitted;
 
                 // Saving runs with ButtonClick 4 so SaveData takes the submit path.
                 SaveAll();
@@ -261,7 +261,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
         catch (Exception ex)
         {
             AppErrorLogs(ex, nameof(NewOrderViewModel), MethodBase.GetCurrentMethod().Name, "");
-            if (IsConfirmVM && ButtonClick == 4)
+            if (IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted)
                 throw;
         }
     }
@@ -320,12 +320,12 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
             
             // Only a confirmed submit (ButtonClick 4) gets an order number, Stage 1 and a pending
             // sync flag; any other save keeps the order as a Stage 0 draft with no number.
-            e.RadiusOrderNumber = IsConfirmVM && ButtonClick == 4 ? GetRadiusOrderNumber() : "";
+            e.RadiusOrderNumber = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted ? GetRadiusOrderNumber() : "";
             // The reference number copies the order number only when the client option is on, so
             // it stays empty for drafts either way.
             e.ReferenceNumber = Radius360XGlobal.IsAllow(ClientOptionEnum.COPY_CLIENTORDERNO_FOR_SALESORDER) ? e.RadiusOrderNumber : "";
-            e.Stage = IsConfirmVM && ButtonClick == 4 ? 1 : 0;
-            e.SyncPending = IsConfirmVM && ButtonClick == 4 ? (int)BoolEnum.Yes : (int)BoolEnum.No;
+            e.Stage = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted ? 1 : 0;
+            e.SyncPending = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted ? (int)BoolEnum.Yes : (int)BoolEnum.No;
             if (OrderType != null && !string.IsNullOrEmpty(OrderType.Id))
             {
                 int.TryParse(OrderType.Id, out var typeID);
@@ -354,7 +354,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
 
             var siCount = 0;
             var salesOrderSupId = "";
-            if (IsConfirmVM && ButtonClick == 4)
+            if (IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted)
             {
                 // The supplementary order row is written first so its id can be stamped on every
                 // supplementary line row below; outside a confirmed submit the id stays empty.
@@ -372,11 +372,11 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                     {
                         // The modified time moves forward only for lines with a quantity on a
                         // confirmed submit; zero-quantity lines keep their old timestamp.
-                        s.TimeModified = IsConfirmVM && ButtonClick == 4 && (item.Quantity > 0 || item.SQty > 0) ? Radius360XGlobal.FormulateServerDate() : s.TimeModified;
+                        s.TimeModified = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted && (item.Quantity > 0 || item.SQty > 0) ? Radius360XGlobal.FormulateServerDate() : s.TimeModified;
                     }
                     else
                     {
-                        s.TimeModified = IsConfirmVM && ButtonClick == 4 && item.Quantity > 0 ? Radius360XGlobal.FormulateServerDate() : s.TimeModified;
+                        s.TimeModified = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted && item.Quantity > 0 ? Radius360XGlobal.FormulateServerDate() : s.TimeModified;
                     }
                     
                 }
@@ -389,11 +389,11 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
                 if (FamilyAutomationEnabled)
                 {
                     // Only lines with a quantity are flagged for sync, so zero lines stay local.
-                    s.SyncPending = IsConfirmVM && ButtonClick == 4 && (item.Quantity > 0 || item.SQty > 0) ? (int)BoolEnum.Yes : (int)BoolEnum.No;
+                    s.SyncPending = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted && (item.Quantity > 0 || item.SQty > 0) ? (int)BoolEnum.Yes : (int)BoolEnum.No;
                 }
                 else
                 {
-                    s.SyncPending = IsConfirmVM && ButtonClick == 4 && item.Quantity > 0 ? (int)BoolEnum.Yes : (int)BoolEnum.No;
+                    s.SyncPending = IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted && item.Quantity > 0 ? (int)BoolEnum.Yes : (int)BoolEnum.No;
                 }
                 s.BackOrderQty = item.BackOrderQty;
                 s.BackQtyResposeNote = item.BackQtyResposeNote;
@@ -493,7 +493,7 @@ public partial class NewOrderHelper : BBaseViewModel, IStepper
         catch (Exception ex)
         {
             AppErrorLogs(ex, nameof(NewOrderConfirmViewModel), nameof(SaveData), "");
-            if (IsConfirmVM && ButtonClick == 4)
+            if (IsConfirmVM && ButtonClick == (int)SalesOrderStage.Submitted)
                 throw;
         }
     }

@@ -520,7 +520,7 @@ namespace BelraTro.Models
 					bool answer = await Shell.Current.DisplayAlert("Confirm", "Do you want to save all item?", "Save", "Cancel");
 					if (answer)
 					{
-						ButtonClick = 3;
+						ButtonClick = (int)SalesOrderStage.Edit;
 						SaveAll();
 					}
 					return;
@@ -531,13 +531,13 @@ namespace BelraTro.Models
 					var result = await popupPage.ShowPopupAsync(new DisplayAlertPopup("Alert", "Save or Save&Confirm", "Cancel", "Save", "Save & Confirm"));
 					if ((int)result == 0)
 					{
-						ButtonClick = 1;
+						ButtonClick = (int)SalesOrderStage.Draft;
 						SaveAll();
 						return;
 					}
 					if ((int)result == 3)
 					{
-						ButtonClick = 2;
+						ButtonClick = (int)SalesOrderStage.ToBeSubmitted;
 						Confirm();
 						return;
 					}
