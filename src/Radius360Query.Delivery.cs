@@ -231,12 +231,11 @@ namespace BelraTro
             query.Append(".Status In (");
             // Statuses are written as enum integers, matching how UpdateSalesOrderSupStatus stores
             // them.
-            var saleVoid = (int)SalesOrderBase.OrderStatus.Void;
-            query.Append(saleVoid);
-            query.Append(", "); var completed = (int)SalesOrderBase.OrderStatus.Complete;
-            query.Append(completed.ToString("D"));
-            query.Append(", "); var waitingForManagerApproval = (int)SalesOrderBase.OrderStatus.WaitingForManagerApproval;
-            query.Append(waitingForManagerApproval.ToString("D"));
+            query.Append((int)SalesOrderBase.OrderStatus.Void);
+            query.Append(", ");
+            query.Append((int)SalesOrderBase.OrderStatus.Complete);
+            query.Append(", ");
+            query.Append((int)SalesOrderBase.OrderStatus.WaitingForManagerApproval);
             query.Append(")");
             // A stable order by line number is what makes LIMIT and OFFSET paging repeatable
             // between calls.

@@ -68,13 +68,12 @@ public partial class Radius360Query : DynamicGrid
             sql.Append(";");
         }
         sql.Append(";");
-        var inventorySiteModList = InvoiceLineItemDB.ExecuteCommand<InvoiceGridProperty>(sql.ToString());
+        var invoiceLines = InvoiceLineItemDB.ExecuteCommand<InvoiceGridProperty>(sql.ToString());
         // Tax rows are appended after the page's item rows, so every page fetched with tax enabled
         // ends with the same tax rows.
         if (Radius360XGlobal.IsAllow(ClientOptionEnum.IS_ALLOW_SALES_TAX))
         {
-            var tax_item_id = taxItemId;
-            var salesTaxGroupMods = GetSalesTaxGroup(tax_item_id, true, taxType);
+            var salesTaxGroupMods = GetSalesTaxGroup(taxItemId, true, taxType);
             // Tax rows are added only when groups exist for the tax item and the invoice passes
             // this tax-details check.
             if (salesTaxGroupMods != null && salesTaxGroupMods.Count > 0 && GetTaxDetailsByInvoiceId(invoiceId, 0d, true).Any())
@@ -89,12 +88,12 @@ public partial class Radius360Query : DynamicGrid
                         Rate = string.Format("{0}%", salesTaxGroupMod.Rate),
                         Amount = GetTaxDetailsByInvoiceId(invoiceId, salesTaxGroupMod.Rate, false).Sum(x => x.TaxAmount),
                     };
-                    inventorySiteModList.Add(item);
+                    invoiceLines.Add(item);
                 }
             }
         }
 
-        return inventorySiteModList;
+        return invoiceLines;
     }
 
     /// <summary>
@@ -138,8 +137,7 @@ public partial class Radius360Query : DynamicGrid
         // A null invoiceId renders as an empty literal.
         sql.Append($".ID = '{invoiceId?.Replace("'", "''")}' ");
         sql.Append(";");
-        var inventorySiteModList = MainDefinitions.InvoiceDB.ExecuteCommand<Models.PaymentGridProperty>(sql.ToString());
-        return inventorySiteModList;
+        return MainDefinitions.InvoiceDB.ExecuteCommand<Models.PaymentGridProperty>(sql.ToString());
     }
 
     /// <summary>
@@ -578,11 +576,7 @@ public partial class Radius360Query : DynamicGrid
         }
         sql.Append(" LIMIT 1 ");
         sql.Append(";");
-        var orderedProductGridPropertyList = InvoiceDB.ExecuteCommand<SalesOrderPdf>(sql.ToString());
-        if (orderedProductGridPropertyList == null)
-            return null;
-        var Model = orderedProductGridPropertyList.FirstOrDefault();
-        return Model;
+        return InvoiceDB.ExecuteCommand<SalesOrderPdf>(sql.ToString())?.FirstOrDefault();
     }
 
     /// <summary>
@@ -676,7 +670,6 @@ public partial class Radius360Query : DynamicGrid
         sql.Append(".LineNumber ");
 
         sql.Append(";");
-        var inventorySiteModList = InvoiceLineItemDB.ExecuteCommand<InvoiceFormGridProperty>(sql.ToString());
-        return inventorySiteModList;
+        return InvoiceLineItemDB.ExecuteCommand<InvoiceFormGridProperty>(sql.ToString());
     }
 }

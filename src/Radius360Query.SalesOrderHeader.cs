@@ -60,9 +60,8 @@ namespace BelraTro
       sbQuery.Append($".Id ={ItemSiteDB.m_sTableName}.InventorySiteId ");
       sbQuery.Append(" And ");
       sbQuery.Append(InventorySiteDB.m_sTableName);
-      // The interpolation `{0}` writes the literal 0, so the join only keeps sites whose IsDeleted
-      // is '0'.
-      sbQuery.Append($".IsDeleted ='{0}'");
+      // The join only keeps sites whose IsDeleted is '0'.
+      sbQuery.Append(".IsDeleted ='0'");
       sbQuery.Append(" Where ");
       sbQuery.Append(IsDeleted0Col("", ItemSiteDB.m_sTableName));
       sbQuery.Append(IsDeleted0Col("And", InventorySiteDB.m_sTableName));
@@ -111,7 +110,7 @@ namespace BelraTro
       sbQuery.Append(" On ");
       sbQuery.Append($"{InventorySiteDB.m_sTableName}.Id ={ItemSiteDB.m_sTableName}.InventorySiteId ");
       sbQuery.Append(" And ");
-      sbQuery.Append($"{InventorySiteDB.m_sTableName}.IsDeleted ='{0}'");
+      sbQuery.Append($"{InventorySiteDB.m_sTableName}.IsDeleted ='0'");
       sbQuery.Append(" Where ");
       sbQuery.Append(IsDeleted0Col("", ItemSiteDB.m_sTableName));
       sbQuery.Append(IsDeleted0Col("And", InventorySiteDB.m_sTableName));
@@ -315,7 +314,7 @@ namespace BelraTro
    sbQuery.Append(" And ");
    sbQuery.Append(SalesOrderDB.m_sTableName);
    // The status values 1, 3 and 0 are summed together as open orders.
-   sbQuery.Append($".Status In ({1},{3},{0}) ");
+   sbQuery.Append(".Status In (1,3,0) ");
    sbQuery.Append(";");
    #endregion
    List<OrderTotal> salesOrder = SalesOrderDB.ExecuteCommand<OrderTotal>(sbQuery.ToString());

@@ -124,7 +124,7 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".OrderRate ");
             sb.Append(" ) ");
-            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/{100}) ");
+            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/100) ");
             sb.Append(" As TaxAmount, ");
 
             sb.Append("(");
@@ -136,7 +136,7 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".OrderRate ");
             sb.Append(" ) ");
-            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/{100}) ");
+            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/100) ");
             sb.Append(" + ");
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".LoadingQty ");
@@ -160,7 +160,7 @@ public partial class Radius360Query : DynamicGrid
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);
             sb.Append(".DeliveredRate ");
             sb.Append(" ) ");
-            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/{100}) ");
+            sb.Append($" * {taxPercent.ToString(CultureInfo.InvariantCulture)})/100) ");
             sb.Append(" As TaxAmount, ");
             sb.Append("((");
             sb.Append(MainDefinitions.SOLineItemSupTblDB.m_sTableName);

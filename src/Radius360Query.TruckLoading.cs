@@ -208,7 +208,7 @@ namespace BelraTro
             Qry.Append(IsDeleted0Col("", m_sTableName));
             Qry.Append(" And ");
             Qry.Append(m_sTableName);
-            Qry.Append($".SyncPending = {1} ");
+            Qry.Append(".SyncPending = 1 ");
             Qry.Append(";");
 
             // The query runs through OrderGuideItemDB even when it counts another table. Only the

@@ -243,7 +243,7 @@ namespace BelraTro
                     // Price mode leaves quantities alone and rescales the rate. For the base unit
                     // the ratio is 1, so ConvertedRate is just salesPrice rounded to
                     // displayRoundudDigit places. For example, 4.5 with 2 digits gives "4.50".
-                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * {1}) AS REAL) ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * 1) AS REAL) ");
                     sbQuery.Append($" ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedRate, ");
 
@@ -265,7 +265,7 @@ namespace BelraTro
                     sbQuery.Append(".BaseUnitAbbreviation ) ");
                     sbQuery.Append(" As UnitDescription, ");
 
-                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * {1}) AS REAL) ");
+                    sbQuery.Append($" ( Printf('%.{Radius360XGlobal.displayRoundudDigit}f',Round( (CAST(({salesPrice} * 1) AS REAL) ");
                     sbQuery.Append($" ),{Radius360XGlobal.displayRoundudDigit}))) ");
                     sbQuery.Append(" As ConvertedRate, ");
 
