@@ -271,8 +271,7 @@ namespace BelraTro
         public void GetMoreItems(ObservableCollection<ItemGridProperty> mainItemList)
         {
             // The lock serialises batch loads, so the skip computation, the appends and the
-            // counter updates of one batch never interleave with another. OnInventorySiteChanged
-            // starts reloads on a worker thread.
+            // counter updates of one batch never interleave with another.
             lock (countLock)
             {
                 if (mainItemList == null)
@@ -447,18 +446,11 @@ namespace BelraTro
                     IsVisibleBackdrop = false;
                     IsVisibleMoreBtn = true;
                 }
-                if (obj != null)
+                // The popup is closed whatever its result, so the reference is dropped and
+                // ClosePopupOnResize does not target it.
+                if (advanceFilterPopUp != null)
                 {
-                    if (obj == "OnlyClose" || obj == "CloseOnResize")
-                    {
-
-                        // The reference is dropped so ClosePopupOnResize does not target a popup
-                        // that is already closed.
-                        if (advanceFilterPopUp != null)
-                        {
-                            advanceFilterPopUp = null;
-                        }
-                    }
+                    advanceFilterPopUp = null;
                 }
             }
             catch (Exception ex)
@@ -1012,9 +1004,9 @@ namespace BelraTro
                 {
                     // The id is set before the reload so the query uses the new site.
                     InventorySiteId = value.ID;
-                    // The reload runs off the UI thread. GetMoreItems takes countLock, which keeps
-                    // it from overlapping another load.
-                    Task.Run(() =>
+                    // The reload runs on the UI thread, which owns the bound list, so it cannot
+                    // overlap another reload or search.
+                    Application.Current.Dispatcher.Dispatch(() =>
                     {
                         ReloadGrid();
                     });
@@ -1629,7 +1621,8 @@ namespace BelraTro
 
                     using Stream sourceStream = await ImageTakePhoto.OpenReadAsync();
 
-                    ItemImgStream = await ImageTakePhoto.OpenReadAsync();
+                    // The edited picture just written is uploaded, not the original capture.
+                    ItemImgStream = File.OpenRead(sInitPath);
                     AddedImgStream.Add(ItemImgStream);
 
                     IImg.Add(ImageSource.FromFile(sInitPath));

@@ -22,7 +22,7 @@ namespace BelraTro
         /// them. Returns null if building or running the query throws, so callers must check for
         /// null.
         /// </summary>
-        public List<NewOrderGridProperty> GetFilterdItems(IEnumerable<string> matchingIds, string iDefSiteId = "", string iDefSiteName = "", int isSort = 0, bool isCPrice = true, bool isSPrice = false, string minPrice = null, string maxPrice = null)
+        public List<NewOrderGridProperty> GetFilterdItems(IEnumerable<string> matchingIds, string iDefSiteId = "", string iDefSiteName = "", int isSort = 0, bool isCPrice = false, bool isSPrice = false, string minPrice = null, string maxPrice = null)
         {
             List<NewOrderGridProperty> newOrderGridProperties = null;
 
@@ -206,9 +206,8 @@ namespace BelraTro
                     {
                         stringBuilder.Append(" And (");
                         stringBuilder.Append(PriceLevelPerItemDB.m_sTableName);
-                        // ToSqlNumber throws on a null or non-numeric bound. The catch below then
-                        // makes the whole method return null. So callers that set a price flag
-                        // must pass both bounds.
+                        // ToSqlNumber writes NULL for a missing or non-numeric bound, which no
+                        // price matches. So callers that set a price flag must pass both bounds.
                         stringBuilder.Append($".CustomPrice >= {ToSqlNumber(minPrice)}");
                         stringBuilder.Append(" And ");
                         stringBuilder.Append(PriceLevelPerItemDB.m_sTableName);

@@ -329,12 +329,10 @@ public partial class Radius360Query : DynamicGrid
             query.Append("Where ");
             query.Append(IsDeleted0Col(" ", SOLineItemSupTblDB.m_sTableName));
             query.Append(IsActive1Col(" And ", SOLineItemSupTblDB.m_sTableName));
-            if (!string.IsNullOrEmpty(salesOrderLineIetmId))
-            {
-                query.Append(" And ");
-                query.Append(SOLineItemSupTblDB.m_sTableName);
-                query.Append($".SalesOrderLineItemId = '{SqlText(salesOrderLineIetmId)}' ");
-            }
+            // Only the given line changes; an empty id matches no row.
+            query.Append(" And ");
+            query.Append(SOLineItemSupTblDB.m_sTableName);
+            query.Append($".SalesOrderLineItemId = '{SqlText(salesOrderLineIetmId)}' ");
             query.Append(";");
 
             SOLineItemSupTblDB.ExecuteNonQuery(query.ToString());

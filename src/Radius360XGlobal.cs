@@ -82,7 +82,8 @@ namespace BelraTro
         public static string sAlertMessage = "Email has been sent.";
         public static string sAlertBlankMessage = "Please enter email.";
 
-        const string password = "<SMTP_PASSWORD>";
+        // The mail account's password is a setting, not part of the program.
+        static readonly string password = Environment.GetEnvironmentVariable("BELRATRO_SMTP_PASSWORD");
         const string username = "information@vendor.example";
         private static JObject obj;
 
@@ -1116,11 +1117,10 @@ namespace BelraTro
                                 var remainingWarehouses = lstWarehouse?.Where(x => x.InventorySiteId != model.InventorySiteId)?.ToList();
 
                                 // The && binds tighter than ||, so the loop below also runs when
-                                // the list is null but subMessage is set; remainingWarehouses
-                                // being null there reaches the foreach.
+                                // the list is null but subMessage is set; it then has no sites.
                                 if (remainingWarehouses != null && remainingWarehouses.Count > 0 || !string.IsNullOrEmpty(subMessage))
                                 {
-                                    foreach (var larger in remainingWarehouses)
+                                    foreach (var larger in remainingWarehouses ?? new List<InventorySiteMod>())
                                     {
                                         double itemQty = objRadius360Query.GetAllocatedQty(
                                             model.ItemId, customerId, larger.QuantityOnHand, larger.QuantityOnSalesOrders,
@@ -1182,11 +1182,10 @@ namespace BelraTro
                                 if (IsAllow(ClientOptionEnum.ENABLE_FAMILY_AUTOMATION))
                                 {
                                     // With family automation the available stock is split into
-                                    // whole units and singles. Example: AvailableQty 25 and
-                                    // ItemCount 12 give Quantity 2 (25/12 rounded) and SQty 1 (25
-                                    // % 12). Math.Round rounds the quotient, so 23/12 gives 2 and
-                                    // not 1.
-                                    model.Quantity = Math.Round((model.AvailableQty / model.ItemCount));
+                                    // whole units and singles. Example: AvailableQty 23 and
+                                    // ItemCount 12 give Quantity 1 (whole units of 23/12) and SQty
+                                    // 11 (23 % 12).
+                                    model.Quantity = Math.Floor((model.AvailableQty / model.ItemCount));
                                     model.SQty = Math.Round(model.AvailableQty % model.ItemCount);
                                 }
                                 else

@@ -14,6 +14,14 @@ public partial class StopsView : MasterContentPage
 {
     private async void SearchBar_TextChanged(object? sender, TextChangedEventArgs e)
     {
+        // Each search starts again from every page loaded so far, so a broader search brings
+        // stops back.
+        if (!string.IsNullOrEmpty(e.NewTextValue))
+        {
+            int pages = vm.currentCount;
+            vm.ReloadGrid();
+            for (int page = 1; page < pages && vm.itemLoadMoreItem; page++) vm.GetMoreItems(vm.StopList);
+        }
         if (vm.StopList.Count() > 0 || string.IsNullOrEmpty(e.NewTextValue))
         {
 
@@ -27,8 +35,6 @@ public partial class StopsView : MasterContentPage
             else
             {
                 vm.IsActivityInProgres = true;
-                // Filters the list currently shown rather than an untouched copy, so each further
-                // keystroke narrows the previous result.
                 vm.StopList = vm.FilterItems(vm.StopList);
                 if (vm.StopList.Count == 0)
                 {

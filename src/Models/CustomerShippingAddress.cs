@@ -398,6 +398,7 @@ namespace BelraTro.Models
         public CustomerShippingAddressServer(CustomerShippingAddress t)
         {
             ID = t.ID;
+            Name = t.Name;
             City = t.City;
             Country = t.Country;
             Addr2 = t.Addr2;
@@ -416,6 +417,7 @@ namespace BelraTro.Models
 
         }
         public string ID { get; set; }
+        public string Name { get; set; }
         public string City { get; set; }
 
         public string Country { get; set; }

@@ -1172,11 +1172,11 @@ namespace BelraTro.Models
                     // The name must be set on the entry before CopyInAllValues, because the copy
                     // reads the entry and not the argument.
                     SetLoginUserName(sLoginUserName);
+                    // This rewrites every row's current-user flag first, so the save below keeps
+                    // the new timestamp.
+                    SetCurrentUser();
                     CopyInAllValues(ref dmi, sGUID, dtString, m_nCurrentUserIndex);
                     MainLib.ProgramDB.SaveItem(dmi);
-
-                    // This rewrites every row's current-user flag after the rename has been saved.
-                    SetCurrentUser();
 
                     if (m_vPrograms != null)
                     {

@@ -43,9 +43,7 @@ namespace BelraTro.Models
 			AddField("ReceivePaymentIdentifier", "string");
 			AddField("CreditMemoId", "string");
 			AddField("CreditMemoIdentifier", "string");
-			// AppliedAmount is registered and stored as an int, so any fractional part of an
-			// amount cannot be held here.
-			AddField("AppliedAmount", "int");
+			AddField("AppliedAmount", "double");
 			AddField("Override", "int");
 			AddField("TimeCreated", "string");
 			AddField("TimeModified", "string");
@@ -62,7 +60,7 @@ namespace BelraTro.Models
 		public string ReceivePaymentAppliedToIdentifier { get; set; }
 		public string CreditMemoId { get; set; }
 		public string CreditMemoIdentifier { get; set; }
-		public int AppliedAmount { get; set; }
+		public double AppliedAmount { get; set; }
 		public int Override { get; set; }
 		public int IsDeleted { get; set; }
 		public string TimeCreated { get; set; }
@@ -78,12 +76,24 @@ namespace BelraTro.Models
 				SyncPending = nValue;
 			if (sName.CompareTo("IsDeleted") == 0)
 				IsDeleted = nValue;
-			if (sName.CompareTo("AppliedAmount") == 0)
-				AppliedAmount = nValue;
 			if (sName.CompareTo("Override") == 0)
 				Override = nValue;
 			// The base setter is always called as well, even after a matching field was set here.
 			base.SetInt32Value(sName, nValue);
+		}
+
+		public override void SetDoubleValue(string sName, double dbValue)
+		{
+			if (sName.CompareTo("AppliedAmount") == 0)
+				AppliedAmount = dbValue;
+			base.SetDoubleValue(sName, dbValue);
+		}
+
+		public override double GetDoubleValue(string sName)
+		{
+			if (sName.CompareTo("AppliedAmount") == 0)
+				return AppliedAmount;
+			return base.GetDoubleValue(sName);
 		}
 
 		public override void SetInt64Value(string sName, long lValue)
@@ -143,8 +153,6 @@ namespace BelraTro.Models
 				return SyncPending;
 			if (sName.CompareTo("IsDeleted") == 0)
 				return IsDeleted;
-			if (sName.CompareTo("AppliedAmount") == 0)
-				return AppliedAmount;
 			if (sName.CompareTo("Override") == 0)
 				return Override;
 			return base.GetInt32Value(sName);
@@ -194,7 +202,7 @@ namespace BelraTro.Models
 		public string ReceivePaymentAppliedToIdentifier { get; set; }
 		public string CreditMemoId { get; set; }
 		public string CreditMemoIdentifier { get; set; }
-		public int AppliedAmount { get; set; }
+		public double AppliedAmount { get; set; }
 		public int Override { get; set; }
 		public int IsDeleted { get; set; }
 		public string TimeCreated { get; set; }

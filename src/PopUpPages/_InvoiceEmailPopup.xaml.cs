@@ -126,9 +126,8 @@ public partial class InvoiceEmailPopup : Popup
     {
         try
         {
-            // This check passes only when the collection is null and non-empty at once, which
-            // cannot both hold, so the alert never shows.
-            if (vm.EmailCollection == null && vm.EmailCollection.Count > 0)
+            // Without a saved or entered recipient there is no one to send to.
+            if (vm.EmailCollection == null || vm.EmailCollection.Count == 0)
             {
                 await DisplayAlert.ShowAlertAsync("Alert!", "Please enter email Id.", "Ok", "");
             }
@@ -196,9 +195,8 @@ public partial class InvoiceEmailPopup : Popup
                             {
                                 emailDetail.SendToList = SendToEmailList;
                             }
-                            // The SendEmail result is not checked. The popup closes with "Send"
-                            // and reports success whenever no exception is thrown, even when there
-                            // were no recipients.
+                            // SendEmail sends on its own thread and reports nothing back, so the
+                            // popup closes with "Send" and reports success once it is handed over.
                             Radius360XGlobal.SendEmail(emailDetail, alterView);
                         }
                         Close("Send");

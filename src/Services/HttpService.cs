@@ -1556,12 +1556,14 @@ namespace BelraTro.Services
                     if (putResponse == "Bad Request" && keyProperty != null)
                     {
                         var keyPropertyName = ((ForeignKeyAttribute)keyProperty.GetCustomAttributes(typeof(ForeignKeyAttribute), true).First()).Name;
+                        // The parent's accessor is named by the key without its "Id", as "ItemDB" for ItemId.
+                        object parentDBInstance = typeof(MainLib).BaseType.GetProperty(keyPropertyName[..^2] + "DB").GetValue(typeof(MainLib));
 
                         foreach (var item in items)
                         {
-                            var masterTableName = (List<T>)getItemMethod.Invoke(mainLibDBInstance, new object[] { "ID", ((dynamic)item).foreignKeyName });
+                            var masterTableName = (System.Collections.IList)parentDBInstance.GetType().GetMethod("GetItemsFromIdOfField").Invoke(parentDBInstance, new object[] { "ID", typeof(T).GetProperty(keyPropertyName).GetValue(item) });
                             ((dynamic)masterTableName[0]).SyncPending = 1;
-                            mainLibDBInstance.GetType().GetMethod("SaveItem").Invoke(mainLibDBInstance, new object[] { masterTableName[0] });
+                            parentDBInstance.GetType().GetMethod("SaveItem").Invoke(parentDBInstance, new object[] { masterTableName[0] });
                         }
                         Radius360XGlobal.ShouldUpdateAgain = true;
                     }

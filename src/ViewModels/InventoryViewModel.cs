@@ -169,7 +169,7 @@ namespace BelraTro.ViewModels
 				// Only the down icon stays visible, and the list reloads from the first batch in
 				// the new order.
 				IsVisibleSortdown = true;
-				OrderByQth = "DESC";
+				OrderByQth = "ASC";
 				BackdropClose();
 				LoadData();
 			}
@@ -195,7 +195,7 @@ namespace BelraTro.ViewModels
 				// Only the up icon stays visible, and the list reloads from the first batch in the
 				// new order.
 				IsVisibleSortup = true;
-				OrderByQth = "ASC";
+				OrderByQth = "DESC";
 				BackdropClose();
 				LoadData();
 			}

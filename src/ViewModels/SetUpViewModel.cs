@@ -878,11 +878,10 @@ public partial class SetUpViewModel : BBaseViewModel
 
             bool bSuccessfulCommand = false;
 
-            // The success message depends only on the download. ProcessFullDatabaseSqliteFile logs
-            // its own errors and does not report them back here.
-            if (bSuccessfulDownload == true && sOutPath != null && sOutPath.Length > 0)
+            // The success message needs the download and the copy over the master database;
+            // ProcessFullDatabaseSqliteFile logs its own errors and reports whether the copy was made.
+            if (bSuccessfulDownload == true && sOutPath != null && sOutPath.Length > 0 && ProcessFullDatabaseSqliteFile(sLocalPath, sJustSqliteFileName, sOutPath))
             {
-                ProcessFullDatabaseSqliteFile(sLocalPath, sJustSqliteFileName, sOutPath);
                 bSuccessfulCommand = true;
                 Application.Current.Dispatcher.Dispatch(async () =>
                 {
@@ -910,10 +909,12 @@ public partial class SetUpViewModel : BBaseViewModel
     }
     /// <summary>
     /// Opens the downloaded file with sqlite-net, closes it, copies it over the master database,
-    /// then aligns the cached login GUID with the user data just restored.
+    /// then aligns the cached login GUID with the user data just restored. Returns whether the
+    /// master database was replaced.
     /// </summary>
-    public void ProcessFullDatabaseSqliteFile(string sDirPath, string sDatabaseFilename, string sOutPath)
+    public bool ProcessFullDatabaseSqliteFile(string sDirPath, string sDatabaseFilename, string sOutPath)
     {
+        bool bSaved = false;
         try
         {
             using (SQLiteConnection db = new SQLiteConnection(sOutPath))
@@ -924,7 +925,7 @@ public partial class SetUpViewModel : BBaseViewModel
                     // The connection is closed before the copy, so the downloaded file is not held
                     // open while SaveAsMasterDatabase copies it.
                     db.Close();
-                    SaveAsMasterDatabase(sDirPath, sDatabaseFilename, sOutPath);
+                    bSaved = SaveAsMasterDatabase(sDirPath, sDatabaseFilename, sOutPath);
                     Logger.LogInfo(TAG, "ProcessFullDatabaseSqliteFile Master database was saved.");
                     db.Close();
                     db.Dispose();
@@ -1000,9 +1001,10 @@ public partial class SetUpViewModel : BBaseViewModel
             AppErrorLogs(e,MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
             Logger.LogError(TAG, "ProcessAccountInventorySqliteFile Error: {0}", e.Message);
         }
+        return bSaved;
     }
     
-    public void SaveAsMasterDatabase(string sDirPath, string sDatabaseFilename, string sOutPath)
+    public bool SaveAsMasterDatabase(string sDirPath, string sDatabaseFilename, string sOutPath)
     {
         try
         {
@@ -1053,10 +1055,12 @@ public partial class SetUpViewModel : BBaseViewModel
                 MainLib.UsersDB.SaveItem(uitem);
                 SetLoginAppAndUserName(uitem);
             }
+            return true;
         }
         catch (Exception e)
         {
             AppErrorLogs(e,MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name);
+            return false;
         }
     }
 

@@ -290,15 +290,26 @@ public partial class CallPlanView : MasterContentPage
 
     private void OnFilterStartDateSelectionChanged(object sender, Telerik.Maui.Controls.Calendar.CalendarSelectionChangedEventArgs e)
     {
-        // AddedDates.First() throws if no date was added, which happens when a date is deselected.
-        // The filter handlers have no try block, so that exception leaves the handler.
-        StartdateTxt.Text = e.AddedDates.First().ToString("MM/dd/yyyy");
-        vm.IsVisibleFilterStartDateCalendar = false;
+        try
+        {
+            // A deselected date adds none, so First() throws and the text stays as it was.
+            StartdateTxt.Text = e.AddedDates.First().ToString("MM/dd/yyyy");
+            vm.IsVisibleFilterStartDateCalendar = false;
+        }
+        catch (Exception)
+        {
+        }
     }
     private void OnFilterEndDateSelectionChanged(object sender, Telerik.Maui.Controls.Calendar.CalendarSelectionChangedEventArgs e)
     {
-        EnddateTxt.Text = e.AddedDates.First().ToString("MM/dd/yyyy");
-        vm.IsVisibleFilterEndDateCalendar = false;
+        try
+        {
+            EnddateTxt.Text = e.AddedDates.First().ToString("MM/dd/yyyy");
+            vm.IsVisibleFilterEndDateCalendar = false;
+        }
+        catch (Exception)
+        {
+        }
     }
     private void OnStartDateSelectionChanged(object sender, Telerik.Maui.Controls.Calendar.CalendarSelectionChangedEventArgs e)
     {

@@ -40,6 +40,7 @@ public sealed class AppFixture : IDisposable
         Environment.SetEnvironmentVariable("BELRATRO_PING_HOST", "127.0.0.1");
         Environment.SetEnvironmentVariable("BELRATRO_SMTP_HOST", "127.0.0.1");
         Environment.SetEnvironmentVariable("BELRATRO_SMTP_PORT", smtp.ToString());
+        Environment.SetEnvironmentVariable("BELRATRO_SMTP_PASSWORD", "<SMTP_PASSWORD>");
         Environment.SetEnvironmentVariable("BELRATRO_DATA_DIR", Path.Combine(Folder, "app"));
         Environment.SetEnvironmentVariable("FIREBASE_STORAGE_DIR", Path.Combine(Folder, "firebase"));
         // The printer stand-in (stubs/lp, copied beside the tests) on the PATH, as the README's start puts it.

@@ -33,6 +33,8 @@ public class DeliveryJobsTests
         screen = app.Do("type SearchBar 10012");
         Assert.Contains("Stops: 1", screen);
         Assert.DoesNotContain("| 10107 |", screen);
+        // A broader search starts again from every stop, not from the 10012 row left.
+        Assert.Contains("| 10107 |", app.Do("type SearchBar 101"));
         Assert.Contains("| 10107 |", app.Do("type SearchBar "));
         Assert.Contains("No data available.", app.Do("type SearchBar zzz"));
         Assert.Contains("| 10107 |", app.Do("type SearchBar "));

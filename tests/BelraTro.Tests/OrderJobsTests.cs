@@ -120,13 +120,18 @@ public class OrderJobsTests
         string screen = app.Do("pick salesTax State Tax", "tap Confirm");
         // IS_ALLOW_PDF picks the page: off gives the PDF page, on the e-mail view of job 29.
         AppFixture.PdfOption(false);
+        // Without the user's own address in the screens' setups, no recipient is saved.
+        var withUser = MainLib.EmailSetupDB.GetItems().Where(e => e.IsUser).ToList();
+        withUser.ForEach(e => { e.IsUser = false; MainLib.EmailSetupDB.SaveItem(e); });
         try
         {
             screen = app.Do("tap " + Num(screen, "button MoreBtn"), "tap Sales Order PDF");
             Assert.Contains("(SalesOrderPdfView)", screen);
             Assert.Contains("Sales Order for Bistro Nine", screen);
 
-            app.Do("tap Email", "type txtEntry c-1004@customers.test", "tap Add", "tap Send Email");
+            // With no recipient saved or entered, Send asks for one and sends nothing.
+            Assert.Contains("Please enter email Id.", app.Do("tap Email", "tap Send Email"));
+            app.Do("answer Ok", "type txtEntry c-1004@customers.test", "tap Add", "tap Send Email");
             Until("Email sent successfully.");
             app.Do("answer Ok");
             Assert.Contains("Bistro Nine", app.Print("OrderPdf.pdf"));
@@ -134,6 +139,7 @@ public class OrderJobsTests
         finally
         {
             AppFixture.PdfOption(true);
+            withUser.ForEach(e => { e.IsUser = true; MainLib.EmailSetupDB.SaveItem(e); });
         }
 
         string mail = Mail("c-1004@customers.test");

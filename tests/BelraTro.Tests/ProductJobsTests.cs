@@ -164,10 +164,10 @@ public class ProductJobsTests
         Assert.Contains("grid itemDataGrid: Item | Description | On Hand", screen);
         Assert.Equal(new[] { "Basmati Rice 5kg" }, Names(app.Do("type searchBar Rice", "tap Search")));
 
-        var onHand = Column(app.Do("tap Close", "tap SortDBtn"), 2);
+        var onHand = Column(app.Do("tap Close", "tap SortBtn"), 2);
         Assert.True(onHand.Count > 1);
         Assert.Equal(onHand.OrderBy(q => q), onHand);
-        onHand = Column(app.Do("tap SortBtn"), 2);
+        onHand = Column(app.Do("tap SortDBtn"), 2);
         Assert.Equal(onHand.OrderByDescending(q => q), onHand);
     }
 
