@@ -440,7 +440,7 @@ namespace BelraTro
             {
                 var currentShell = Shell.Current;
                 advanceFilterPopUp = new AdvancePopup();
-                var obj = await currentShell.ShowPopupAsync(advanceFilterPopUp);
+                await currentShell.ShowPopupAsync(advanceFilterPopUp);
                 if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone)
                 {
                     IsVisibleBackdrop = false;
@@ -448,10 +448,7 @@ namespace BelraTro
                 }
                 // The popup is closed whatever its result, so the reference is dropped and
                 // ClosePopupOnResize does not target it.
-                if (advanceFilterPopUp != null)
-                {
-                    advanceFilterPopUp = null;
-                }
+                advanceFilterPopUp = null;
             }
             catch (Exception ex)
             {
