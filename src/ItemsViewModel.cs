@@ -511,7 +511,7 @@ namespace BelraTro
                                             new BelraTro.Models.PriceLevel(),
                                             new BelraTro.Models.PriceLevelPerItem()
                                         };
-                    var objCheckProgram = HttpService.CheckProgramIdFromUserManagment(true).Result;
+                    var objCheckProgram = await HttpService.CheckProgramIdFromUserManagment(true);
                     if (objCheckProgram)
                     {
                         foreach (var targetTable in oTablesFromDate)
@@ -609,7 +609,7 @@ namespace BelraTro
                                             new Item(),
                                             new ItemSite()
                                         };
-                    var objCheckProgram = HttpService.CheckProgramIdFromUserManagment(true).Result;
+                    var objCheckProgram = await HttpService.CheckProgramIdFromUserManagment(true);
                     if (objCheckProgram)
                     {
                         foreach (var targetTable in oTablesFromDate)
@@ -1237,7 +1237,7 @@ namespace BelraTro
                         await Shell.Current.DisplayAlert("", "Updated Successfully", "OK");
                         if (Radius360XGlobal.IsConnection())
                         {
-                            var objCheckProgram = HttpService.CheckProgramIdFromUserManagment(true).Result;
+                            var objCheckProgram = await HttpService.CheckProgramIdFromUserManagment(true);
                             if (objCheckProgram)
                             {
                                 GenericItem[] oTablesFromDate = new GenericItem[]

@@ -925,17 +925,16 @@ namespace BelraTro
         public static void SendEmail(EmailDetail emailDetail, AlternateView view = null)
         {
             alterView = view;
-            // The details sit in a static field that EmailSend reads on another thread. A second
-            // call before that thread reads it replaces the details for both sends.
             objEmailDetail = emailDetail;
-            // Sending happens on a plain background thread, so the caller returns at once.
+            // Sending happens on a plain background thread, so the caller returns at once; the
+            // thread is handed this call's details, so a second call does not replace them.
             // Failures are only logged inside EmailSend and never reported back.
-            System.Threading.Thread thread = new System.Threading.Thread(EmailSend);
+            System.Threading.Thread thread = new System.Threading.Thread(() => EmailSend(emailDetail, view));
             thread.Start();
         }
 
         // private methods
-        private static void EmailSend()
+        private static void EmailSend(EmailDetail objEmailDetail, AlternateView alterView)
         {
             try
             {

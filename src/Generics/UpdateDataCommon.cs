@@ -1060,13 +1060,13 @@ namespace BelraTro.Generics
                 sHTTPAddress += "Auth/WebServices/AuthLogin.asmx/UserLoginNEW";
 
                 string sRequestData = "UserName=";
-                sRequestData += Radius360XGlobal.GetLoginUserName();
+                sRequestData += Uri.EscapeDataString(Radius360XGlobal.GetLoginUserName());
                 sRequestData += "&Password=";
                 string password = Radius360XGlobal.GetLoginUserPassword();
                 string decryptedPassword = EncryptionDycryptionManager.Decrypt(Radius360XGlobal.GetLoginUserAuxPassword());
 
 
-                sRequestData += decryptedPassword;
+                sRequestData += Uri.EscapeDataString(decryptedPassword);
                 sRequestData += "&AppID=7&Salt=";
                 string salt;
                 // The salt is the first 10 characters of the Base64 form of the password's SHA-512

@@ -140,11 +140,11 @@ namespace BelraTro.Helpers
 			if (DateTime.TryParseExact (sDateStringT, "yyyy-MM-ddTHH:mm:ss.f", CultureInfo.InvariantCulture, DateTimeStyles.None, out timev)) {
 				return timev;
 			}
-			// The culture-dependent fallback is the only path converted to UTC. A value with no
-			// zone is taken as local time, so the result shifts by the device's offset.
-			if (DateTime.TryParse (sDateStringT, out timev))
+			// The culture-dependent fallback converts a value that carries a zone to UTC. A value
+			// with no zone is left unconverted, as the exact formats leave it.
+			if (DateTime.TryParse (sDateStringT, CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal, out timev))
 			{
-				return timev.ToUniversalTime ();
+				return timev;
 			}
 			timev = new DateTime(1970, 1, 1, 0, 0, 0);
 			return timev;

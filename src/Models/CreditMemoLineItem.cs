@@ -438,6 +438,8 @@ public class CreditMemoLineItemCustomFieldsData : GenericItem
 		AddField("CreditMemoIdentifier", "string");
 		AddField("CreditMemoLineItemId", "string");
 		AddField("CreditMemoLineItemIdentifier", "string");
+		AddField("IsActive", "int");
+		AddField("IsDeleted", "int");
 		AddField("TimeCreated", "string");
 		AddField("TimeModified", "string");
 		AddField("SyncPending", "int");

@@ -55,15 +55,18 @@ namespace BelraTro.Models
 
 
 		/// <summary>
-		/// Returns 1 only when the stored record for sLoginUserName had to be looked up and was
-		/// found. In every other case the cache is reset and 0 is returned.
+		/// Returns 1 when the record for sLoginUserName is cached or was looked up and found. In
+		/// every other case the cache is reset and 0 is returned.
 		/// </summary>
 		public int GetCountUsers(string sLoginUserName)
 		{
 			try
 			{
-				// The lookup runs only when the cached login differs. If the cached name already
-				// equals sLoginUserName, control falls through to initVars and 0 is returned.
+				if (m_rStats != null && m_rStats.LoginUserName != null && m_rStats.LoginUserName.CompareTo(sLoginUserName) == 0)
+				{
+					return 1;
+				}
+				// The lookup runs only when the cached login differs.
 				if (m_rStats != null && m_rStats.LoginUserName != null && m_rStats.LoginUserName.CompareTo(sLoginUserName) != 0)
 				{
 					

@@ -15,7 +15,7 @@ namespace BelraTro.Models
 		public void CalculateSalesTax()
 		{
 			// Only taxable lines with a positive quantity or backorder quantity are taxed. With
-			// none, ST and SalesTaxList keep their previous values.
+			// none, ST is zero and SalesTaxList empty.
 			var filterSoList = SalesOrderList.Where(x => x.Taxable == 1 && (x.Quantity > 0 || x.BackOrderQty > 0)).ToList();
 			if (filterSoList.Any())
 			{
@@ -48,6 +48,11 @@ namespace BelraTro.Models
 					// Taxes that came to zero are dropped from the displayed list, sorted by SKU.
 					SalesTaxList = new ObservableCollection<SalesTax>(ObjSalesTaxes.Where(x => x.Total > 0).OrderBy(x => x.SKU));
 				}
+			}
+			else
+			{
+				ST = 0;
+				SalesTaxList = new ObservableCollection<SalesTax>();
 			}
 		}
 		#endregion
@@ -582,10 +587,9 @@ namespace BelraTro.Models
 									mod.Quantity += Math.Floor(mod.SQty / mod.ItemCount);
 									mod.SQty %= mod.ItemCount;
 								}
-								// Only lines sharing both the family code and the item id count
-								// toward the family total here, unlike ExecuteFamilyAutomation,
-								// which groups by family code alone.
-								var familyListData = new ObservableCollection<NewOrderGridProperty>(SalesOrderList.Where(x => x.FamilyCode == mod.FamilyCode && x.ItemId == mod.ItemId).ToList());
+								// Every line sharing the family code counts toward the family
+								// total, as in ExecuteFamilyAutomation.
+								var familyListData = new ObservableCollection<NewOrderGridProperty>(SalesOrderList.Where(x => x.FamilyCode == mod.FamilyCode).ToList());
 								if (familyListData.Any())
 								{
 									// The family total is taken once, before any line is repriced,

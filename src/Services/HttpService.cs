@@ -85,10 +85,9 @@ namespace BelraTro.Services
                                     // so text accumulates across calls until it is cleared.
                                     addCommonsContent(content);
                                     UpdateDataCommon.SetRequestReceived();
-                                    // ContentLength is nullable. A response without it throws on
-                                    // this cast after the callback has already run, and the outer
-                                    // catch logs it.
-                                    setCommonStaticContentLength((int)response.Content.Headers.ContentLength);
+                                    // ContentLength is nullable; a response without it (chunked)
+                                    // records a length of 0.
+                                    setCommonStaticContentLength((int)(response.Content.Headers.ContentLength ?? 0));
                                     setCommonsStatusCode(response.StatusCode);
                                     // If fewer than 2 characters have accumulated, the shared
                                     // response is reset, but only when the token-failure flag is
@@ -142,7 +141,7 @@ namespace BelraTro.Services
                             // This is the default If-Modified-Since: one hour before now in UTC,
                             // in an RFC-1123-like pattern. It applies only when the table has no
                             // stored sync row.
-                            var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz");
+                            var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz", System.Globalization.CultureInfo.InvariantCulture);
                             client.Timeout = ts;
                             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token_str);
                             target_uri = "/API/" + target_table;
@@ -550,12 +549,12 @@ namespace BelraTro.Services
                                                 baseurl += "/Auth/WebServices/AuthLogin.asmx/UserLoginNEW";
 
                                                 var content_req = "UserName=";
-                                                content_req += Radius360XGlobal.GetLoginUserName();
+                                                content_req += Uri.EscapeDataString(Radius360XGlobal.GetLoginUserName());
                                                 content_req += "&Password=";
                                                 Radius360XGlobal.GetLoginUserPassword();
                                                 Radius360XGlobal.GetLoginUserAuxPassword();
                                                 var pwd = EncryptionDycryptionManager.Decrypt(Radius360XGlobal.encrytedPwd);
-                                                content_req += pwd;
+                                                content_req += Uri.EscapeDataString(pwd);
                                                 content_req += "&AppID=7&Salt=";
                                                 string strEncrypted;
                                                 using (SHA512 hash = SHA512.Create())
@@ -684,10 +683,9 @@ namespace BelraTro.Services
                                             var responseContent = await streamReader.ReadToEndAsync();
 
                                             addCommonsContent(responseContent);
-                                            // This runs before the status check, so a response
-                                            // without ContentLength throws here. That skips both
-                                            // the token reset and the callback.
-                                            setCommonStaticContentLength((int)response.Content.Headers.ContentLength);
+                                            // A response without ContentLength (chunked)
+                                            // records a length of 0.
+                                            setCommonStaticContentLength((int)(response.Content.Headers.ContentLength ?? 0));
                                             setCommonsStatusCode(response.StatusCode);
                                             UpdateDataCommon.SetRequestReceived();
                                             if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -1091,10 +1089,10 @@ namespace BelraTro.Services
                 baseurl += "Auth/WebServices/AuthLogin.asmx/UserLoginNEW";
 
                 var content_req = "UserName=";
-                content_req += Radius360XGlobal.GetLoginUserName();
+                content_req += Uri.EscapeDataString(Radius360XGlobal.GetLoginUserName());
                 content_req += "&Password=";
                 var pwd = EncryptionDycryptionManager.Decrypt(Radius360XGlobal.encrytedPwd);
-                content_req += pwd;
+                content_req += Uri.EscapeDataString(pwd);
                 content_req += "&AppID=7&Salt=";
                 string strEncrypted;
                 using (SHA512 hash = SHA512.Create())
@@ -1180,10 +1178,10 @@ namespace BelraTro.Services
                 baseurl += "Auth/WebServices/AuthLogin.asmx/UserLoginNEW";
 
                 var content_req = "UserName=";
-                content_req += Radius360XGlobal.GetLoginUserName();
+                content_req += Uri.EscapeDataString(Radius360XGlobal.GetLoginUserName());
                 content_req += "&Password=";
                 var pwd = EncryptionDycryptionManager.Decrypt(Radius360XGlobal.encrytedPwd);
-                content_req += pwd;
+                content_req += Uri.EscapeDataString(pwd);
                 content_req += "&AppID=7&Salt=";
                 string strEncrypted;
                 using (SHA512 hash = SHA512.Create())
@@ -1325,7 +1323,7 @@ namespace BelraTro.Services
                         {
                             client.BaseAddress = baseAddress;
                             TimeSpan ts = new TimeSpan(0, 0, 0, 0, 200000);
-                            var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz");
+                            var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz", System.Globalization.CultureInfo.InvariantCulture);
                             client.Timeout = ts;
                             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token_str);
                             target_uri = "/API/" + target_table;
@@ -1405,14 +1403,14 @@ namespace BelraTro.Services
                 baseurl += "Auth/WebServices/AuthLogin.asmx/UserLoginNEW";
 
                 var content_req = "UserName=";
-                content_req += Radius360XGlobal.GetLoginUserName();
+                content_req += Uri.EscapeDataString(Radius360XGlobal.GetLoginUserName());
                 content_req += "&Password=";
                 var passwrd = Radius360XGlobal.GetLoginUserPassword();
                 // Unlike the other login posts, this one sends the decrypted aux password, and the
                 // salt is derived from that same value.
                 var auxedpassword = EncryptionDycryptionManager.Decrypt(Radius360XGlobal.GetLoginUserAuxPassword());
                
-                content_req += auxedpassword;
+                content_req += Uri.EscapeDataString(auxedpassword);
                 content_req += "&AppID=7&Salt=";
                 string challengeResponse;
                 using (SHA512 hash = SHA512.Create())
@@ -1470,8 +1468,9 @@ namespace BelraTro.Services
                                                         nativeService = new NativeService();
                                                     }
                                                     // The same wipe sequence as ResetDatabase runs,
-                                                    // using the user row captured before the request.
-                                                    if (nativeService.MasterDatabaseExists(2, programData.loginusername) == true)
+                                                    // using the user row captured before the request;
+                                                    // without that row there is nothing to wipe.
+                                                    if (programData != null && nativeService.MasterDatabaseExists(2, programData.loginusername) == true)
                                                     {
                                                         nativeService.DeleteMasterDatabase(2,programData.loginusername);
                                                         nativeService.DeleteMasterDatabase(1, programData.loginusername);
@@ -2013,7 +2012,7 @@ namespace BelraTro.Services
                     {
                         client.BaseAddress = baseAddress;
                         TimeSpan ts = new TimeSpan(0, 0, 0, 0, 200000);
-                        var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz");
+                        var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz", System.Globalization.CultureInfo.InvariantCulture);
                         client.Timeout = ts;
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token_str);
                         target_uri = "/API/" + target_table + "/GetAllItems";
@@ -2632,7 +2631,7 @@ namespace BelraTro.Services
                         {
                             client.BaseAddress = baseAddress;
                             TimeSpan ts = new TimeSpan(0, 0, 0, 0, 200000);
-                            var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz");
+                            var now = DateTime.UtcNow.AddHours(-1).ToString("ddd, dd MMM yyyy HH:mm:ss zzzz", System.Globalization.CultureInfo.InvariantCulture);
                             client.Timeout = ts;
                             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token_str);
                             // The route repeats "API" on purpose: /API is the prefix and API is

@@ -179,7 +179,7 @@ public partial class LoginViewModel : BBaseViewModel
         {
             salt = Convert.ToBase64String(hash.ComputeHash(Encoding.UTF8.GetBytes(pwd))).Substring(0, 10);
         }
-        string form = "UserName=" + name + "&Password=" + pwd + "&AppID=7&Salt=" + salt + "&RequestedProgramId=" + Radius360XGlobal.GetProgramId()
+        string form = "UserName=" + Uri.EscapeDataString(name) + "&Password=" + Uri.EscapeDataString(pwd) + "&AppID=7&Salt=" + salt + "&RequestedProgramId=" + Radius360XGlobal.GetProgramId()
             + "&DeviceName=" + Environment.UserName + "&AppVersion=" + MainLib.APPLICATION_VERSION + "&IsProgramIdConfirmed=0&IsProgramIdMatched=0";
         using (var client = new HttpClient(new NativeMessageHandler()))
         {

@@ -296,15 +296,15 @@ namespace BackEnd
             }
         }
 
-        // The client does not URL-encode its form values, so they are taken as sent; a field named twice keeps the first.
+        // Form fields are URL-decoded; a field named twice keeps the first.
         static Dictionary<string, string> ReadForm(string text)
         {
             var form = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (string pair in text.Split('&', StringSplitOptions.RemoveEmptyEntries))
             {
                 int eq = pair.IndexOf('=');
-                string key = eq < 0 ? pair : pair.Substring(0, eq);
-                form.TryAdd(key, eq < 0 ? "" : pair.Substring(eq + 1));
+                string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+                form.TryAdd(key, eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1)));
             }
             return form;
         }

@@ -20,6 +20,8 @@ public class StartTests
         screen = app.Do("answer Ok", "type passwordEntry wrong", "tap Sign In");
         Assert.Contains("Invalid user name or password", screen);
         Assert.Contains("(Login)", app.Do("answer Ok"));
+        // A password with the form's own characters (&, +, %) reaches the sign-in host as typed.
+        Assert.DoesNotContain("(Login)", app.SignIn("loader3", "load&er+3%"));
 
         screen = app.SignIn("rep", "rep123");
 
