@@ -917,15 +917,10 @@ namespace BelraTro
         }
 
         public static int StepQty = 1;
-        //Global Object for Xamarin SendEmail functionality
-        private static EmailDetail objEmailDetail;
-        private static AlternateView alterView;
 
         // public methods
         public static void SendEmail(EmailDetail emailDetail, AlternateView view = null)
         {
-            alterView = view;
-            objEmailDetail = emailDetail;
             // Sending happens on a plain background thread, so the caller returns at once; the
             // thread is handed this call's details, so a second call does not replace them.
             // Failures are only logged inside EmailSend and never reported back.
